@@ -162,7 +162,7 @@ internal sealed class LicenseTokenAttribute : Attribute
     if (isThisAssembly && !isDefault)
       return false;
 
-    string[] parts = token.Split(';', StringSplitOptions.None);
+    string[] parts = token.Split(new[] { ';' }, StringSplitOptions.None);
     if (parts == null || parts.Length == 0)
       return false;
 
