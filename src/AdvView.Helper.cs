@@ -4,7 +4,7 @@ using System;
 /// Tracks a drag that selects a rectangular block of rows and columns. The anchor row and anchor
 /// data column are fixed on the first call and kept until Reset.
 /// </summary>
-class RangeSelectionTracker
+partial class RangeSelectionTracker
 {
 	C1.Win.List.ListBase.Frame _frm;
 	C1.Win.List.C1DataColumn _fixedDataColumn;
@@ -134,7 +134,7 @@ class RangeSelectionTracker
 /// Applies click selection rules. Shift selects a range from the anchor, Control adds a row, and a
 /// plain click replaces the selection and sets a new anchor.
 /// </summary>
-class RowSelectionHandler
+partial class RowSelectionHandler
 	{
 		C1.Win.List.ListBase.View _view;
 		C1.Win.List.SelectedRowCollection _selectedRows;

@@ -234,8 +234,8 @@ internal class CellAccessibleObject : AccessibleObject
 					if(row == -2)
 					{
 						// From the footer, steps back to the last visible row before
-						// CreateDisplayColumn.
-						row = this.View.GetPreviousVisibleRow(this.View.CreateDisplayColumn - 1);
+						// RowCount.
+						row = this.View.GetPreviousVisibleRow(this.View.RowCount - 1);
 					}
 					else
 					{

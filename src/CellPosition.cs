@@ -1,7 +1,7 @@
 /// <summary>
 /// Row, column and split of one cell; -1 in every field means no position is set.
 /// </summary>
-internal class CellPosition
+internal partial class CellPosition
 {
     private int row = -1;
     private int col = -1;

@@ -87,9 +87,9 @@ internal class DropDownContainer : Form, IDropDownHost
                 createParams.Style |= WS_CLIPSIBLINGS;
                 if (!HasFlag(DropDownFlags.Attached))
                 {
-                    // Without the Attached flag the window is created as a child; CreateHandle
-                    // then reparents it to the desktop.
-                    createParams.Style |= WS_CHILD | Const.WS_CLIPCHILDREN;
+                    // Without the Attached flag the window is created as a child on Windows, and
+                    // CreateHandle then reparents it to the desktop; elsewhere it is top-level.
+                    createParams.Style |= (Win32.IsWindows ? WS_CHILD : 0) | Const.WS_CLIPCHILDREN;
                 }
                 if (!HasFlag(DropDownFlags.Standalone))
                 {
@@ -466,8 +466,8 @@ internal class DropDownContainer : Form, IDropDownHost
         base.OnVisibleChanged(e);
         // Leaves any active cell edit in the list when the popup hides, so the edit is not left
         // open.
-        if (!Visible && _dropDownContent is ListBase.Frame)
-            ((ListBase.Frame)_dropDownContent).LeaveEditMode();
+        if (!Visible && _dropDownContent is C1.Win.List.ListBase.Frame)
+            ((C1.Win.List.ListBase.Frame)_dropDownContent).LeaveEditMode();
     }
 
 

@@ -9,7 +9,7 @@ using C1.Win.List;
 /// Keeps the panes of one frame in a row-major grid: the pane at (row, col) sits at index Columns *
 /// row + col. Every insert and remove must keep that order.
 /// </summary>
-internal class SplitManager
+internal partial class SplitManager
 {
 	internal C1.Win.List.ListBase.Frame OwnerFrame;
 	internal SplitCollection Splits;

@@ -532,7 +532,7 @@ class GridPrinter
         switch (this.list.DataView)
         {
             case DataViewEnum.Normal:
-                if (this.PrintOptions.PageBreak == PrintInfo.PageBreaksEnum.None)
+                if (this.PrintOptions.PageBreak == PrintInfo.PageBreaksEnum.FitIntoArea)
                 {
                     table.ca = new C1.C1PreviewClient.Unit("100%parent");
                 }

@@ -30,10 +30,6 @@ internal class NumberFormats
         ShortTime,
         PercentInteger,
         PercentDecimal,
-        /// <summary>
-        /// Explicitly 19, while the array holds 19 names (indices 0 to 18), so FormatStyle values
-        /// cannot index FormatNames past ShortTime.
-        /// </summary>
-        FormatTextEvent = 19
+        FormatTextEvent
     }
 }

@@ -231,7 +231,7 @@ internal class RowAccessibleObject : AccessibleObject
 				{
 					// Same row stepping as CellAccessibleObject.Navigate, so moving by row and by
 					// cell agree.
-					row = this.View.GetPreviousVisibleRow(this.View.CreateDisplayColumn - 1);
+					row = this.View.GetPreviousVisibleRow(this.View.RowCount - 1);
 				}
 				else
 				{

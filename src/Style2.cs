@@ -180,6 +180,8 @@ internal class Style2
 		context.RaiseStyleChanged(this);
 	}
 
+	internal void g(AttributeFlags af, Object value) { SetAttribute(af, value); }
+
 	internal bool HasAttribute(AttributeFlags af)
 	{
 		return attributes.Contains(af);

@@ -11,7 +11,7 @@ using C1.Win.List.ListBase;
 /// <summary> 
 /// Split type of View object whose columns are arranged on sublines
 /// </summary>
-internal class SubLineColumnSplit : Split
+internal partial class SubLineColumnSplit : Split
 {
 	#region Member variables
 

@@ -139,7 +139,7 @@ internal class PathGradientBrushSerializer : ValueSerializer
     // The brush is created from an empty point array, and every property is then set from the
     // stream.
     PathGradientBrush b = new PathGradientBrush(new PointF[0]);
-    b.Blend = (Blend)s.ReadObject(null, ColorBlendSerializer.Instance, typeof(Blend));
+    b.Blend = (Blend)s.ReadObject(null, BlendSerializer.Instance, typeof(Blend));
     b.CenterColor = s.ReadColor();
     b.CenterPoint = s.ReadPoint();
     b.FocusScales = s.ReadPoint();

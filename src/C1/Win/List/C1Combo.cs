@@ -5057,6 +5057,15 @@ namespace C1.Win.List
             }
 		}
 
+		/// <summary>
+		/// Sizes the combo around its parts when its list is resized; the list's height itself is
+		/// set by the combo (DropDownHeight) rather than fitted to whole rows.
+		/// </summary>
+		internal void AutoSizeControlInternal()
+		{
+			UpdateHeight();
+		}
+
 		internal override void DrawContent(System.Drawing.Graphics graphics, System.Drawing.Rectangle bounds, bool focused)
 		{
 			// The text is painted here only in DropdownList style with the editor hidden.

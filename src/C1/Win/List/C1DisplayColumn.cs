@@ -12,7 +12,7 @@ namespace C1.Win.List
     /// displayed column.
     /// </summary>
 	[TypeConverter(typeof(ExpandableObjectConverter))]
-	public class C1DisplayColumn : IDisposable
+	public partial class C1DisplayColumn : IDisposable
 	{
 		internal C1.Win.List.ListBase.View ListView;
 		private bool m_disposed = false;

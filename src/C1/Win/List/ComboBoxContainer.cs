@@ -1316,7 +1316,7 @@ namespace C1.Win.List
 				return this.customBorderColor;
 			}
 			else
-				if (UseVisualStyles && ThemeRenderer.b())
+				if (UseVisualStyles && ThemeRenderer.IsThemeActive)
 				return this.themeRenderer.j(ColorProperty.BorderColor);
 			else
 				return SystemColors.ControlDarkDark;
@@ -1804,8 +1804,8 @@ namespace C1.Win.List
 			int height = cs.a;
 			// The bottom accent line sits inside the client area with the scheme's thickness,
 			// shortened by the appearance margins.
-			Point startPoint = new Point(base.ClientRectangle.Left + ButtonImages.DefaultAppearance.c.Left, base.ClientRectangle.Bottom - System.Math.Max(1, height - ButtonImages.DefaultAppearance.c.Bottom));
-			Point endPoint = new Point(base.ClientRectangle.Right - ButtonImages.DefaultAppearance.c.Right, startPoint.Y);
+			Point startPoint = new Point(base.ClientRectangle.Left + ButtonImages.DefaultAppearance.Padding.Left, base.ClientRectangle.Bottom - System.Math.Max(1, height - ButtonImages.DefaultAppearance.Padding.Bottom));
+			Point endPoint = new Point(base.ClientRectangle.Right - ButtonImages.DefaultAppearance.Padding.Right, startPoint.Y);
 
 			using (Pen p = new Pen(cs.b, (float)height))
 			{
@@ -1895,7 +1895,7 @@ namespace C1.Win.List
 				}
 				else
 				{
-					cs = new ColorScheme(ButtonImages.DefaultAppearance.b, ButtonImages.DefaultAppearance.a, ButtonImages.DefaultAppearance.d);
+					cs = new ColorScheme(ButtonImages.DefaultAppearance.ForeColor, ButtonImages.DefaultAppearance.BackColor, ButtonImages.DefaultAppearance.BorderColor);
 				}
 
 				FlatButtonPainter.k(graphics, flatStyle, this.buttonRect, bs, cs);
@@ -2211,11 +2211,11 @@ namespace C1.Win.List
 			{
 				// The edit's window is hooked so its messages reach HandleMsg here; this is
 				// skipped in the designer.
-				this.nativeHook.a(((Control)sender).Handle, this);
+				this.nativeHook.Subclass(((Control)sender).Handle, this);
 
-				if (this.RightToLeft == RightToLeft.Yes)
+				if (this.RightToLeft == RightToLeft.Yes && Win32.IsWindows)
 				{
-					// A right-to-left edit gets a margin of 2 on both sides.
+					// A right-to-left edit gets a margin of 2 on both sides (a Windows edit message).
 					WindowMessenger.SetReadingOrder((Control)sender, 2);
 				}
 			}
@@ -2224,7 +2224,7 @@ namespace C1.Win.List
 		private void OnEditHandleDestroyed(object sender, EventArgs e)
 		{
 			if (!DesignMode)
-				this.nativeHook.b();
+				this.nativeHook.Unsubclass();
 		}
 
 		private void PerformEditMouseEvent(ref System.Windows.Forms.Message m, MouseButtons button, int clicks)

@@ -14,6 +14,8 @@ namespace C1.Win.List
 	public delegate void UnboundColumnFetchEventHandler(object sender, UnboundColumnFetchEventArgs e);
 	/// <summary>Handles the owner drawing of a cell.</summary>
 	public delegate void OwnerDrawCellEventHandler(object sender, OwnerDrawCellEventArgs e);
+	/// <summary>Handles the owner drawing of a printed page header or footer.</summary>
+	public delegate void OwnerDrawPageEventHandler(object sender, OwnerDrawPageEventArgs e);
 	/// <summary>Handles the formatting of a cell's text.</summary>
 	public delegate void FormatTextEventHandler(object sender, FormatTextEventArgs e);
 	/// <summary>Handles a filter or sort change.</summary>

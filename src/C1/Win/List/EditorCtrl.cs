@@ -70,6 +70,8 @@ namespace C1.Win.List
 				{
 					this._verticalAlign = value;
 					SafeRecreateHandle();
+					if (!Win32.IsWindows)
+						this.Parent?.PerformLayout();
 				}
 			}
 		}
@@ -218,6 +220,20 @@ namespace C1.Win.List
 			return true;
 		}
 
+		protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+		{
+			// Mono keeps a single-line text box one line high whatever height it is given, so there
+			// the space that the non-client area takes above the text on Windows is left above the
+			// box: it is placed where its client area would start.
+			if (!Win32.IsWindows && (specified & BoundsSpecified.Height) != 0)
+			{
+				this._lastNCRect = new Win32.RECT { right = width, bottom = height };
+				CalcSizeInternal();
+				y += this._lastClientRect.top;
+			}
+			base.SetBoundsCore(x, y, width, height, specified);
+		}
+
 		protected virtual void CalcSizeInternal()
 		{
 			this._lastFocusRect = this._lastNCRect;
@@ -285,6 +301,9 @@ namespace C1.Win.List
 							return;
 						break;
 					case Const.WM_NCPAINT:
+						// The band is painted with Windows calls; elsewhere the base paints it.
+						if (!Win32.IsWindows)
+							break;
 						this.WmNCPaintSingleline(ref m);
 						return;
 					case Const.WM_NCCALCSIZE:

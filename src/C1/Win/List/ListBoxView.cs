@@ -348,8 +348,13 @@ namespace C1.Win.List
 			// repeated key or click on the same row therefore raises no change.
 			if (list.SelectedIndex != newRow || !grid.SelectedIndexList.Contains(newRow))
 			{
+				// The veto is asked before the old selection is cleared, so a cancel keeps it.
+				if (!list.TrySelectIndex(newRow))
+					return;
 				UnSelectAll();
+				list.BeginSuppressSelection();
 				list.SelectedIndex = newRow;
+				list.EndSuppressSelection();
 			}
 		}
 
@@ -539,7 +544,7 @@ namespace C1.Win.List
 				return;
 
 			// Clicks beyond the last row or column are ignored.
-			if (row > this.CreateDisplayColumn - 1 || col > ColumnCount - 1)
+			if (row > this.RowCount - 1 || col > ColumnCount - 1)
 				return;
 
             // When header-click sorting is on, the click is consumed by sorting, and clicks with a
@@ -705,7 +710,7 @@ namespace C1.Win.List
 				newRow = -1;
 
 			C1.Win.List.ListBase.C1ListBase cb = (C1.Win.List.ListBase.C1ListBase)grid;
-			int count = this.CreateDisplayColumn;
+			int count = this.RowCount;
 			int row = -1;
 
 			switch (key)

@@ -11,7 +11,7 @@ using C1.Win.List.Localization;
     /// <summary>
     /// A Split is a division on a List object.
     /// </summary>
-	public class Split : ListBase.View
+	public partial class Split : ListBase.View
 	{
 		/// <summary>
 		/// Padding added to the height of the filter bar.
@@ -424,8 +424,8 @@ using C1.Win.List.Localization;
                 e.StartRow--;
             }
 			// The span grows down while the next row shows the same text, bounded by
-			// CreateDisplayColumn.
-			while (e.EndRow < this.CreateDisplayColumn && this.IsSameValue(text, e.EndRow + 1, col))
+			// RowCount.
+			while (e.EndRow < this.RowCount && this.IsSameValue(text, e.EndRow + 1, col))
             {
                 e.EndRow++;
             }

@@ -75,6 +75,11 @@ namespace C1.Win.List
             _borders.BorderChanged += new BordersChangedHandler(this.OnBorderChanged);
 		}
 
+        internal Style(Style copyfrom, Frame frm) : this(copyfrom)
+        {
+            OwnerFrame = frm;
+        }
+
 		#region Dispose
 		/// <summary>
 		/// Releases the unmanaged resources and optionally releases the managed resources. 

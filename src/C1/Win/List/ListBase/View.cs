@@ -14,7 +14,7 @@ namespace C1.Win.List.ListBase
 	/// style and any data static text
 	/// </summary>
 	[TypeConverter(typeof(GenericTypeConverter))]
-	public class View : IDisposable
+	public partial class View : IDisposable
 	{
 		internal const int SplitBorderWidth = 3;
 		internal Frame grid;
@@ -4916,7 +4916,7 @@ namespace C1.Win.List.ListBase
 					if (fireLeftCol) 
 						this.grid.dr(new SplitEventArgs(this.grid.aom.IndexOf(this)));
 				}
-				columnMovedFlag = true;
+				columnMovedFlag = false;
 			}
 		}
 

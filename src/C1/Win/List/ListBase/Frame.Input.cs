@@ -1,0 +1,336 @@
+namespace C1.Win.List.ListBase
+{
+    using System;
+    using System.ComponentModel;
+    using System.Drawing;
+    using System.Windows.Forms;
+    using C1.Win.List.Localization;
+
+    public abstract partial class Frame
+    {
+        #region fields
+
+        internal int _cellTipDelay = 500;
+        private Timer _tipTimer;
+        private CellTipWindow _tipWindow;
+        // Where the mouse rests in the list (client coordinates); the cell tip is shown there.
+        private Point _tipPoint = new Point(-1, -1);
+        // The cursor of the list while a view shows a sizing or moving cursor.
+        private Cursor _savedCursor;
+        private bool _scrollTrack = true;
+
+        /// <summary>
+        /// Arrow keys and Tab past the last column move on to the next row (WrapCellPointer).
+        /// </summary>
+        internal bool aqt;
+
+        /// <summary>
+        /// Where the current cell moves after Enter.
+        /// </summary>
+        internal cd apx;
+
+        /// <summary>
+        /// The row under the mouse becomes the selection.
+        /// </summary>
+        internal bool SelectOnHotTrack;
+
+        /// <summary>
+        /// A click on a cell selects its column instead of its row.
+        /// </summary>
+        internal bool SortOnHeaderClick;
+
+        #endregion
+
+        #region cell tips
+
+        /// <summary>
+        /// Counts down CellTipsDelay while the mouse rests; the tip is shown when it fires.
+        /// </summary>
+        internal Timer _cellTipTimer
+        {
+            get
+            {
+                if (_tipTimer == null)
+                {
+                    _tipTimer = new Timer();
+                    _tipTimer.Interval = _cellTipDelay;
+                    _tipTimer.Tick += new EventHandler(OnCellTipTimer);
+                    Disposed += delegate { _tipTimer.Dispose(); };
+                }
+                return _tipTimer;
+            }
+        }
+
+        /// <summary>
+        /// The window that shows cell tips and scroll tips.
+        /// </summary>
+        internal CellTipWindow aqi
+        {
+            get
+            {
+                if (_tipWindow == null)
+                {
+                    _tipWindow = new CellTipWindow();
+                    Disposed += delegate { _tipWindow.Dispose(); };
+                }
+                return _tipWindow;
+            }
+        }
+
+        /// <summary>
+        /// The control that keeps the focus while a cell tip is shown: the combo that hosts the
+        /// list, none for a list on its own.
+        /// </summary>
+        internal Control g
+        {
+            get { return Ctrl != this ? Ctrl : null; }
+        }
+
+        private void OnCellTipTimer(object sender, EventArgs e)
+        {
+            _tipTimer.Stop();
+            if (_cellTips == CellTipEnum.NoCellTips || _splitter.HasLockedView || !ClientRectangle.Contains(_tipPoint))
+                return;
+            if (!ContainsFocus && !Ctrl.ContainsFocus)
+                return;
+            View view = _splitter.GetViewAt(_tipPoint);
+            if (view != null)
+                view.ShowCellTip(_tipPoint);
+        }
+
+        private void HideCellTip()
+        {
+            if (_tipWindow != null && _tipWindow.Visible)
+                _tipWindow.Visible = false;
+        }
+
+        #endregion
+
+        #region scrolling and cursor
+
+        /// <summary>
+        /// Gets or sets whether the rows scroll while the scroll thumb is dragged.
+        /// </summary>
+        [DefaultValue(true)]
+        [C1Category("Behavior")]
+        [C1Description("Frame.ScrollTrack", "Determines whether the list constantly displays information as it scrolls.")]
+        public bool ScrollTrack
+        {
+            get => _scrollTrack;
+            set => _scrollTrack = value;
+        }
+
+        /// <summary>
+        /// Scrolls the focused split by <paramref name="cols"/> columns and <paramref name="rows"/>
+        /// rows.
+        /// </summary>
+        internal void ScrollCore(int cols, int rows)
+        {
+            View view = _splitter.ActiveView;
+            if (rows != 0 && view.RowCount > 0)
+                view.ScrollToRow(Math.Max(0, Math.Min(view.GetLastFullyVisibleRow(), view.GetTopRow() + rows)));
+            if (cols != 0 && view.ColumnCount > 0)
+                view.ScrollToColumn(Math.Max(0, Math.Min(view.ColumnCount - 1, view.GetFirstColumnIndex() + cols)));
+        }
+
+        /// <summary>
+        /// Scrolls the row into view in the focused split; false when there is no such row.
+        /// </summary>
+        internal bool EnsureItemIsVisible(int row)
+        {
+            View view = _splitter.ActiveView;
+            if (row < 0 || row >= view.RowCount)
+                return false;
+            view.EnsureRowVisible(row);
+            return true;
+        }
+
+        /// <summary>
+        /// Shows the cursor of a view operation (sizing, moving) over the list.
+        /// </summary>
+        internal void ah(Cursor cursor)
+        {
+            if (_savedCursor == null)
+                _savedCursor = Cursor;
+            Cursor = cursor;
+        }
+
+        /// <summary>
+        /// Gives the list its own cursor back.
+        /// </summary>
+        internal void ai()
+        {
+            if (_savedCursor != null)
+            {
+                Cursor = _savedCursor;
+                _savedCursor = null;
+            }
+        }
+
+        /// <summary>
+        /// Ends whatever the mouse was doing in the list (tip, drag, sizing) when it is hidden.
+        /// </summary>
+        internal void LeaveEditMode()
+        {
+            _cellTipTimer.Stop();
+            HideCellTip();
+            _splitter.UnlockView();
+            foreach (View view in splits)
+            {
+                view.EndDragOperation();
+                view.StopInsertion();
+            }
+        }
+
+        #endregion
+
+        #region mouse
+
+        /// <summary>
+        /// Makes the split under the mouse the focused one and sends it the press (sizing, moving,
+        /// pressed buttons); it keeps the mouse until the button is released.
+        /// </summary>
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            HideCellTip();
+            View view = _splitter.GetViewAt(e.Location);
+            if (view == null)
+                return;
+            _splitter.TrySetActiveView(view);
+            _splitter.LockView(view);
+            _splitter.ForwardMouseUp(e);
+        }
+
+        /// <summary>
+        /// Drives sizing, moving, cursors and hover looks in the split under the mouse, and
+        /// restarts the cell tip delay.
+        /// </summary>
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            if (e.Location != _tipPoint)
+            {
+                HideCellTip();
+                _tipPoint = e.Location;
+                if (_cellTips != CellTipEnum.NoCellTips)
+                {
+                    _cellTipTimer.Stop();
+                    _cellTipTimer.Start();
+                }
+            }
+            _splitter.ForwardMouseDown(e);
+        }
+
+        /// <summary>
+        /// Ends the operation the press started and lets the mouse go to any split again.
+        /// </summary>
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            _splitter.ForwardMouseWheel(e);
+            _splitter.UnlockView();
+        }
+
+        /// <summary>
+        /// A click on a header or footer raises ColHeadClick or ColFootClick, selects or sorts the
+        /// column.
+        /// </summary>
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            base.OnMouseClick(e);
+            _splitter.ForwardContextMenu(e.Location);
+        }
+
+        /// <summary>
+        /// A double click on a column edge sizes the column to its contents.
+        /// </summary>
+        protected override void OnMouseDoubleClick(MouseEventArgs e)
+        {
+            base.OnMouseDoubleClick(e);
+            _splitter.ForwardClick(e.Location);
+        }
+
+        /// <summary>
+        /// Scrolls the split under the mouse (or the focused one).
+        /// </summary>
+        protected override void OnMouseWheel(MouseEventArgs e)
+        {
+            base.OnMouseWheel(e);
+            HideCellTip();
+            _splitter.ForwardMouseMove(e);
+        }
+
+        protected override void OnMouseLeave(EventArgs e)
+        {
+            base.OnMouseLeave(e);
+            _tipPoint = new Point(-1, -1);
+            if (_tipTimer != null)
+                _tipTimer.Stop();
+            HideCellTip();
+            _splitter.ForwardMouseLeave();
+        }
+
+        #endregion
+
+        #region keyboard and focus
+
+        /// <summary>
+        /// The arrow keys, Home, End and the page keys navigate in the list.
+        /// </summary>
+        protected override bool IsInputKey(Keys keyData)
+        {
+            if ((keyData & Keys.Alt) == 0)
+            {
+                switch (keyData & Keys.KeyCode)
+                {
+                    case Keys.Up:
+                    case Keys.Down:
+                    case Keys.Left:
+                    case Keys.Right:
+                    case Keys.PageUp:
+                    case Keys.PageDown:
+                    case Keys.Home:
+                    case Keys.End:
+                        return true;
+                }
+            }
+            return base.IsInputKey(keyData);
+        }
+
+        /// <summary>
+        /// Sends the key to the focused split.
+        /// </summary>
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            HideCellTip();
+            if (!e.Handled)
+                _splitter.ForwardKeyDown(e);
+        }
+
+        protected override void OnKeyPress(KeyPressEventArgs e)
+        {
+            base.OnKeyPress(e);
+            if (!e.Handled)
+                _splitter.ForwardKeyPress(e);
+        }
+
+        protected override void OnKeyUp(KeyEventArgs e)
+        {
+            base.OnKeyUp(e);
+            _splitter.ForwardKeyUp(e);
+        }
+
+        protected override void OnLostFocus(EventArgs e)
+        {
+            base.OnLostFocus(e);
+            // The tip itself takes the focus for a moment when the list hosts it for a combo.
+            if (_tipWindow == null || !_tipWindow.cd_)
+                HideCellTip();
+            _splitter.ForwardReset();
+        }
+
+        #endregion
+    }
+}
