@@ -587,7 +587,7 @@ namespace C1.C1PreviewClient
             List<int[]> groups = ColumnGroups(table, colW, body.Width);
             double[] rowH = RowHeights(table, colW);
             List<List<RowSlice>> parts = Paginate(table, rowH, body.Height - cursorY, body.Height);
-            bool[,] covered = CoveredCells(table);
+            CellIndex cells = new CellIndex(table);
             for (int vp = 0; vp < parts.Count; vp++)
             {
                 double y0 = vp == 0 ? cursorY : 0;
@@ -598,7 +598,7 @@ namespace C1.C1PreviewClient
                     page.PageXCount = groups.Count;
                     page.PageY = vp + 1;
                     page.PageYCount = parts.Count;
-                    EmitTablePart(table, parts[vp], groups[hp], colW, rowH, covered, page, body.X, body.Y + y0);
+                    EmitTablePart(table, parts[vp], groups[hp], colW, rowH, cells, page, body.X, body.Y + y0);
                     current = page;
                 }
                 List<RowSlice> last = parts[vp];
@@ -852,26 +852,39 @@ namespace C1.C1PreviewClient
             return parts;
         }
 
-        // The cells covered by a cell spanning onto them.
-        private static bool[,] CoveredCells(RenderTable table)
+        /// <summary>
+        /// The cells of a table by the row they start in, and which positions a cell spanning onto
+        /// them covers.
+        /// </summary>
+        private class CellIndex
         {
-            bool[,] covered = new bool[table.Rows.Count, table.Cols.Count];
-            foreach (TableCell cell in table.Cells.All)
+            public readonly List<TableCell>[] ByRow;
+            public readonly bool[,] Covered;
+            public readonly int MaxSpanRows = 1;
+
+            public CellIndex(RenderTable table)
             {
-                for (int r = cell.Row; r < Math.Min(table.Rows.Count, cell.Row + cell.SpanRows); r++)
+                int rows = table.Rows.Count, cols = table.Cols.Count;
+                ByRow = new List<TableCell>[rows];
+                Covered = new bool[rows, cols];
+                foreach (TableCell cell in table.Cells.All)
                 {
-                    for (int c = cell.Col; c < Math.Min(table.Cols.Count, cell.Col + cell.SpanCols); c++)
-                        covered[r, c] |= r != cell.Row || c != cell.Col;
+                    (ByRow[cell.Row] ?? (ByRow[cell.Row] = new List<TableCell>())).Add(cell);
+                    MaxSpanRows = Math.Max(MaxSpanRows, cell.SpanRows);
+                    for (int r = cell.Row; r < Math.Min(rows, cell.Row + cell.SpanRows); r++)
+                    {
+                        for (int c = cell.Col; c < Math.Min(cols, cell.Col + cell.SpanCols); c++)
+                            Covered[r, c] |= r != cell.Row || c != cell.Col;
+                    }
                 }
             }
-            return covered;
         }
 
         /// <summary>
         /// Adds the part of the table on a page: the rows of the part and the columns of the
         /// group, with the top left corner at (x0, y0).
         /// </summary>
-        private void EmitTablePart(RenderTable table, List<RowSlice> slices, int[] group, double[] colW, double[] rowH, bool[,] covered, DocPage page, double x0, double y0)
+        private void EmitTablePart(RenderTable table, List<RowSlice> slices, int[] group, double[] colW, double[] rowH, CellIndex cells, DocPage page, double x0, double y0)
         {
             RectangleF pageClip = new RectangleF(0, 0, (float)pageWidth, (float)pageHeight);
             double[] colX = new double[colW.Length + 1];
@@ -880,57 +893,75 @@ namespace C1.C1PreviewClient
             double partHeight = slices.Count == 0 ? 0 : slices[slices.Count - 1].Y + slices[slices.Count - 1].Height;
             EmitBox(table.cg, Rect(x0, y0, colX[group[1] + 1] - colX[group[0]], partHeight), pageClip, pageClip, page);
 
+            // Each row is on a page once (a split row once per page); the cells to draw are those
+            // that start in the rows of the page or span onto them from above.
+            Dictionary<int, RowSlice> sliceOf = new Dictionary<int, RowSlice>();
+            SortedSet<int> startRows = new SortedSet<int>();
             foreach (RowSlice slice in slices)
             {
+                sliceOf[slice.Row] = slice;
+                for (int r = Math.Max(0, slice.Row - cells.MaxSpanRows + 1); r <= slice.Row; r++)
+                    startRows.Add(r);
                 for (int c = group[0]; c <= group[1]; c++)
                 {
-                    if (!covered[slice.Row, c] && table.Cells.Find(slice.Row, c) == null)
+                    if (!cells.Covered[slice.Row, c] && table.Cells.Find(slice.Row, c) == null)
                         EmitCellLines(table.CellStyle, Rect(x0 + colX[c] - colX[group[0]], y0 + slice.Y, colW[c], slice.Height), pageClip, page);
                 }
             }
 
-            foreach (TableCell cell in table.Cells.All)
+            foreach (int startRow in startRows)
             {
-                int lastRow = cell.Row + cell.SpanRows - 1, lastCol = Math.Min(colW.Length - 1, cell.Col + cell.SpanCols - 1);
-                int firstVisibleCol = Math.Max(cell.Col, group[0]), lastVisibleCol = Math.Min(lastCol, group[1]);
-                if (firstVisibleCol > lastVisibleCol)
-                    continue;
-                RowSlice? top = null, bottom = null;
-                foreach (RowSlice slice in slices)
+                if (cells.ByRow[startRow] != null)
                 {
-                    if (slice.Row >= cell.Row && slice.Row <= lastRow)
-                    {
-                        if (top == null)
-                            top = slice;
-                        bottom = slice;
-                    }
+                    foreach (TableCell cell in cells.ByRow[startRow])
+                        EmitCell(cell, sliceOf, group, colX, colW, rowH, pageClip, page, x0, y0);
                 }
-                if (top == null)
-                    continue;
-                // The visible part of the cell, and the whole cell as if it were not split.
-                double vx = x0 + colX[firstVisibleCol] - colX[group[0]];
-                double vy = y0 + top.Value.Y;
-                RectangleF visible = Rect(vx, vy, colX[lastVisibleCol + 1] - colX[firstVisibleCol], bottom.Value.Y + bottom.Value.Height - top.Value.Y);
-                double wx = vx - Sum(colW, cell.Col, firstVisibleCol - 1);
-                double wy = vy - top.Value.Offset - Sum(rowH, cell.Row, top.Value.Row - 1);
-                RectangleF whole = Rect(wx, wy, Sum(colW, cell.Col, lastCol), Sum(rowH, cell.Row, Math.Min(rowH.Length - 1, lastRow)));
-                RectangleF content = Rect(
-                    cell.HorzSplitBehavior == CellSplitBehaviorEnum.Copy ? visible.X : whole.X,
-                    cell.VertSplitBehavior == CellSplitBehaviorEnum.Copy ? visible.Y : whole.Y,
-                    cell.HorzSplitBehavior == CellSplitBehaviorEnum.Copy ? visible.Width : whole.Width,
-                    cell.VertSplitBehavior == CellSplitBehaviorEnum.Copy ? visible.Height : whole.Height);
-                RectangleF clip = RectangleF.Intersect(pageClip, visible);
-                Color back = cell.Style.BackColor;
-                if (back.A > 0)
-                    page.Items.Add(new FillItem { Rect = visible, Color = back, Clip = clip });
-                if (cell.RenderObject != null)
-                {
-                    RectangleF inner = Inner(cell.Style, content, cell.CellStyle);
-                    Node node = new Siblings(this, new[] { cell.RenderObject }, inner.Width, inner.Height, StackingRulesEnum.BlockTopToBottom).Build(0, true);
-                    Emit(node, inner.X, inner.Y, clip, page);
-                }
-                EmitCellLines(cell.Style, visible, pageClip, page);
             }
+        }
+
+        // A cell, or its part on the page.
+        private void EmitCell(TableCell cell, Dictionary<int, RowSlice> sliceOf, int[] group, double[] colX, double[] colW, double[] rowH, RectangleF pageClip, DocPage page, double x0, double y0)
+        {
+            int lastRow = cell.Row + cell.SpanRows - 1, lastCol = Math.Min(colW.Length - 1, cell.Col + cell.SpanCols - 1);
+            int firstVisibleCol = Math.Max(cell.Col, group[0]), lastVisibleCol = Math.Min(lastCol, group[1]);
+            if (firstVisibleCol > lastVisibleCol)
+                return;
+            RowSlice? top = null, bottom = null;
+            for (int r = cell.Row; r <= lastRow; r++)
+            {
+                RowSlice slice;
+                if (sliceOf.TryGetValue(r, out slice))
+                {
+                    if (top == null)
+                        top = slice;
+                    bottom = slice;
+                }
+            }
+            if (top == null)
+                return;
+            // The visible part of the cell, and the whole cell as if it were not split.
+            double vx = x0 + colX[firstVisibleCol] - colX[group[0]];
+            double vy = y0 + top.Value.Y;
+            RectangleF visible = Rect(vx, vy, colX[lastVisibleCol + 1] - colX[firstVisibleCol], bottom.Value.Y + bottom.Value.Height - top.Value.Y);
+            double wx = vx - Sum(colW, cell.Col, firstVisibleCol - 1);
+            double wy = vy - top.Value.Offset - Sum(rowH, cell.Row, top.Value.Row - 1);
+            RectangleF whole = Rect(wx, wy, Sum(colW, cell.Col, lastCol), Sum(rowH, cell.Row, Math.Min(rowH.Length - 1, lastRow)));
+            RectangleF content = Rect(
+                cell.HorzSplitBehavior == CellSplitBehaviorEnum.Copy ? visible.X : whole.X,
+                cell.VertSplitBehavior == CellSplitBehaviorEnum.Copy ? visible.Y : whole.Y,
+                cell.HorzSplitBehavior == CellSplitBehaviorEnum.Copy ? visible.Width : whole.Width,
+                cell.VertSplitBehavior == CellSplitBehaviorEnum.Copy ? visible.Height : whole.Height);
+            RectangleF clip = RectangleF.Intersect(pageClip, visible);
+            Color back = cell.Style.BackColor;
+            if (back.A > 0)
+                page.Items.Add(new FillItem { Rect = visible, Color = back, Clip = clip });
+            if (cell.RenderObject != null)
+            {
+                RectangleF inner = Inner(cell.Style, content, cell.CellStyle);
+                Node node = new Siblings(this, new[] { cell.RenderObject }, inner.Width, inner.Height, StackingRulesEnum.BlockTopToBottom).Build(0, true);
+                Emit(node, inner.X, inner.Y, clip, page);
+            }
+            EmitCellLines(cell.Style, visible, pageClip, page);
         }
 
         // The lines around a cell: its borders where set, else the grid lines.

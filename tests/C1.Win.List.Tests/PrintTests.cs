@@ -169,7 +169,7 @@ namespace C1.Win.List.Tests
 
 		static int Jobs()
 		{
-			var p = Process.Start(new ProcessStartInfo("lpstat", "-W all -o") { RedirectStandardOutput = true, UseShellExecute = false });
+			var p = Process.Start(new ProcessStartInfo("lpstat", "-W completed -o") { RedirectStandardOutput = true, UseShellExecute = false });
 			string output = p.StandardOutput.ReadToEnd();
 			p.WaitForExit();
 			return output.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Length;

@@ -570,7 +570,7 @@ namespace C1.Win.List
             {
                 C1.C1PreviewClient.C1PrintDocument doc = CreatePrintDocument();
                 if (doc!=null)
-                    exportController.Print(doc);
+                    exportController.Print(doc, printerSettings);
                 CloseProgress();
             }
         }

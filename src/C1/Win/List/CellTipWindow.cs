@@ -24,6 +24,8 @@ namespace C1.Win.List
 		{
 			SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
 			Visible = false;
+			// A control without a parent gets its window only when asked for it (Mono).
+			CreateHandle();
 		}
 
 		/// <summary>

@@ -17,6 +17,10 @@ namespace C1.Win.List
 			_image = image;
 			_hotSpot = hotSpot;
 			SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
+			// A control without a parent gets its window only when asked for it (Mono), and is
+			// shown only when it turns from hidden to visible.
+			Visible = false;
+			CreateHandle();
 			ClientSize = image.Size;
 			PlaceAt(screenLocation);
 			Visible = true;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
+using System.Drawing.Printing;
 using C1.C1PreviewClient;
 using C1.Win.List.Localization;
 
@@ -105,12 +106,14 @@ namespace C1.Win.List
         }
 
         /// <summary>
-        /// Prints the document on the printer of the page settings (the default printer unless
-        /// another was chosen).
+        /// Prints the document with the given printer settings, or where they are null on the
+        /// printer of the page settings (the default printer unless another was chosen).
         /// </summary>
-        internal void Print(C1PrintDocument document)
+        internal void Print(C1PrintDocument document, PrinterSettings printerSettings)
         {
-            document.Print(printInfo.PageSettings == null ? null : printInfo.PageSettings.PrinterSettings);
+            if (printerSettings == null && printInfo.PageSettings != null)
+                printerSettings = printInfo.PageSettings.PrinterSettings;
+            document.Print(printerSettings);
         }
     }
 }

@@ -423,9 +423,9 @@ using C1.Win.List.Localization;
             {
                 e.StartRow--;
             }
-			// The span grows down while the next row shows the same text, bounded by
-			// RowCount.
-			while (e.EndRow < this.RowCount && this.IsSameValue(text, e.EndRow + 1, col))
+			// The span grows down while the next row shows the same text, bounded by the last
+			// row.
+			while (e.EndRow < this.RowCount - 1 && this.IsSameValue(text, e.EndRow + 1, col))
             {
                 e.EndRow++;
             }

@@ -78,13 +78,9 @@ namespace C1.Win.List.ListBase
         }
 
         /// <summary>
-        /// The control that keeps the focus while a cell tip is shown: the combo that hosts the
-        /// list, none for a list on its own.
+        /// The host control that keeps the focus while a cell tip is shown (none normally).
         /// </summary>
-        internal Control g
-        {
-            get { return Ctrl != this ? Ctrl : null; }
-        }
+        internal Control g;
 
         private void OnCellTipTimer(object sender, EventArgs e)
         {
@@ -172,7 +168,8 @@ namespace C1.Win.List.ListBase
         /// </summary>
         internal void LeaveEditMode()
         {
-            _cellTipTimer.Stop();
+            if (_tipTimer != null)
+                _tipTimer.Stop();
             HideCellTip();
             _splitter.UnlockView();
             foreach (View view in splits)

@@ -8,13 +8,8 @@ namespace C1.Win.List.Util
 	/// The horizontal scroll bar of a split: a scroll bar control on the list that scrolls the
 	/// split's columns.
 	/// </summary>
-	public class HBar
+	public class HBar : ScrollBarWrapper
 	{
-		private View view;
-		private Bar bar;
-		private bool shown;
-		private ScrollBarStyleEnum style = ScrollBarStyleEnum.Automatic;
-
 		/// <summary>
 		/// Whether the split needs the bar; the view shows or hides it through c(bool).
 		/// </summary>
@@ -31,48 +26,17 @@ namespace C1.Win.List.Util
 			internal bool _mouseLeaveAllowed;
 		}
 
-		internal HBar(View view)
+		internal HBar(View view) : base(view, new Bar { Height = SystemInformation.HorizontalScrollBarHeight })
 		{
-			this.view = view;
-			this.bar = new Bar();
-			this.bar.Visible = false;
-			this.bar.Height = SystemInformation.HorizontalScrollBarHeight;
-			this.bar.Scroll += new ScrollEventHandler(this.OnScroll);
 		}
 
-		private void OnScroll(object sender, ScrollEventArgs e)
+		internal override void OnScroll(object sender, ScrollEventArgs e)
 		{
 			this.view.HandleHScroll(e);
 		}
 
-		internal Bar f { get { return this.bar; } }
-		internal Bar InnerCtrl { get { return this.bar; } }
-
-		/// <summary>
-		/// Shows or hides the bar.
-		/// </summary>
-		internal void c(bool show)
-		{
-			this.shown = show;
-			this.bar.Visible = show;
-		}
-
-		internal void Dispose(bool disposing)
-		{
-			if (disposing)
-			{
-				this.bar.Scroll -= new ScrollEventHandler(this.OnScroll);
-				this.bar.Dispose();
-			}
-		}
-
-		/// <summary>
-		/// Gets whether the scroll bar is shown.
-		/// </summary>
-		public bool Visible
-		{
-			get { return this.shown; }
-		}
+		internal Bar f { get { return (Bar)this.bar; } }
+		internal Bar InnerCtrl { get { return (Bar)this.bar; } }
 
 		/// <summary>
 		/// Gets or sets the height of the scroll bar.
@@ -85,36 +49,9 @@ namespace C1.Win.List.Util
 				if (this.bar.Height != value)
 				{
 					this.bar.Height = value;
-					this.view.RecalcLayout();
-					this.view.InvalidateGrid();
+					this.Relayout();
 				}
 			}
-		}
-
-		/// <summary>
-		/// Gets or sets when the scroll bar is shown.
-		/// </summary>
-		public ScrollBarStyleEnum Style
-		{
-			get { return this.style; }
-			set
-			{
-				if (this.style != value)
-				{
-					this.style = value;
-					this.view.RecalcLayout();
-					this.view.InvalidateGrid();
-				}
-			}
-		}
-
-		/// <summary>
-		/// Gets or sets the largest scroll position.
-		/// </summary>
-		internal int Maximum
-		{
-			get { return this.bar.Maximum; }
-			set { this.bar.Maximum = value; }
 		}
 
 		// maximum, minimum, large change, small change and value
@@ -122,17 +59,12 @@ namespace C1.Win.List.Util
 		internal int k { get { return this.bar.Minimum; } set { this.bar.Minimum = value; } }
 		internal int l { get { return this.bar.LargeChange; } set { this.bar.LargeChange = value; } }
 		internal int m { get { return this.bar.SmallChange; } set { this.bar.SmallChange = value; } }
-
-		internal int n
-		{
-			get { return this.bar.Value; }
-			set { this.bar.Value = System.Math.Max(this.bar.Minimum, System.Math.Min(this.bar.Maximum, value)); }
-		}
+		internal int n { get { return this.Value; } set { this.Value = value; } }
 
 		// width and location of the bar
 		internal int g { get { return this.bar.Width; } set { this.bar.Width = value; } }
-		internal Point i { get { return this.bar.Location; } set { this.bar.Location = value; } }
+		internal Point i { get { return this.Location; } set { this.Location = value; } }
 		internal int BarWidth { get { return this.bar.Width; } }
-		internal Point BarOrigin { get { return this.bar.Location; } }
+		internal Point BarOrigin { get { return this.Location; } }
 	}
 }
