@@ -14,6 +14,12 @@ namespace C1.Win.List.Tests
 		sealed class KeyList : C1List
 		{
 			public void Press(char c) => OnKeyPress(new KeyPressEventArgs(c));
+			public void ClickAt(int x, int y)
+			{
+				var e = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+				OnMouseDown(e);
+				OnMouseUp(e);
+			}
 		}
 
 		static DataTable Tasks()
@@ -40,7 +46,7 @@ namespace C1.Win.List.Tests
 		}
 
 		[Fact]
-		public void ValueItemsTranslateAndSpaceTogglesTheCheckBox()
+		public void ValueItemsTranslateAndSpaceOrAClickTogglesTheCheckBox()
 		{
 			var list = new KeyList { Size = new Size(330, 200) };
 			using (var ui = new TestUi(list))
@@ -75,6 +81,8 @@ namespace C1.Win.List.Tests
 					int off = DarkPixels(bmp, x, x + w, list.RowTop(1), list.RowTop(2));
 					Assert.True(on > off, $"checked {on}, unchecked {off}");
 				}
+				list.ClickAt(x + 6, list.RowTop(1) + 6);		// on the box of row 1
+				Assert.Equal("Y", t.Rows[1]["Done"]);
 
 				var task = list.Columns["Task"].ValueItems;                // cycling moves to the next item,
 				task.Values.Add(new ValueItem("Paint", "Paint"));          // after the last back to the first

@@ -162,11 +162,11 @@ namespace C1.Win.List.Tests
 		public class Fetcher
 		{
 			public object Control;
-			public int Visible = -1;
+			public int Visible = -1, Scrolled;
 			public void SetBoundControl(object control, string tabName) => Control = control;
 			public int GetVirtualSegmentSize() => 50;
 			public void SetVisibleRowCount(int count, string visibilityTag) => Visible = count;
-			public void BoundControlScrolled() { }
+			public void BoundControlScrolled() => Scrolled++;
 		}
 
 		public class FetchingTable : DataTable
@@ -176,7 +176,7 @@ namespace C1.Win.List.Tests
 		}
 
 		[Fact]
-		public void ALateBoundSourceIsToldOfTheListAndItsVisibleRows()
+		public void ALateBoundSourceIsToldOfTheListItsVisibleRowsAndItsScrolling()
 		{
 			var t = new FetchingTable();
 			t.Columns.Add("Name");
@@ -193,6 +193,8 @@ namespace C1.Win.List.Tests
 				ui.Pump();
 				Assert.Equal(list.VisibleRows, t.Fetcher.Visible);
 				Assert.True(t.Fetcher.Visible < shown);
+				list.TopIndex = 10;
+				Assert.Equal(1, t.Fetcher.Scrolled);
 				list.DataSource = null;
 				Assert.Null(t.Fetcher.Control);
 			}

@@ -127,6 +127,7 @@ namespace C1.Win.List.Tests
 				list.DragFrom(5, edge, 5, edge + 10);
 				Assert.Equal(1, rowsResized);
 				Assert.Equal(edge + 10 - top, list.ItemHeight);
+				Assert.Empty(list.SelectedIndices);
 
 				list.SelectionMode = SelectionModeEnum.One;
 				list.HotTracking = true;

@@ -266,7 +266,8 @@ namespace C1.Win.List
                 return;
             Point pt = new Point(e.X, e.Y);
             ListBoxView view = _splitter.GetViewAt(pt) as ListBoxView;
-            if (view == null)
+            // A press that started a resize or a column move selects nothing.
+            if (view == null || view.dragState != DragState.None)
                 return;
             int row, col;
             if (!view.HitTestAll(pt, out row, out col))

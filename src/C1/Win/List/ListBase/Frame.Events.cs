@@ -140,7 +140,7 @@ namespace C1.Win.List.ListBase
         internal void dd(CancelEventArgs e) { OnScroll1(e); }
         internal void df(CancelEventArgs e) { OnSelChange(e); }
         internal void dj(EventArgs e) { OnSelectionChanged(e); }
-        internal void dq(SplitEventArgs e) { OnTopIndexChange(e); }
+        internal void dq(SplitEventArgs e) { NotifyScrolled(); OnTopIndexChange(e); }
         internal void dr(SplitEventArgs e) { OnLeftColChange(e); }
         internal void du(FetchCellStyleEventArgs e) { OnFetchCellStyle(e); }
         internal void dv(FetchRowStyleEventArgs e) { OnFetchRowStyle(e); }

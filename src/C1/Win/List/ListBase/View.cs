@@ -4465,6 +4465,13 @@ namespace C1.Win.List.ListBase
 
 		private void OnCellMouseDown(System.Drawing.Point a, int b, int c)
 		{
+			// A press on a cell that shows its value items as a check box or radio buttons, or
+			// cycles them, makes the cell current and edits it.
+			ValueItems items = this.displayColumns[c].dataColumn.ValueItems;
+			if (items.Presentation == PresentationEnum.None && !items.CycleOnClick)
+				return;
+			this.setCurrentCell(b, c);
+			this.HandleValueItemClick(a);
 		}
 
 		// extends the selection to the cell under the point while dragging
