@@ -101,6 +101,11 @@ namespace C1.Win.List.Tests
 				Assert.Equal("From the dialog", list.PrintInfo.PageHeader);
 				using (WhenShown<PrintOptionsForm>(f => f.CancelButton.PerformClick()))
 					Assert.Null(PreviewPages(list));
+				// The form is found by its class name, which must name a PrintOptionsForm.
+				list.PrintInfo.PrintOptionsFormClassName = "No.Such.Form";
+				Assert.Throws<ArgumentException>(() => list.PrintInfo.PrintPreview());
+				list.PrintInfo.PrintOptionsFormClassName = typeof(Form).FullName;
+				Assert.Throws<ArgumentException>(() => list.PrintInfo.PrintPreview());
 			}
 		}
 
