@@ -167,24 +167,12 @@ internal class SerializationReader : ObjectReaderContext, IDisposable
 
     public Color[] ReadColorArray()
     {
-        int n = ReadCount();
-        if (n < 0)
-            return null;
-        Color[] a = new Color[n];
-        for (int i = 0; i < n; i++)
-            a[i] = ReadColor();
-        return a;
+        return ReadArray(ReadColor);
     }
 
     public float[] ReadFloatArray()
     {
-        int n = ReadCount();
-        if (n < 0)
-            return null;
-        float[] a = new float[n];
-        for (int i = 0; i < n; i++)
-            a[i] = input.ReadSingle();
-        return a;
+        return ReadArray(ReadSingle);
     }
 
     public float[] ReadMatrixElements()

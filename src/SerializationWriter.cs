@@ -82,26 +82,26 @@ internal abstract class SerializationWriter : ObjectReaderContext, IDisposable
         WriteInt32(count);
     }
 
-    /// <summary>
-    /// Arrays are written as their length (-1 for null) followed by the items.
-    /// </summary>
     public void WriteColorArray(Color[] value)
     {
-        WriteCount(value == null ? -1 : value.Length);
-        if (value != null)
-        {
-            foreach (Color c in value)
-                WriteColor(c);
-        }
+        WriteArray(value, WriteColor);
     }
 
     public void WriteFloatArray(float[] value)
     {
+        WriteArray(value, WriteSingle);
+    }
+
+    /// <summary>
+    /// Arrays are written as their length (-1 for null) followed by the items.
+    /// </summary>
+    private void WriteArray<T>(T[] value, Action<T> writeItem)
+    {
         WriteCount(value == null ? -1 : value.Length);
         if (value != null)
         {
-            foreach (float f in value)
-                WriteSingle(f);
+            foreach (T item in value)
+                writeItem(item);
         }
     }
 
@@ -137,32 +137,17 @@ internal abstract class SerializationWriter : ObjectReaderContext, IDisposable
 
     internal void bw(char[] value)
     {
-        WriteCount(value == null ? -1 : value.Length);
-        if (value != null)
-        {
-            foreach (char c in value)
-                WriteChar(c);
-        }
+        WriteArray(value, WriteChar);
     }
 
     internal void bl(int[] value)
     {
-        WriteCount(value == null ? -1 : value.Length);
-        if (value != null)
-        {
-            foreach (int i in value)
-                WriteInt32(i);
-        }
+        WriteArray(value, WriteInt32);
     }
 
     internal void bm(string[] value)
     {
-        WriteCount(value == null ? -1 : value.Length);
-        if (value != null)
-        {
-            foreach (string s in value)
-                WriteString(s);
-        }
+        WriteArray(value, WriteString);
     }
 
     internal void bo(float[] value)
@@ -172,12 +157,7 @@ internal abstract class SerializationWriter : ObjectReaderContext, IDisposable
 
     internal void bp(double[] value)
     {
-        WriteCount(value == null ? -1 : value.Length);
-        if (value != null)
-        {
-            foreach (double d in value)
-                WriteDouble(d);
-        }
+        WriteArray(value, WriteDouble);
     }
 
     internal void bq(Color[] value)
@@ -197,45 +177,26 @@ internal abstract class SerializationWriter : ObjectReaderContext, IDisposable
 
     internal void bv(byte[] value)
     {
-        WriteCount(value == null ? -1 : value.Length);
-        if (value != null)
-        {
-            foreach (byte b in value)
-                WriteByte(b);
-        }
+        WriteArray(value, WriteByte);
     }
 
     internal void bj(Unit[] value)
     {
-        WriteCount(value == null ? -1 : value.Length);
-        if (value != null)
-        {
-            foreach (Unit u in value)
-                WriteLength(u.AsUnit);
-        }
+        WriteArray(value, u => WriteLength(u.AsUnit));
     }
 
     internal void bj(UnitPoint[] value)
     {
-        WriteCount(value == null ? -1 : value.Length);
-        if (value != null)
+        WriteArray(value, p =>
         {
-            foreach (UnitPoint p in value)
-            {
-                WriteLength(p.X.AsUnit);
-                WriteLength(p.Y.AsUnit);
-            }
-        }
+            WriteLength(p.X.AsUnit);
+            WriteLength(p.Y.AsUnit);
+        });
     }
 
     internal void bj(object[] value)
     {
-        WriteCount(value == null ? -1 : value.Length);
-        if (value != null)
-        {
-            foreach (object o in value)
-                WriteObject(o, false, true);
-        }
+        WriteArray(value, o => WriteObject(o, false, true));
     }
 }
 

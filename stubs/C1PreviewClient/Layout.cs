@@ -508,7 +508,7 @@ namespace C1.C1PreviewClient
                 page.Items.Add(new FillItem { Rect = box, Color = back, Clip = clip });
             if (style.BackgroundImage != null)
                 EmitImage(style.BackgroundImage, style.BackgroundImageAlign, box, clip, page);
-            LineDefs borders = style.Borders;
+            StyleSides<LineDef> borders = style.Borders;
             for (int side = 0; side < 4; side++)
                 EmitLine(borders[side], box, side, containerClip, page);
         }
@@ -967,7 +967,7 @@ namespace C1.C1PreviewClient
         // The lines around a cell: its borders where set, else the grid lines.
         private void EmitCellLines(Style style, RectangleF rect, RectangleF clip, DocPage page)
         {
-            LineDefs borders = style.Borders, grid = style.GridLines;
+            StyleSides<LineDef> borders = style.Borders, grid = style.GridLines;
             for (int side = 0; side < 4; side++)
                 EmitLine(borders.IsSet(side) ? borders[side] : grid[side], rect, side, clip, page);
         }

@@ -109,13 +109,28 @@ namespace C1.C1PreviewClient
     }
 
     /// <summary>
-    /// A column or a row of a table.
+    /// A column or a row of a table: its size (a column's width, a row's height) and how it
+    /// behaves at page breaks.
     /// </summary>
     internal abstract class TableVector : IC1NativeSerializable
     {
-        public abstract void Serialize(SerializationWriter s);
+        protected Unit size;
+        protected long behavior;
 
-        public abstract void Deserialize(SerializationReader s, int field);
+        public void Serialize(SerializationWriter s)
+        {
+            RenderObject.WriteUnit(s, 1, size);
+            s.WriteInt32(2);
+            s.WriteEnum(behavior);
+        }
+
+        public void Deserialize(SerializationReader s, int field)
+        {
+            if (field == 1)
+                size = new Unit(s.ReadLength());
+            else
+                behavior = s.ReadEnum();
+        }
     }
 
     internal class TableCol : TableVector
@@ -124,23 +139,16 @@ namespace C1.C1PreviewClient
         /// An absolute width, or a percentage of the table's own width; unset: an equal share of
         /// the width left (fixed-width table) or the content's width (auto-width table).
         /// </summary>
-        public Unit Width { get; set; }
-
-        public PageBreakBehaviorEnum PageBreakBehavior { get; set; }
-
-        public override void Serialize(SerializationWriter s)
+        public Unit Width
         {
-            RenderObject.WriteUnit(s, 1, Width);
-            s.WriteInt32(2);
-            s.WriteEnum((long)PageBreakBehavior);
+            get { return size; }
+            set { size = value; }
         }
 
-        public override void Deserialize(SerializationReader s, int field)
+        public PageBreakBehaviorEnum PageBreakBehavior
         {
-            if (field == 1)
-                Width = new Unit(s.ReadLength());
-            else
-                PageBreakBehavior = (PageBreakBehaviorEnum)s.ReadEnum();
+            get { return (PageBreakBehaviorEnum)behavior; }
+            set { behavior = (long)value; }
         }
     }
 
@@ -149,26 +157,19 @@ namespace C1.C1PreviewClient
         /// <summary>
         /// An absolute height; unset or auto: the height of the highest cell.
         /// </summary>
-        public Unit Height { get; set; }
+        public Unit Height
+        {
+            get { return size; }
+            set { size = value; }
+        }
 
         /// <summary>
         /// Whether the row may be split between pages.
         /// </summary>
-        public SplitBehaviorEnum SplitBehavior { get; set; }
-
-        public override void Serialize(SerializationWriter s)
+        public SplitBehaviorEnum SplitBehavior
         {
-            RenderObject.WriteUnit(s, 1, Height);
-            s.WriteInt32(2);
-            s.WriteEnum((long)SplitBehavior);
-        }
-
-        public override void Deserialize(SerializationReader s, int field)
-        {
-            if (field == 1)
-                Height = new Unit(s.ReadLength());
-            else
-                SplitBehavior = (SplitBehaviorEnum)s.ReadEnum();
+            get { return (SplitBehaviorEnum)behavior; }
+            set { behavior = (long)value; }
         }
     }
 

@@ -61,7 +61,7 @@ namespace C1.C1PreviewClient
 
         private static bool IsAmbient(Key key)
         {
-            return key <= Key.ImageAlign || (key >= Key.GridLeft && key <= Key.GridBottom);
+            return (key <= Key.ImageAlign && key != Key.BackColor) || (key >= Key.GridLeft && key <= Key.GridBottom);
         }
 
         private bool TryGet(Key key, out object value)
@@ -158,22 +158,22 @@ namespace C1.C1PreviewClient
         /// <summary>
         /// The lines between table cells.
         /// </summary>
-        public LineDefs GridLines
+        public StyleSides<LineDef> GridLines
         {
-            get { return new LineDefs(this, Key.GridLeft); }
+            get { return new StyleSides<LineDef>(this, Key.GridLeft); }
         }
 
         /// <summary>
         /// The lines around the object.
         /// </summary>
-        public LineDefs Borders
+        public StyleSides<LineDef> Borders
         {
-            get { return new LineDefs(this, Key.BorderLeft); }
+            get { return new StyleSides<LineDef>(this, Key.BorderLeft); }
         }
 
-        public Spacing Padding
+        public StyleSides<Unit> Padding
         {
-            get { return new Spacing(this, Key.PaddingLeft); }
+            get { return new StyleSides<Unit>(this, Key.PaddingLeft); }
         }
 
         /// <summary>
@@ -212,38 +212,33 @@ namespace C1.C1PreviewClient
     }
 
     /// <summary>
-    /// The four lines of a style (left, top, right, bottom), set one by one or all at once.
+    /// Four values of a style, one a side (left, top, right, bottom), set one by one or all at once.
     /// </summary>
-    internal class LineDefs
+    internal class StyleSides<T>
     {
         private readonly Style style;
         private readonly Style.Key left;
 
-        internal LineDefs(Style style, Style.Key left)
+        internal StyleSides(Style style, Style.Key left)
         {
             this.style = style;
             this.left = left;
         }
 
-        private LineDef Get(int side)
-        {
-            return (LineDef)style.Get(left + side);
-        }
-
-        private void Set(int side, LineDef value)
+        private void Set(int side, T value)
         {
             style.Set(left + side, value);
         }
 
-        public LineDef Left { get { return Get(0); } set { Set(0, value); } }
-        public LineDef Top { get { return Get(1); } set { Set(1, value); } }
-        public LineDef Right { get { return Get(2); } set { Set(2, value); } }
-        public LineDef Bottom { get { return Get(3); } set { Set(3, value); } }
+        public T Left { get { return this[0]; } set { Set(0, value); } }
+        public T Top { get { return this[1]; } set { Set(1, value); } }
+        public T Right { get { return this[2]; } set { Set(2, value); } }
+        public T Bottom { get { return this[3]; } set { Set(3, value); } }
 
         /// <summary>
-        /// Sets all four lines; reads the left one.
+        /// Sets all four values; reads the left one.
         /// </summary>
-        public LineDef All
+        public T All
         {
             get { return Left; }
             set
@@ -254,60 +249,17 @@ namespace C1.C1PreviewClient
         }
 
         /// <summary>
-        /// True when the line of the side (0 left, 1 top, 2 right, 3 bottom) is set in the style or
-        /// a style it is based on.
+        /// True when the value of the side (0 left, 1 top, 2 right, 3 bottom) is set in the style
+        /// or a style it is based on.
         /// </summary>
         internal bool IsSet(int side)
         {
             return style.IsSet(left + side);
         }
 
-        internal LineDef this[int side]
+        internal T this[int side]
         {
-            get { return Get(side); }
-        }
-    }
-
-    /// <summary>
-    /// The four padding lengths of a style.
-    /// </summary>
-    internal class Spacing
-    {
-        private readonly Style style;
-        private readonly Style.Key left;
-
-        internal Spacing(Style style, Style.Key left)
-        {
-            this.style = style;
-            this.left = left;
-        }
-
-        private Unit Get(int side)
-        {
-            return (Unit)style.Get(left + side);
-        }
-
-        private void Set(int side, Unit value)
-        {
-            style.Set(left + side, value);
-        }
-
-        public Unit Left { get { return Get(0); } set { Set(0, value); } }
-        public Unit Top { get { return Get(1); } set { Set(1, value); } }
-        public Unit Right { get { return Get(2); } set { Set(2, value); } }
-        public Unit Bottom { get { return Get(3); } set { Set(3, value); } }
-
-        /// <summary>
-        /// Sets all four lengths; reads the left one.
-        /// </summary>
-        public Unit All
-        {
-            get { return Left; }
-            set
-            {
-                for (int side = 0; side < 4; side++)
-                    Set(side, value);
-            }
+            get { return (T)style.Get(left + side); }
         }
     }
 

@@ -8,9 +8,13 @@ namespace C1.Data
 	/// </summary>
 	public interface IC1DataSource
 	{
+		/// <summary>Tells the source which control (null: none) shows the named table.</summary>
 		void SetBoundControl(object control, string tabName);
+		/// <summary>Returns the number of rows the source fetches at a time.</summary>
 		int GetVirtualSegmentSize();
+		/// <summary>Tells the source how many rows the bound control shows.</summary>
 		void SetVisibleRowCount(int count, string visibilityTag);
+		/// <summary>Tells the source that the bound control has scrolled.</summary>
 		void BoundControlScrolled();
 	}
 
@@ -19,8 +23,11 @@ namespace C1.Data
 	/// </summary>
 	public interface IC1ComplexBoundControl
 	{
+		/// <summary>Returns the first row the control shows.</summary>
 		int GetFirstVisibleRow();
+		/// <summary>Returns the number of rows the control shows.</summary>
 		int GetVisibleRowCount();
+		/// <summary>Scrolls the control to a row.</summary>
 		void ScrollToRow(int row, int count);
 	}
 
@@ -29,8 +36,11 @@ namespace C1.Data
 	/// </summary>
 	public interface IC1DataView
 	{
+		/// <summary>Shows only the rows that match the filter.</summary>
 		void SetRowFilter(string filter);
+		/// <summary>Sorts the rows by the given order.</summary>
 		void SetSort(string order);
+		/// <summary>Reads the rows again.</summary>
 		void Refresh();
 	}
 }

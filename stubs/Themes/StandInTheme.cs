@@ -19,31 +19,49 @@ namespace C1.Win.Themes
 		/// </summary>
 		public Dictionary<string, object> Values { get; } = new Dictionary<string, object>();
 
+		/// <summary>
+		/// Returns whether the theme holds a value under the path.
+		/// </summary>
 		public bool HasValue(string path)
 		{
 			return Values.ContainsKey(path);
 		}
 
+		/// <summary>
+		/// Returns the colour under the path.
+		/// </summary>
 		public Color GetColor(string path)
 		{
 			return (Color)Values[path];
 		}
 
+		/// <summary>
+		/// Returns the number under the path.
+		/// </summary>
 		public int GetInt(string path)
 		{
 			return (int)Values[path];
 		}
 
+		/// <summary>
+		/// Returns the font under the path.
+		/// </summary>
 		public Font GetFont(string path)
 		{
 			return (Font)Values[path];
 		}
 
+		/// <summary>
+		/// Returns the image under the path.
+		/// </summary>
 		public Image GetImage(string path)
 		{
 			return (Image)Values[path];
 		}
 
+		/// <summary>
+		/// Returns the widths of the four sides under the path.
+		/// </summary>
 		public Padding GetThickness(string path)
 		{
 			return (Padding)Values[path];

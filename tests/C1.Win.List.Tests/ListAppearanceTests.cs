@@ -125,6 +125,40 @@ namespace C1.Win.List.Tests
 				OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
 				OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
 			}
+			public void Hover(Point p) => OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
+		}
+
+		[Fact]
+		public void DraggingTheSplitBoxCreatesASplitAndTheBarResizesIt()
+		{
+			var list = new DragList { Size = new Size(400, 260), DataSource = People(30) };
+			using (var ui = new TestUi(list))
+			{
+				ui.Pump();
+				Rectangle box = list.Splits[0].VerticalSplitBoxRect;
+				var grab = new Point(box.X + box.Width / 2, box.Y + box.Height / 2);
+				list.Drag(grab, new Point(grab.X, 120));      // no split box while splits are not allowed
+				Assert.Equal(1, list.Splits.Count);
+
+				list.AllowVerticalSplit = true;
+				ui.Pump();
+				list.Drag(grab, new Point(grab.X, 120));
+				ui.Pump();
+				Assert.Equal(2, list.Splits.Count);
+				Rectangle a = list.Splits[0, 0].ClientRect, b = list.Splits[1, 0].ClientRect;
+				Assert.InRange(a.Bottom, 115, 120);
+				Assert.Equal(a.Bottom + 5, b.Y);
+				Assert.Equal(list.ClientSize.Height, b.Bottom);
+
+				var bar = new Point(200, a.Bottom + 2);
+				list.Hover(bar);
+				Assert.Equal(Cursors.HSplit, list.Cursor);
+				list.Drag(bar, new Point(200, 180));
+				ui.Pump();
+				Assert.InRange(list.Splits[0, 0].ClientRect.Bottom, 175, 180);
+				Assert.Equal(list.ClientSize.Height, list.Splits[1, 0].ClientRect.Bottom);
+				Assert.Equal(2, list.Splits.Count);
+			}
 		}
 
 		[Fact]

@@ -31,7 +31,6 @@ namespace C1.Util.Win
 
 		private const int WM_COPY = 0x0301;
 		private const int WM_UNDO = 0x0304;
-		private const int WM_SYSCOMMAND = 0x0112;
 		private const int SC_CLOSE = 0xF060;
 		private const int GWL_HWNDPARENT = -8;
 
@@ -163,7 +162,7 @@ namespace C1.Util.Win
 				}
 			}
 			// Mono's forms ignore SC_CLOSE.
-			if (msg == WM_SYSCOMMAND && wParam.ToInt64() == SC_CLOSE && control is Form)
+			if (msg == Const.WM_SYSCOMMAND && wParam.ToInt64() == SC_CLOSE && control is Form)
 			{
 				((Form)control).Close();
 				return IntPtr.Zero;

@@ -221,6 +221,13 @@ namespace C1.Win.List
 			return Caption;
 		}
 
+		// the column is looked up by its field name or its caption, in any case
+		internal bool IsNamed(string name)
+		{
+			return string.Compare(dataField, name, true, System.Globalization.CultureInfo.InvariantCulture) == 0
+				|| string.Compare(Caption, name, true, System.Globalization.CultureInfo.InvariantCulture) == 0;
+		}
+
 		// repaints the list that shows the column
 		internal void Changed()
 		{

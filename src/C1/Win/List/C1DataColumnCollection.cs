@@ -33,8 +33,7 @@ namespace C1.Win.List
 			{
 				foreach (C1DataColumn col in InnerList)
 				{
-					if (string.Compare(col.DataField, name, true, System.Globalization.CultureInfo.InvariantCulture) == 0
-						|| string.Compare(col.Caption, name, true, System.Globalization.CultureInfo.InvariantCulture) == 0)
+					if (col.IsNamed(name))
 						return col;
 				}
 				return null;
@@ -73,12 +72,18 @@ namespace C1.Win.List
 			return InnerList.IndexOf(column);
 		}
 
+		/// <summary>
+		/// Accepts only <see cref="C1DataColumn"/> objects.
+		/// </summary>
 		protected override void OnValidate(object value)
 		{
 			if (!(value is C1DataColumn))
 				throw new ArgumentException("C1DataColumn expected", "value");
 		}
 
+		/// <summary>
+		/// Joins an added column to the list and gives every split a display column for it.
+		/// </summary>
 		protected override void OnInsertComplete(int index, object value)
 		{
 			C1DataColumn col = (C1DataColumn)value;
@@ -88,11 +93,17 @@ namespace C1.Win.List
 				owner._splitter.ForwardColumnRemoved(col);
 		}
 
+		/// <summary>
+		/// Takes a removed column out of the splits and the column selection.
+		/// </summary>
 		protected override void OnRemoveComplete(int index, object value)
 		{
 			Detach((C1DataColumn)value);
 		}
 
+		/// <summary>
+		/// Takes every column out of the splits and the column selection.
+		/// </summary>
 		protected override void OnClear()
 		{
 			foreach (C1DataColumn col in InnerList)

@@ -43,8 +43,7 @@ namespace C1.Win.List
 			{
 				foreach (C1DisplayColumn dc in InnerList)
 				{
-					if (dc.dataColumn != null && (string.Compare(dc.dataColumn.DataField, name, true, System.Globalization.CultureInfo.InvariantCulture) == 0
-						|| string.Compare(dc.dataColumn.Caption, name, true, System.Globalization.CultureInfo.InvariantCulture) == 0))
+					if (dc.dataColumn != null && dc.dataColumn.IsNamed(name))
 						return dc;
 				}
 				return null;
@@ -101,12 +100,18 @@ namespace C1.Win.List
 			return List.Add(column);
 		}
 
+		/// <summary>
+		/// Accepts only <see cref="C1DisplayColumn"/> objects.
+		/// </summary>
 		protected override void OnValidate(object value)
 		{
 			if (!(value is C1DisplayColumn))
 				throw new ArgumentException("C1DisplayColumn expected", "value");
 		}
 
+		/// <summary>
+		/// Tells the split that its display columns were cleared.
+		/// </summary>
 		protected override void OnClearComplete()
 		{
 			owner.displayCollectionClearedComplete(this);

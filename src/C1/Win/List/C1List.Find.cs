@@ -92,7 +92,7 @@ namespace C1.Win.List
         [C1Description("C1List.FindString2", "Finds the first row index after startIndex such that the cell text starts with string s in the column specified by the DisplayMember property.")]
         public int FindString(string s, int startIndex)
         {
-            return FindRow(s, startIndex, MatchColumn(MatchColEnum.DisplayMember), false, true);
+            return FindRow(s, startIndex, MatchColumn(), false, true);
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace C1.Win.List
         [C1Description("C1List.FindStringExact3", "Finds the first row index after startIndex such that the cell text is exactly same with string s in the column specified by the DisplayMember property.")]
         public int FindStringExact(string s, int startIndex)
         {
-            return FindRow(s, startIndex, MatchColumn(MatchColEnum.DisplayMember), true, true);
+            return FindRow(s, startIndex, MatchColumn(), true, true);
         }
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace C1.Win.List
         /// </summary>
         internal int l(string text, MatchColEnum col, MatchCompareEnum compare, bool afterSelected, bool ignoreCase)
         {
-            return FindRow(text, afterSelected ? SelectedIndex : -1, MatchColumn(col), compare == MatchCompareEnum.Equal, ignoreCase);
+            return FindRow(text, afterSelected ? SelectedIndex : -1, MatchColumn(), compare == MatchCompareEnum.Equal, ignoreCase);
         }
 
         /// <summary>
@@ -191,10 +191,10 @@ namespace C1.Win.List
         }
 
         /// <summary>
-        /// The column a search setting names: DisplayMember's column, or the first one when
-        /// DisplayMember is empty.
+        /// The column that MatchCol names (DisplayMember, its only value): DisplayMember's column,
+        /// or the first one when DisplayMember is empty.
         /// </summary>
-        private int MatchColumn(MatchColEnum col)
+        private int MatchColumn()
         {
             if (DisplayMember.Length == 0)
                 return 0;
@@ -260,7 +260,7 @@ namespace C1.Win.List
             _lastTypedKey = now;
             _typedText += c;
             int start = _typedText.Length == 1 ? SelectedIndex : Math.Max(SelectedIndex - 1, -1);
-            return FindRow(_typedText, start, MatchColumn(_matchCol), _matchCompare == MatchCompareEnum.Equal, true);
+            return FindRow(_typedText, start, MatchColumn(), _matchCompare == MatchCompareEnum.Equal, true);
         }
 
         #endregion

@@ -442,9 +442,11 @@ namespace C1.Win.List
             BackgroundStyle back = tu.GetBackgroundBrush(path + "Background", null);
             if (back != null)
             {
-                SolidBrush brush = back.fi(new Rectangle(0, 0, 1, 1)) as SolidBrush;
-                if (brush != null)
-                    style.BackColor = brush.Color;
+                using (Brush brush = back.fi(new Rectangle(0, 0, 1, 1)))
+                {
+                    if (brush is SolidBrush)
+                        style.BackColor = ((SolidBrush)brush).Color;
+                }
             }
             if (tu.HasValue(path + "ForeColor"))
                 style.ForeColor = tu.GetColor(path + "ForeColor");

@@ -81,14 +81,6 @@ namespace C1.Win.List
         }
 
         /// <summary>
-        /// The index of the page shown.
-        /// </summary>
-        internal int CurrentPage
-        {
-            get { return page; }
-        }
-
-        /// <summary>
         /// Shows the page (the index is kept within the pages).
         /// </summary>
         internal void ShowPage(int index)

@@ -55,23 +55,8 @@ namespace C1.Win.List
 		/// </summary>
 		internal void d(Graphics g, Rectangle r, AppearanceState state)
 		{
-			VisualStyleElement element;
-			switch (state)
-			{
-				case AppearanceState.b:
-					element = VisualStyleElement.ComboBox.DropDownButton.Hot;
-					break;
-				case AppearanceState.c:
-					element = VisualStyleElement.ComboBox.DropDownButton.Pressed;
-					break;
-				case AppearanceState.d:
-					element = VisualStyleElement.ComboBox.DropDownButton.Disabled;
-					break;
-				default:
-					element = VisualStyleElement.ComboBox.DropDownButton.Normal;
-					break;
-			}
-			Renderer(element).DrawBackground(g, r);
+			DrawState(g, r, state, VisualStyleElement.ComboBox.DropDownButton.Normal, VisualStyleElement.ComboBox.DropDownButton.Hot,
+				VisualStyleElement.ComboBox.DropDownButton.Pressed, VisualStyleElement.ComboBox.DropDownButton.Disabled);
 		}
 
 		/// <summary>
@@ -79,23 +64,8 @@ namespace C1.Win.List
 		/// </summary>
 		internal void c(Graphics g, Rectangle r, AppearanceState state)
 		{
-			VisualStyleElement element;
-			switch (state)
-			{
-				case AppearanceState.b:
-					element = VisualStyleElement.Button.PushButton.Hot;
-					break;
-				case AppearanceState.c:
-					element = VisualStyleElement.Button.PushButton.Pressed;
-					break;
-				case AppearanceState.d:
-					element = VisualStyleElement.Button.PushButton.Disabled;
-					break;
-				default:
-					element = VisualStyleElement.Button.PushButton.Normal;
-					break;
-			}
-			Renderer(element).DrawBackground(g, r);
+			DrawState(g, r, state, VisualStyleElement.Button.PushButton.Normal, VisualStyleElement.Button.PushButton.Hot,
+				VisualStyleElement.Button.PushButton.Pressed, VisualStyleElement.Button.PushButton.Disabled);
 		}
 
 		/// <summary>
@@ -103,19 +73,16 @@ namespace C1.Win.List
 		/// </summary>
 		internal void FillBackground(Graphics g, Rectangle r, AppearanceState state)
 		{
-			VisualStyleElement element;
-			switch (state)
-			{
-				case AppearanceState.Hot:
-					element = VisualStyleElement.ListView.Item.Hot;
-					break;
-				case AppearanceState.Pressed:
-					element = VisualStyleElement.ListView.Item.Selected;
-					break;
-				default:
-					element = VisualStyleElement.ListView.Item.Normal;
-					break;
-			}
+			DrawState(g, r, state, VisualStyleElement.ListView.Item.Normal, VisualStyleElement.ListView.Item.Hot,
+				VisualStyleElement.ListView.Item.Selected, VisualStyleElement.ListView.Item.Normal);
+		}
+
+		// draws the part of the element that belongs to the state
+		private void DrawState(Graphics g, Rectangle r, AppearanceState state, VisualStyleElement normal, VisualStyleElement hot, VisualStyleElement pressed, VisualStyleElement inactive)
+		{
+			VisualStyleElement element = state == AppearanceState.Hot ? hot
+				: state == AppearanceState.Pressed ? pressed
+				: state == AppearanceState.Inactive ? inactive : normal;
 			Renderer(element).DrawBackground(g, r);
 		}
 

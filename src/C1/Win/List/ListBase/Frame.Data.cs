@@ -295,8 +295,7 @@ namespace C1.Win.List.ListBase
             {
                 foreach (PropertyDescriptor field in _fields)
                 {
-                    // Child lists (relations) are not shown as columns.
-                    if (typeof(IList).IsAssignableFrom(field.PropertyType))
+                    if (IsChildList(field))
                         continue;
                     C1DataColumn column = new C1DataColumn();
                     column.DataField = field.Name;
@@ -349,7 +348,7 @@ namespace C1.Win.List.ListBase
             int i = 0;
             foreach (PropertyDescriptor field in _fields)
             {
-                if (typeof(IList).IsAssignableFrom(field.PropertyType))
+                if (IsChildList(field))
                     continue;
                 if (i >= columns.Count || string.Compare(columns[i].DataField, field.Name, StringComparison.OrdinalIgnoreCase) != 0)
                     return false;
@@ -358,13 +357,19 @@ namespace C1.Win.List.ListBase
             return i == columns.Count;
         }
 
+        // Child lists (relations) are not shown as columns.
+        private static bool IsChildList(PropertyDescriptor field)
+        {
+            return typeof(IList).IsAssignableFrom(field.PropertyType);
+        }
+
         /// <summary>
         /// Gives each column the type of its field and, when the list sorts, the field to sort by.
         /// A column whose field the source does not hold is unbound: text, no sorting.
         /// </summary>
         private void BindColumns()
         {
-            bool sorts = _bindingList != null && _bindingList.SupportsSorting;
+            bool sorts = bl();
             foreach (C1DataColumn column in columns)
             {
                 PropertyDescriptor field = FindField(column);
@@ -629,10 +634,7 @@ namespace C1.Win.List.ListBase
         /// </summary>
         internal string GetCellText(int row, C1DataColumn column)
         {
-            PropertyDescriptor field = FindField(column);
-            if (field == null)
-                return FetchUnbound(row, column);
-            object value = ReadField(row, field);
+            object value = GetCellValue(row, column);
             if (value == null || Convert.IsDBNull(value))
                 return string.Empty;
             return Convert.ToString(value, CultureInfo.InvariantCulture);

@@ -18,6 +18,8 @@ namespace C1.Win.List.ListBase
         // The cursor of the list while a view shows a sizing or moving cursor.
         private Cursor _savedCursor;
         private bool _scrollTrack = true;
+        // While _currentCursor is HSplit or VSplit: the bar dragged (its index), -1 for a split box.
+        private int _splitBar;
 
         /// <summary>
         /// Arrow keys and Tab past the last column move on to the next row (WrapCellPointer).
@@ -184,13 +186,66 @@ namespace C1.Win.List.ListBase
         #region mouse
 
         /// <summary>
-        /// Makes the split under the mouse the focused one and sends it the press (sizing, moving,
+        /// The drag a press at (x, y) starts: HSplit on the horizontal split box (where the user
+        /// may create splits) or a bar between split columns, VSplit on the vertical split box or
+        /// a bar between split rows; <paramref name="bar"/> is the bar's index, -1 for a box.
+        /// </summary>
+        private DragState SplitDragAt(int x, int y, out int bar)
+        {
+            bar = -1;
+            if (canCreateSplits() && _splitter.LastRowSplitBounds.Contains(x, y))
+                return DragState.HSplit;
+            if (canCreateSplits() && _splitter.FirstColumnSplitBounds.Contains(x, y))
+                return DragState.VSplit;
+            if ((bar = SplitBarAt(x, y, false)) >= 0)
+                return DragState.HSplit;
+            if ((bar = SplitBarAt(x, y, true)) >= 0)
+                return DragState.VSplit;
+            return DragState.None;
+        }
+
+        private static Cursor SplitCursor(DragState drag)
+        {
+            return (Cursor)apv[drag == DragState.HSplit ? ImageKeys.j : ImageKeys.k];
+        }
+
+        /// <summary>
+        /// Ends a split drag at (x, y): a split box dropped in the data area inserts a split
+        /// before the first one, sized by the drop point; a bar moves to it.
+        /// </summary>
+        private void EndSplitDrag(int x, int y)
+        {
+            bool rows = _currentCursor == DragState.VSplit;
+            // A box released on itself (a click) or outside the data area creates nothing.
+            bool create = _splitBar < 0 && DataBounds.Contains(x, y) && !(SplitDragAt(x, y, out int bar) == _currentCursor && bar < 0);
+            _currentCursor = DragState.None;
+            ai();
+            if (create)
+            {
+                if (rows)
+                    ((C1ListBase)this).InsertVerticalSplit(0);
+                else
+                    ((C1ListBase)this).InsertHorizontalSplit(0);
+                _splitBar = 0;
+            }
+            if (_splitBar >= 0)
+                MoveSplitBar(rows, _splitBar, rows ? y : x);
+        }
+
+        /// <summary>
+        /// A press on a split box or a bar between splits starts a split drag; elsewhere makes
+        /// the split under the mouse the focused one and sends it the press (sizing, moving,
         /// pressed buttons); it keeps the mouse until the button is released.
         /// </summary>
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
             HideCellTip();
+            if (e.Button == MouseButtons.Left && (_currentCursor = SplitDragAt(e.X, e.Y, out _splitBar)) != DragState.None)
+            {
+                ah(SplitCursor(_currentCursor));
+                return;
+            }
             View view = _splitter.GetViewAt(e.Location);
             if (view == null)
                 return;
@@ -206,6 +261,8 @@ namespace C1.Win.List.ListBase
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
+            if (_currentCursor != DragState.None)
+                return;
             if (e.Location != _tipPoint)
             {
                 HideCellTip();
@@ -217,6 +274,9 @@ namespace C1.Win.List.ListBase
                 }
             }
             _splitter.ForwardMouseDown(e);
+            DragState over = _splitter.HasLockedView ? DragState.None : SplitDragAt(e.X, e.Y, out _);
+            if (over != DragState.None)
+                ah(SplitCursor(over));
         }
 
         /// <summary>
@@ -225,6 +285,11 @@ namespace C1.Win.List.ListBase
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
+            if (_currentCursor != DragState.None)
+            {
+                EndSplitDrag(e.X, e.Y);
+                return;
+            }
             _splitter.ForwardMouseWheel(e);
             _splitter.UnlockView();
         }
@@ -236,7 +301,8 @@ namespace C1.Win.List.ListBase
         protected override void OnMouseClick(MouseEventArgs e)
         {
             base.OnMouseClick(e);
-            _splitter.ForwardContextMenu(e.Location);
+            if (_currentCursor == DragState.None)       // not the release of a split drag
+                _splitter.ForwardContextMenu(e.Location);
         }
 
         /// <summary>

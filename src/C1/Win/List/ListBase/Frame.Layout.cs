@@ -252,13 +252,7 @@ namespace C1.Win.List.ListBase
         /// </summary>
         internal bool EVModeCheckFrozen(int x, int y)
         {
-            for (int row = 0; row < splits.Rows - 1; row++)
-            {
-                Rectangle r = splits[row, 0].ClientRect;
-                if (new Rectangle(DataBounds.X, r.Bottom, DataBounds.Width, SplitterWidth).Contains(x, y))
-                    return true;
-            }
-            return false;
+            return SplitBarAt(x, y, true) >= 0;
         }
 
         /// <summary>
@@ -266,13 +260,50 @@ namespace C1.Win.List.ListBase
         /// </summary>
         internal bool EHModeCheckFrozen(int x, int y)
         {
-            for (int col = 0; col < splits.Columns - 1; col++)
+            return SplitBarAt(x, y, false) >= 0;
+        }
+
+        /// <summary>
+        /// The index of the split row (or column) whose bar below (or right of) it holds (x, y);
+        /// -1 when on none.
+        /// </summary>
+        private int SplitBarAt(int x, int y, bool rows)
+        {
+            for (int i = 0; i < (rows ? splits.Rows : splits.Columns) - 1; i++)
             {
-                Rectangle r = splits[0, col].ClientRect;
-                if (new Rectangle(r.Right, DataBounds.Y, SplitterWidth, DataBounds.Height).Contains(x, y))
-                    return true;
+                Rectangle r = rows ? splits[i, 0].ClientRect : splits[0, i].ClientRect;
+                Rectangle bar = rows ? new Rectangle(DataBounds.X, r.Bottom, DataBounds.Width, SplitterWidth)
+                    : new Rectangle(r.Right, DataBounds.Y, SplitterWidth, DataBounds.Height);
+                if (bar.Contains(x, y))
+                    return i;
             }
-            return false;
+            return -1;
+        }
+
+        /// <summary>
+        /// Moves the bar after split row (or column) <paramref name="index"/> to
+        /// <paramref name="pos"/>: the two splits beside it share their size anew, the others
+        /// keep theirs.
+        /// </summary>
+        private void MoveSplitBar(bool rows, int index, int pos)
+        {
+            Rectangle a = rows ? splits[index, 0].ClientRect : splits[0, index].ClientRect;
+            Rectangle b = rows ? splits[index + 1, 0].ClientRect : splits[0, index + 1].ClientRect;
+            int total = rows ? a.Height + b.Height : a.Width + b.Width;
+            int size = Math.Max(0, Math.Min(total, pos - (rows ? a.Y : a.X)));
+            if (rows)
+            {
+                _splitter.SetRowHeight(index, size);
+                _splitter.SetRowHeight(index + 1, total - size);
+            }
+            else
+            {
+                _splitter.SetColumnWidth(index, size);
+                _splitter.SetColumnWidth(index + 1, total - size);
+            }
+            _splitter.LayoutSplits(DataBounds);
+            _splitter.RefreshLayouts();
+            Invalidate();
         }
 
         #endregion

@@ -35,7 +35,7 @@ namespace C1.Win.List.Util.Xml.Serialization
 		/// The serialized members of a type, base members first; a member redeclared in a derived
 		/// class is taken from there.
 		/// </summary>
-		internal static List<PropertyInfo> GetMembers(Type type)
+		private static List<PropertyInfo> GetMembers(Type type)
 		{
 			List<PropertyInfo> members = new List<PropertyInfo>();
 			HashSet<string> names = new HashSet<string>();
@@ -93,7 +93,7 @@ namespace C1.Win.List.Util.Xml.Serialization
 		/// <summary>
 		/// True for the types written as text.
 		/// </summary>
-		internal static bool IsSimple(Type t)
+		private static bool IsSimple(Type t)
 		{
 			if (t == typeof(string) || t.IsPrimitive || t.IsEnum)
 				return true;
@@ -103,13 +103,13 @@ namespace C1.Win.List.Util.Xml.Serialization
 			return c.CanConvertFrom(typeof(string)) && c.CanConvertTo(typeof(string));
 		}
 
-		internal static string ToText(object value)
+		private static string ToText(object value)
 		{
 			string s = value as string;
 			return s != null ? s : TypeDescriptor.GetConverter(value.GetType()).ConvertToInvariantString(value);
 		}
 
-		internal static object FromText(string text, Type type)
+		private static object FromText(string text, Type type)
 		{
 			if (type == typeof(string))
 				return text;
@@ -121,7 +121,7 @@ namespace C1.Win.List.Util.Xml.Serialization
 		/// </summary>
 		internal static Type FindType(string name)
 		{
-			Type t = typeof(LayoutSerializer).Assembly.GetType(name) ?? Type.GetType(name);
+			Type t = C1.Util.FindTypeByName.Find(name);
 			if (t == null)
 				throw new TypeLoadException(string.Format(Strings.CouldNotFindType, name));
 			return t;
@@ -226,7 +226,7 @@ namespace C1.Win.List.Util.Xml.Serialization
 		/// Reads one value; an object or collection of the right type in <paramref name="current"/>
 		/// is filled and returned, else a new one is made.
 		/// </summary>
-		internal static object ReadValue(XmlElement el, Type declaredType, object current, Type elementType)
+		private static object ReadValue(XmlElement el, Type declaredType, object current, Type elementType)
 		{
 			Type type = el.HasAttribute(TypeAttribute) ? FindType(el.GetAttribute(TypeAttribute)) : declaredType;
 			if (IsSimple(type))
