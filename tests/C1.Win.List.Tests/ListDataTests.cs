@@ -201,7 +201,7 @@ namespace C1.Win.List.Tests
 		}
 
 		[Fact]
-		public void ExportWritesAllRowsOrTheSelectedOnes()
+		public void ExportAppendsAllRowsOrTheSelectedOnesAndRefusesABadPath()
 		{
 			var list = new C1List { Size = new Size(300, 200), DataSource = People(), SelectionMode = SelectionModeEnum.MultiSimple };
 			var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
@@ -209,7 +209,12 @@ namespace C1.Win.List.Tests
 			{
 				list.ExportToDelimitedFile(path, RowSelectorEnum.AllRows, ",");
 				Assert.Equal(new[] { "1,Ann,", "2,Bob,", "3,Cid," }, File.ReadAllLines(path));
+				list.SelectedIndex = 1;
+				list.ExportToDelimitedFile(path, RowSelectorEnum.CurrentRow, ",");	// appended
+				Assert.Equal("2,Bob,", File.ReadAllLines(path)[3]);
 				File.Delete(path);
+				list.ClearSelected();
+				Assert.Throws<Exception>(() => list.ExportToDelimitedFile(Path.Combine(path, "no", "dir.txt"), RowSelectorEnum.AllRows));
 				list.SetSelected(0, true);
 				list.SetSelected(2, true);
 				list.ExportToDelimitedFile(path, RowSelectorEnum.SelectedRows, ";", "'", "'", true);
