@@ -203,15 +203,16 @@ namespace C1.Win.List.Tests
 		[Fact]
 		public void ExportAppendsAllRowsOrTheSelectedOnesAndRefusesABadPath()
 		{
-			var list = new C1List { Size = new Size(300, 200), DataSource = People(), SelectionMode = SelectionModeEnum.MultiSimple };
+			var list = new C1List { Size = new Size(300, 50), DataSource = People(), SelectionMode = SelectionModeEnum.MultiSimple };
 			var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
 			using (var ui = new TestUi(list))
 			{
 				list.ExportToDelimitedFile(path, RowSelectorEnum.AllRows, ",");
 				Assert.Equal(new[] { "1,Ann,", "2,Bob,", "3,Cid," }, File.ReadAllLines(path));
-				list.SelectedIndex = 1;
+				list.SelectedIndex = 2;
+				list.TopIndex = 1;
 				list.ExportToDelimitedFile(path, RowSelectorEnum.CurrentRow, ",");	// appended
-				Assert.Equal("2,Bob,", File.ReadAllLines(path)[3]);
+				Assert.Equal("3,Cid,", File.ReadAllLines(path)[3]);
 				File.Delete(path);
 				list.ClearSelected();
 				Assert.Throws<Exception>(() => list.ExportToDelimitedFile(Path.Combine(path, "no", "dir.txt"), RowSelectorEnum.AllRows));

@@ -58,7 +58,19 @@ namespace C1.Win.List.Tests
 				list.ClickRow(2);
 				Assert.Equal(2, list.SelectedIndex);
 				list.Key(Keys.Down);
+				list.Key(Keys.Right);
+				list.Key(Keys.Left);
 				Assert.Equal(new[] { 3 }, Selected(list));
+				list.SelectedIndex = -1;
+				Assert.Equal(-1, list.SelectedIndex);
+				Assert.Equal("", list.SelectedText);
+				// PageUp goes to the top row shown, and from there a page further up.
+				list.SelectedIndex = 10;
+				list.TopIndex = 5;
+				list.Key(Keys.PageUp);
+				Assert.Equal(5, list.SelectedIndex);
+				list.Key(Keys.PageUp);
+				Assert.Equal(0, list.SelectedIndex);
 
 				list.SelectionMode = SelectionModeEnum.MultiSimple;
 				list.ClearSelected();

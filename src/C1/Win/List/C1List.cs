@@ -322,6 +322,11 @@ namespace C1.Win.List
                     case Keys.PageUp:
                     case Keys.PageDown:
                     case Keys.Space:
+                    case Keys.Enter:
+                    case Keys.End:
+                    case Keys.Home:
+                    case Keys.Left:
+                    case Keys.Right:
                         if (view != null)
                         {
                             view.OnListKeyDown(e);

@@ -296,14 +296,14 @@ namespace C1.Win.List
 					SetBottomRow(bottomsel);
 			}
 
-			int bottomrow = GetBottomRow();
+			int bottomrow = GetTopRow();
 			int current = currentRow;
 
 			// Already at the top?
 			if (current == bottomrow && bottomrow > 0)
 			{
 				SetBottomRow(bottomrow);
-				bottomrow = GetBottomRow();
+				bottomrow = GetTopRow();
 
 				if (current == bottomrow)
 					return;

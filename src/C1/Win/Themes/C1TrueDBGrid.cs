@@ -1434,7 +1434,7 @@ internal class ListExporter : DataFile
             case C1.Win.List.RowSelectorEnum.CurrentRow:
                 {
                     // A single row, with firstRow equal to lastRow.
-                    firstRow = lastRow = grid.Row;
+                    firstRow = lastRow = grid.SelectedIndex;
                     break;
                 }
         }

@@ -183,7 +183,11 @@ namespace C1.Win.List.ListBase
         internal override void SetSelectedIndexInternal(int index)
         {
             // The property is assigned only when the index differs, so an unchanged index does not
-            // run the change events again. The base handling runs in both cases.
+            // run the change events again. The base handling runs in both cases. While the
+            // SelectedIndex setter moves Row and Bookmark, the position the currency manager
+            // reports back (it turns -1 into 0) is not a new selection.
+            if (preventSelectionChanged)
+                return;
             if (this.SelectedIndex != index)
             {
                 this.SelectedIndex = index;

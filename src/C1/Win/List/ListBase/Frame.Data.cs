@@ -540,10 +540,11 @@ namespace C1.Win.List.ListBase
 
         /// <summary>
         /// Moves the data position to <paramref name="row"/>; false when the source refuses.
+        /// -1, no current row, leaves the position where it is.
         /// </summary>
         internal bool bh(int row)
         {
-            if (_binding == null)
+            if (_binding == null || row == -1)
                 return true;
             if (row < 0 || row >= _binding.Count)
                 return false;
