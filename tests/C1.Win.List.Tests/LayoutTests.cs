@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.IO;
 using System.Text;
@@ -57,6 +58,9 @@ namespace C1.Win.List.Tests
 			var loaded = new C1List { Left = 310 };
 			using (var ui = new TestUi(saved, loaded))
 			{
+				var data = ListFindSortTests.Cities();
+				saved.DataSource = data;
+				loaded.DataSource = data;
 				loaded.PropBag = saved.PropBag;
 				ui.Pump();
 				Assert.Equal(30, loaded.ItemHeight);
@@ -68,6 +72,23 @@ namespace C1.Win.List.Tests
 				Assert.Throws<XmlException>(() => loaded.PropBag = "<Grid/>");
 				Assert.Equal(30, loaded.ItemHeight);
 				Assert.Equal(1, loaded.Splits.Count);
+
+				// a well-formed layout with a bad display column width, of one split and of two
+				string before = loaded.PropBag;
+				for (int splits = 1; splits <= 2; splits++)
+				{
+					if (splits == 2)
+						saved.InsertVerticalSplit(1);
+					var doc = new XmlDocument();
+					doc.LoadXml(saved.PropBag);
+					doc.SelectSingleNode("//internalCols/Item[2]/Width").InnerText = "abc";
+					Assert.Throws<ArgumentException>(() => loaded.PropBag = doc.OuterXml);
+					Assert.Equal(before, loaded.PropBag);
+				}
+				ui.Pump();
+				Assert.Equal("Bonn", loaded.GetDisplayText(1, 0));
+				loaded.PropBag = saved.PropBag;
+				Assert.Equal(2, loaded.Splits.Count);
 			}
 		}
 	}

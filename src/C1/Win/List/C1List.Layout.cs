@@ -178,8 +178,9 @@ namespace C1.Win.List
             if (root.Name != LayoutRoot || splitsElement == null || root["Styles"] == null)
                 throw new XmlException("The XML is not a layout of a list.");
 
-            // The views are made first, so that a layout naming an unknown type or an impossible
-            // arrangement fails before the list changes.
+            // The views are made and given their styles and display columns first, so that a layout
+            // naming an unknown type, holding a bad column value or an impossible arrangement fails
+            // before the list changes.
             int rows = int.Parse(splitsElement.GetAttribute("rows"), System.Globalization.CultureInfo.InvariantCulture);
             int cols = int.Parse(splitsElement.GetAttribute("columns"), System.Globalization.CultureInfo.InvariantCulture);
             List<XmlElement> items = new List<XmlElement>();
@@ -191,6 +192,7 @@ namespace C1.Win.List
                     continue;
                 items.Add(item);
                 views.Add((View)Activator.CreateInstance(LayoutSerializer.FindType(item.GetAttribute(LayoutSerializer.TypeAttribute)), true));
+                LayoutSerializer.Read(item, views[views.Count - 1], IsAttachMember);
             }
             if (rows < 1 || cols < 1 || rows * cols != views.Count)
                 throw new XmlException("The layout's splits do not fill its rows and columns of splits.");
@@ -215,7 +217,6 @@ namespace C1.Win.List
                 _splits.Columns = cols;
                 for (int i = 0; i < views.Count; i++)
                 {
-                    LayoutSerializer.Read(items[i], views[i], IsAttachMember);
                     _splits.Add(views[i]);
                     views[i].ChangeFrame(this);
                 }
