@@ -173,14 +173,25 @@ namespace C1.Win.List
         /// </summary>
         private void ReadLayout(XmlDocument doc)
         {
+            // The layout is read first into a new list, laid out only once this list is done,
+            // so that a bad value fails, with its own exception, before this list changes.
+            using (C1List trial = new C1List())
+            {
+                trial.SuspendLayout();
+                trial.ApplyLayout(doc);
+            }
+            ApplyLayout(doc);
+        }
+
+        private void ApplyLayout(XmlDocument doc)
+        {
             XmlElement root = doc.DocumentElement;
             XmlElement splitsElement = root["Splits"];
             if (root.Name != LayoutRoot || splitsElement == null || root["Styles"] == null)
                 throw new XmlException("The XML is not a layout of a list.");
 
-            // The views are made and given their styles and display columns first, so that a layout
-            // naming an unknown type, holding a bad column value or an impossible arrangement fails
-            // before the list changes.
+            // The views are made first, so that a layout naming an unknown type or an impossible
+            // arrangement fails before the list changes.
             int rows = int.Parse(splitsElement.GetAttribute("rows"), System.Globalization.CultureInfo.InvariantCulture);
             int cols = int.Parse(splitsElement.GetAttribute("columns"), System.Globalization.CultureInfo.InvariantCulture);
             List<XmlElement> items = new List<XmlElement>();
@@ -192,7 +203,6 @@ namespace C1.Win.List
                     continue;
                 items.Add(item);
                 views.Add((View)Activator.CreateInstance(LayoutSerializer.FindType(item.GetAttribute(LayoutSerializer.TypeAttribute)), true));
-                LayoutSerializer.Read(item, views[views.Count - 1], IsAttachMember);
             }
             if (rows < 1 || cols < 1 || rows * cols != views.Count)
                 throw new XmlException("The layout's splits do not fill its rows and columns of splits.");
@@ -217,6 +227,7 @@ namespace C1.Win.List
                 _splits.Columns = cols;
                 for (int i = 0; i < views.Count; i++)
                 {
+                    LayoutSerializer.Read(items[i], views[i], IsAttachMember);
                     _splits.Add(views[i]);
                     views[i].ChangeFrame(this);
                 }
