@@ -73,15 +73,16 @@ namespace C1.Win.List.Tests
 				Assert.Equal(30, loaded.ItemHeight);
 				Assert.Equal(1, loaded.Splits.Count);
 
-				// a well-formed layout with a bad display column width, of one split and of two
+				// a well-formed layout with a bad display column width, of one split and of two,
+				// or with a bad style colour
 				string before = loaded.PropBag;
-				for (int splits = 1; splits <= 2; splits++)
+				for (int splits = 1; splits <= 3; splits++)
 				{
 					if (splits == 2)
 						saved.InsertVerticalSplit(1);
 					var doc = new XmlDocument();
 					doc.LoadXml(saved.PropBag);
-					doc.SelectSingleNode("//internalCols/Item[2]/Width").InnerText = "abc";
+					doc.SelectSingleNode(splits < 3 ? "//internalCols/Item[2]/Width" : "//Style[@name='Heading']/@ForeColor").InnerText = "abc";
 					Assert.Throws<ArgumentException>(() => loaded.PropBag = doc.OuterXml);
 					Assert.Equal(before, loaded.PropBag);
 				}
