@@ -74,6 +74,17 @@ namespace C1.Win.List.Tests
 				Assert.Equal(Color.Yellow.ToArgb(), Pixel(list, 4, 1).ToArgb());
 				Assert.Equal(Color.Cyan.ToArgb(), Pixel(list, 0, 2).ToArgb());
 				Assert.Equal(Color.Magenta.ToArgb(), Pixel(list, 1, 2).ToArgb());
+
+				cols["City"].FixColumn(true);                // a frozen column keeps its own cells when scrolled
+				list.LeftCol = 2;
+				ui.Pump();
+				Assert.Equal(Color.Cyan.ToArgb(), Pixel(list, 0, 0).ToArgb());
+
+				int invalidated = 0;                         // a fetched font is drawn without asking for another paint
+				list.FetchRowStyle += (s, e) => e.CellStyle.Font = new Font(list.Font, FontStyle.Bold);
+				list.Invalidated += (s, e) => invalidated++;
+				TestUi.Snapshot(list).Dispose();
+				Assert.Equal(0, invalidated);
 			}
 		}
 
@@ -187,6 +198,9 @@ namespace C1.Win.List.Tests
 				Assert.Equal(40, list.RowTop(1) - list.RowTop(0));
 				Assert.Equal(view.GetDataRect().Width, view.DisplayColumns["City"].Width + view.DisplayColumns["City"].ColumnDivider.Width);
 				Assert.Equal(list.RowTop(0) + 20, view.GetCellRect(0, 2).Y);
+				list.ItemHeight = 0;                          // at the font's height a record still holds both lines
+				ui.Pump();
+				Assert.InRange(view.GetCellRect(0, 2).Bottom, list.RowTop(0), list.RowTop(1));
 			}
 		}
 	}

@@ -100,7 +100,7 @@ namespace C1.Win.List.Tests
 		{
 			var culture = Thread.CurrentThread.CurrentCulture;
 			Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
-			var list = new C1List { Size = new Size(300, 200) };
+			var list = new C1List { Size = new Size(330, 200) };
 			try
 			{
 				using (var ui = new TestUi(list))
@@ -113,6 +113,10 @@ namespace C1.Win.List.Tests
 					Assert.Equal("", list.GetDisplayText(2, 2));          // DBNull: nothing to format
 					price.NumberFormat = "0.0";
 					Assert.Equal("1234.5", list.GetDisplayText(0, 2));
+					ui.Pump();
+					Rectangle cell = list.Splits[0].GetCellRect(0, 2);
+					using (var bmp = TestUi.Snapshot(list))          // a number column is aligned right
+						Assert.True(DarkPixels(bmp, cell.X + cell.Width / 2, cell.Right, cell.Y, cell.Bottom) > DarkPixels(bmp, cell.X, cell.X + cell.Width / 2, cell.Y, cell.Bottom));
 					list.Columns["Task"].NumberFormat = "Fixed";
 					Assert.Equal("Paint", list.GetDisplayText(0, 0));     // not a number: unchanged
 
@@ -185,6 +189,9 @@ namespace C1.Win.List.Tests
 					ui.Pump(200);
 					Assert.Equal(20 + width, list.RowTop(1) - list.RowTop(0));
 				}
+				list.ItemHeight = 0;                                // the font's height has its divider too
+				ui.Pump(200);
+				Assert.Equal(list.ItemHeight + 3, list.RowTop(1) - list.RowTop(0));
 			}
 		}
 	}

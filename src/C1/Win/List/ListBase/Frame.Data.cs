@@ -303,6 +303,7 @@ namespace C1.Win.List.ListBase
                     columns.Add(column);
                 }
             }
+            BindColumns();
             _splitter.ClearDisplayColumns();
             _splitter.ForwardColumnsChanged(columns);
         }

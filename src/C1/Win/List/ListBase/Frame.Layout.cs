@@ -201,14 +201,13 @@ namespace C1.Win.List.ListBase
 
         /// <summary>
         /// A style's font changed: rows follow the normal style's font unless a fixed item height
-        /// is set, and the views are laid out again.
+        /// is set, and the views are laid out again when the row height changes.
         /// </summary>
         internal void Recalculate()
         {
-            if (_splitter == null)
+            if (_splitter == null || ((C1ListBase)this).itemHeightOverride > 0 || _rowHeight == _lineStyle.Font.Height + 2)
                 return;
-            if (fb <= 0)
-                _rowHeight = _lineStyle.Font.Height + 2;
+            _rowHeight = _lineStyle.Font.Height + 2;
             _splitter.RefreshLayouts();
             Invalidate();
         }
@@ -340,14 +339,15 @@ namespace C1.Win.List.ListBase
         }
 
         /// <summary>
-        /// A fixed item height (greater than 0) makes the views size rows with GetRowHeight.
+        /// The item height, set or taken from the font: greater than 0, it makes the views size
+        /// rows with GetRowHeight, which adds the row divider and the sub-lines.
         /// </summary>
         internal int fb
         {
             get
             {
                 C1ListBase list = this as C1ListBase;
-                return list != null ? list.itemHeightOverride : 0;
+                return list != null ? list.ItemHeight : 0;
             }
         }
 

@@ -2172,9 +2172,10 @@ namespace C1.Win.List.ListBase
 
 				if (!this.IsRowInView(i, e.ClipRectangle))
 					continue;
+				// Scrolled cells are painted first, then fixed ones on top, as the headers are.
 				for (int j = 0; j < this.displayColumns.Count; j++) 
 				{
-					this.DrawCellContent(e, i, j);
+					this.DrawCellContent(e, i, (j + this.fixedColumns.Count) % this.displayColumns.Count);
 				}
 			}
 
