@@ -638,7 +638,8 @@ namespace C1.Win.List
 			// The explicitly set heights survive these resets because each Reset checks its
 			// ShouldSerialize first. The dropdown is resized after them because DropDownHeight
 			// reads these heights.
-			this.ResetItemHeight();
+			if (!ShouldSerializeItemHeight())
+				this.ResetItemHeight();
 			this.ResetCaptionHeight();
 			this.ResetColumnCaptionHeight();
 			this.ResetColumnFooterHeight();
@@ -3862,7 +3863,7 @@ namespace C1.Win.List
 					}
 					else
 					{
-						r = s.Substring(0, length);
+						r = s.Substring(0, begin);
 					}
 					break;
 				}
