@@ -300,7 +300,7 @@ namespace C1.Win.List
 		/// <returns>String name of column.</returns>
 		public override string ToString()
 		{
-			return dataColumn.ToString();
+			return dataColumn != null ? dataColumn.ToString() : base.ToString();
 		}
 
         private void HeadingStyle_Change(object sender, AttributeFlagsEventArgs e)
