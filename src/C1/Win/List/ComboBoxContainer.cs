@@ -2299,7 +2299,8 @@ namespace C1.Win.List
 				if (dropdownOpened)
 					z *= SystemInformation.MouseWheelScrollLines;
 				Point mousePoint = new Point(x, y);
-				Point p = editCtrl.PointToScreen(mousePoint);
+				// Wheel messages carry screen coordinates in lParam.
+				Point p = mousePoint;
 				Point formCursorPosition = base.PointToClient(p);
 				OnMouseWheel(new HandledMouseEventArgs(Control.MouseButtons, 0, formCursorPosition.X, formCursorPosition.Y, z));
 			}
@@ -2381,11 +2382,10 @@ namespace C1.Win.List
 			if (DesignMode)
 				return false;
 
-			// Any edit with CausesValidation set counts as scroll-caused, so mouse and focus
-			// handling stop here. Otherwise the answer depends on whether this control or its edit
-			// is active.
-			if ((ignoreParent ? CausesValidation : false) || editCtrl.CausesValidation)
-				return true;
+			// Without validation nothing is ignored. Otherwise the answer depends on whether this
+			// control or its edit is active.
+			if (!((ignoreParent ? CausesValidation : false) || (editCtrl != null && editCtrl.CausesValidation)))
+				return false;
 
 			IContainerControl container = GetContainerControl();
 			if (container != null && container.ActiveControl != null)
