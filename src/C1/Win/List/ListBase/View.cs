@@ -2968,8 +2968,8 @@ namespace C1.Win.List.ListBase
 			if(col >= (this.ColumnCount - 1))
 				return false;
 
-			// The starting column's width is counted twice, once here and once in the loop.
-			int visiblewid = this.GetColumnWidth(col);
+			// The starting column's width is counted once, in the loop.
+			int visiblewid = 0;
 
 			for (int i = col; i < this.ColumnCount; ++i) 
 			{
@@ -5209,7 +5209,7 @@ namespace C1.Win.List.ListBase
 					{
 						this.grid.aoj.bg(left);
 						this.invalidateCurrentCell();
-						left.SetCurrentColumn(this.GetLastVisibleCol(left.ColumnCount - 1));
+						left.SetCurrentColumn(left.GetLastVisibleCol(left.ColumnCount - 1));
 						left.invalidateCurrentCell();
 					}
 					return true;
