@@ -547,11 +547,11 @@ namespace C1.Win.List
 			if (row > this.RowCount - 1 || col > ColumnCount - 1)
 				return;
 
-            // When header-click sorting is on, the click is consumed by sorting, and clicks with a
-            // negative row or column do nothing.
-            if (this.grid.SortOnHeaderClick)
+            // When header-click sorting is on, a header click is consumed by sorting, and one with a
+            // negative column does nothing.
+            if (this.grid.SortOnHeaderClick && row < 0)
             {
-				if (row < 0 || col < 0)
+				if (col < 0)
 					return;
 
 				SortByHeaderClick(col);
