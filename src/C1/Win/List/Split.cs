@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
+using System.Globalization;
 using C1.Win.List.Localization;
 
     /// <summary>
@@ -522,6 +523,7 @@ using C1.Win.List.Localization;
 				C1DataColumn dce = dc.dataColumn;
 				if(dce.FilterText.Length > 0)
 				{
+					int start = filter.Length;
 					if(filter.Length > 0)
 						filter += " AND ";
 
@@ -533,14 +535,15 @@ using C1.Win.List.Localization;
 						try
 						{
 							// Date text that fails to parse leaves this column out of the filter.
-							// Text that parses is inserted in its typed form between # marks.
+							// Text that parses is inserted in invariant form between # marks.
 							dt = DateTime.Parse(dce.FilterText);
 						}
 						catch(Exception)
 						{
+							filter = filter.Substring(0, start);
 							continue;
 						}
-						filter += dce.DataField + " = #" + dce.FilterText + "#";
+						filter += dce.DataField + " = #" + dt.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture) + "#";
 					}
 					else
 					{
