@@ -1690,7 +1690,7 @@ class GridPrinter
                         {
                             // The cell is drawn at the column's EndX converted to pixels. An image
                             // returned by the handler replaces the text.
-                            Image imageCell = this.DrawOwnerCell(this.DocToPixels(col.EndX), this.DocToPixels(height), 0, r, j, text, s, column);
+                            Image imageCell = this.DrawOwnerCell(this.DocToPixels(col.EndX), this.DocToPixels(height), col.SplitIndex, r, col.ColumnIndex, text, s, column);
                             if (imageCell != null)
                             {
                                 s.ForegroundImage = imageCell;
@@ -1792,8 +1792,8 @@ class GridPrinter
             this.list.cx(e);
             // The recording metafile is disposed before its stream is reread, so the stream holds
             // the finished recording when it is loaded.
-            blankImage.Dispose();
             m1.Dispose();
+            blankImage.Dispose();
             stream.Flush();
             stream.Seek(0L, SeekOrigin.Begin);
             Metafile result = new Metafile(stream);
@@ -2021,9 +2021,9 @@ class GridPrinter
             col.DisplayText = this.list.Splits[col.SplitIndex].DisplayColumns[col.ColumnIndex].DataColumn.Caption;
             this.columns[i] = col;
             int wid = (int)(this.pageWidth * col.WidthPercent / 100);
-            // Unlike MeasureRowHeight, this keeps the pixel result from MeasureHeight without
-            // converting it.
-            int heightnow = MeasureHeight(col.DisplayText, col.CellStyle.Font, wid);
+            // Like MeasureRowHeight, this converts the pixel result from MeasureHeight to
+            // document units.
+            int heightnow = this.PixelsToDoc(MeasureHeight(col.DisplayText, col.CellStyle.Font, wid));
             if (heightnow > h)
             {
                 h = heightnow;
