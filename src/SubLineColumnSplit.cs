@@ -203,10 +203,9 @@ internal partial class SubLineColumnSplit : Split
 	{
 		for (int line = 0; line < SubLineCount; line++)
 		{
-			// A line with width 0 would make the ratio below a division by zero. In float
-			// arithmetic that gives Infinity, not an exception.
+			// A line with width 0 is skipped, because the ratio below would be a division by zero.
 			int w = _calcLineWidth(line);
-			if (w != dataRect.Width)
+			if (w != 0 && w != dataRect.Width)
 				_changeThisSubLine(line, (float)dataRect.Width/w, -1);
 		}
 	}
@@ -502,8 +501,8 @@ internal partial class SubLineColumnSplit : Split
 						// When moving across lines, the insert index is nudged next to the drop
 						// column on the side chosen by isLeftInsert, then clamped to the valid
 						// range.
-						if (isLeftInsert(moveToColumn, pt)) moveToColumn--;
-						else moveToColumn++;
+						if (isLeftInsert(moveToColumn, pt)) { if (moveFromColumn < moveToColumn) moveToColumn--; }
+						else if (moveFromColumn > moveToColumn) moveToColumn++;
 
 						moveToColumn = Math.Min(GetLastColumnIndex(), Math.Max(0, moveToColumn));
 					}
