@@ -64,6 +64,11 @@ namespace C1.Win.List.Tests
 				Assert.False(c.DroppedDown);
 				Assert.Equal(3, open);
 				Assert.Equal(3, close);
+
+				// An editor that causes validation does not stop a press on the button once it has the focus.
+				text.CausesValidation = true;
+				c.Press(button);
+				Assert.True(c.DroppedDown);
 			}
 		}
 

@@ -32,8 +32,6 @@ namespace C1.Win.List.Tests
 			return ui;
 		}
 
-		static string[] Texts(DocPage page) => page.Items.OfType<TextItem>().Select(t => t.Text).ToArray();
-
 		/// <summary>Runs act on the first open form of type T once it is shown (from inside its modal loop); dispose to stop waiting.</summary>
 		static Timer WhenShown<T>(Action<T> act) where T : Form
 		{
@@ -52,12 +50,14 @@ namespace C1.Win.List.Tests
 		}
 
 		/// <summary>The texts of the pages of the list's print preview.</summary>
-		static string[][] PreviewPages(C1List list)
+		static string[][] PreviewPages(C1List list) => PreviewPages(list, t => t.Text);
+
+		static T[][] PreviewPages<T>(C1List list, Func<TextItem, T> pick)
 		{
-			string[][] pages = null;
+			T[][] pages = null;
 			using (WhenShown<PrintForm>(f =>
 			{
-				pages = Enumerable.Range(0, f.PageCount).Select(i => Texts(f.Document.Pages[i])).ToArray();
+				pages = Enumerable.Range(0, f.PageCount).Select(i => f.Document.Pages[i].Items.OfType<TextItem>().Select(pick).ToArray()).ToArray();
 				f.Close();
 			}))
 				list.PrintInfo.PrintPreview();
@@ -127,6 +127,24 @@ namespace C1.Win.List.Tests
 				Assert.Contains("Id", broken[0]);
 				Assert.DoesNotContain("Item 5", broken[0]);
 				Assert.Contains("Item 5", broken[1]);
+			}
+		}
+
+		[Fact]
+		public void StretchedRowsGrowToTheirWrappedHeaderAndCellText()
+		{
+			var list = new C1List { Size = new Size(300, 200) };
+			using (var ui = Shown(list, 2))
+			{
+				const string words = "one two three four five six seven";
+				foreach (DataRow row in ((DataTable)list.DataSource).Rows)
+					row["Name"] = words;
+				list.Columns["Name"].Caption = words;
+				list.Splits[0].DisplayColumns["Id"].Width = 900;
+				list.Splits[0].DisplayColumns["Name"].Width = 40;
+				// The header and the two rows hold the same wrapped text, so all three rows are as high.
+				float[] tops = PreviewPages(list, t => t)[0].Where(t => t.Text == words).Select(t => t.Rect.Y).ToArray();
+				Assert.Equal(tops[2] - tops[1], tops[1] - tops[0]);
 			}
 		}
 
