@@ -201,6 +201,11 @@ namespace C1.Win.List.Tests
 				list.ItemHeight = 0;                          // at the font's height a record still holds both lines
 				ui.Pump();
 				Assert.InRange(view.GetCellRect(0, 2).Bottom, list.RowTop(0), list.RowTop(1));
+
+				// With the only column of a line hidden, the other line keeps the width of the data area.
+				view.DisplayColumns["City"].Visible = false;
+				ui.Pump();
+				Assert.Equal(width, view.DisplayColumns["Id"].Width + view.DisplayColumns["Name"].Width + 2 * view.DisplayColumns["Id"].ColumnDivider.Width);
 			}
 		}
 	}
