@@ -4,7 +4,7 @@ using System;
 /// Tracks a drag that selects a rectangular block of rows and columns. The anchor row and anchor
 /// data column are fixed on the first call and kept until Reset.
 /// </summary>
-partial class RangeSelectionTracker
+class RangeSelectionTracker
 {
 	C1.Win.List.ListBase.Frame _frm;
 	C1.Win.List.C1DataColumn _fixedDataColumn;
@@ -82,10 +82,10 @@ partial class RangeSelectionTracker
 		startRow = Math.Min(_startRow, currentRow);
 		endRow = Math.Max(_startRow, currentRow);
 		
-		_frm.SelectedRowIndexes.Clear();
+		_frm.selectedIndices.Clear();
 		for (int row = startRow; row <= endRow; row++)
 		{
-			_frm.SelectedRowIndexes.Add(row);
+			_frm.selectedIndices.Add(row);
 		}
 		_frm.Invalidate();
 	}
@@ -99,10 +99,10 @@ partial class RangeSelectionTracker
 		startCol = Math.Min(idx, currentCol);
 		endCol = Math.Max(idx, currentCol);
 
-		_frm.SelectedColumnList.Clear();
+		_frm.selectedColumns.Clear();
 		for (int col = startCol; col <= endCol; col++)
 		{
-			_frm.SelectedColumnList.Add(view.displayColumns[col].dataColumn);
+			_frm.selectedColumns.Add(view.displayColumns[col].dataColumn);
 		}
 		_frm.Invalidate();
 	}
@@ -134,7 +134,7 @@ partial class RangeSelectionTracker
 /// Applies click selection rules. Shift selects a range from the anchor, Control adds a row, and a
 /// plain click replaces the selection and sets a new anchor.
 /// </summary>
-partial class RowSelectionHandler
+class RowSelectionHandler
 	{
 		C1.Win.List.ListBase.View _view;
 		C1.Win.List.SelectedRowCollection _selectedRows;

@@ -11,7 +11,7 @@ internal abstract class BackgroundStyle
 	/// <summary>
 	/// Creates the brush that paints the background into the given bounds.
 	/// </summary>
-	internal abstract Brush fi(Rectangle bounds);
+	internal abstract Brush CreateBrush(Rectangle bounds);
 
 	/// <summary>
 	/// Reads a brush string; returns false if it is not one.
@@ -39,15 +39,15 @@ internal class ThemeColorValue : BackgroundStyle
 	/// <summary>
 	/// The colour.
 	/// </summary>
-	internal readonly Color a;
+	internal readonly Color Color;
 
 	internal ThemeColorValue(Color color)
 	{
-		a = color;
+		Color = color;
 	}
 
-	internal override Brush fi(Rectangle bounds)
+	internal override Brush CreateBrush(Rectangle bounds)
 	{
-		return new SolidBrush(a);
+		return new SolidBrush(Color);
 	}
 }

@@ -15,7 +15,7 @@ internal class BinarySerializer : SerializationWriter
     {
         if (writeId && value != null)
         {
-            output.Write(((ObjectReaderContext)(object)this).bx.s(value));
+            output.Write(((ObjectReaderContext)(object)this).Written.GetObjectId(value));
         }
         else
         {
@@ -144,7 +144,7 @@ internal class BinarySerializer : SerializationWriter
         valueWriters.Add(typeof(System.Drawing.Rectangle), delegate(BinarySerializer writer, object v)
         {
             writer.WriteInt32(27);
-            writer.bu((System.Drawing.Rectangle)v);
+            writer.WriteRectangle((System.Drawing.Rectangle)v);
         });
         valueWriters.Add(typeof(char), delegate(BinarySerializer writer, object v)
         {
@@ -154,57 +154,57 @@ internal class BinarySerializer : SerializationWriter
         valueWriters.Add(typeof(char[]), delegate(BinarySerializer writer, object v)
         {
             writer.WriteInt32(29);
-            writer.bw((char[])v);
+            writer.WriteCharArray((char[])v);
         });
         valueWriters.Add(typeof(int[]), delegate(BinarySerializer writer, object v)
         {
             writer.WriteInt32(32);
-            writer.bl((int[])v);
+            writer.WriteInt32Array((int[])v);
         });
         valueWriters.Add(typeof(string[]), delegate(BinarySerializer writer, object v)
         {
             writer.WriteInt32(33);
-            writer.bm((string[])v);
+            writer.WriteStringArray((string[])v);
         });
         valueWriters.Add(typeof(float[]), delegate(BinarySerializer writer, object v)
         {
             writer.WriteInt32(34);
-            writer.bo((float[])v);
+            writer.WriteFloatArray((float[])v);
         });
         valueWriters.Add(typeof(double[]), delegate(BinarySerializer writer, object v)
         {
             writer.WriteInt32(35);
-            writer.bp((double[])v);
+            writer.WriteDoubleArray((double[])v);
         });
         valueWriters.Add(typeof(System.Drawing.Color[]), delegate(BinarySerializer writer, object v)
         {
             writer.WriteInt32(36);
-            writer.bq((System.Drawing.Color[])v);
+            writer.WriteColorArray((System.Drawing.Color[])v);
         });
         valueWriters.Add(typeof(System.Drawing.RectangleF), delegate(BinarySerializer writer, object v)
         {
             writer.WriteInt32(38);
-            writer.bs((System.Drawing.RectangleF)v);
+            writer.WriteRectangleF((System.Drawing.RectangleF)v);
         });
         valueWriters.Add(typeof(System.Drawing.PointF), delegate(BinarySerializer writer, object v)
         {
             writer.WriteInt32(39);
-            writer.bt((System.Drawing.PointF)v);
+            writer.WritePoint((System.Drawing.PointF)v);
         });
         valueWriters.Add(typeof(byte[]), delegate(BinarySerializer writer, object v)
         {
             writer.WriteInt32(40);
-            writer.bv((byte[])v);
+            writer.WriteByteArray((byte[])v);
         });
         valueWriters.Add(typeof(C1.C1PreviewClient.Unit[]), delegate(BinarySerializer writer, object v)
         {
             writer.WriteInt32(42);
-            writer.bj((C1.C1PreviewClient.Unit[])v);
+            writer.WriteUnitArray((C1.C1PreviewClient.Unit[])v);
         });
         valueWriters.Add(typeof(C1.C1PreviewClient.UnitPoint[]), delegate(BinarySerializer writer, object v)
         {
             writer.WriteInt32(44);
-            writer.bj((C1.C1PreviewClient.UnitPoint[])v);
+            writer.WriteUnitPointArray((C1.C1PreviewClient.UnitPoint[])v);
         });
         valueWriters.Add(typeof(System.Drawing.Printing.PaperKind), delegate(BinarySerializer writer, object v)
         {
@@ -237,14 +237,14 @@ internal class BinarySerializer : SerializationWriter
         if (writeType)
         {
             System.Type type = value.GetType();
-            int typeId = ((ObjectReaderContext)(object)this).bx.d(type);
+            int typeId = ((ObjectReaderContext)(object)this).Written.GetTypeId(type);
             if (typeId != 0)
             {
                 WriteUInt32((uint)(typeId | int.MinValue));
             }
             else
             {
-                output.WriteStringData(((ObjectReaderContext)(object)this).bx.l(type));
+                output.WriteStringData(((ObjectReaderContext)(object)this).Written.RegisterType(type));
             }
         }
         else
@@ -352,7 +352,7 @@ internal class BinarySerializer : SerializationWriter
             output.WriteStringData(string.Empty);
             return;
         }
-        output.WriteStringData(((ObjectReaderContext)(object)this).bx.l(value));
+        output.WriteStringData(((ObjectReaderContext)(object)this).Written.RegisterType(value));
     }
 
     public override void WriteChar(char value)
@@ -388,7 +388,7 @@ internal class BinarySerializer : SerializationWriter
     }
 
     /// <summary>
-    /// Layout: null flag, kind 1, type, id, fields, terminating 0. The object is passed to bx.f
+    /// Layout: null flag, kind 1, type, id, fields, terminating 0. The object is passed to Written.MarkWritten
     /// only after it is fully written.
     /// </summary>
     public override void WriteNativeSerializable(C1.C1PreviewClient.NativeSerialization.IC1NativeSerializable value, bool writeId, bool writeType)
@@ -404,7 +404,7 @@ internal class BinarySerializer : SerializationWriter
         WriteObjectId(value, writeId);
         value.Serialize(this);
         WriteInt32(0);
-        ((ObjectReaderContext)(object)this).bx.f(value);
+        ((ObjectReaderContext)(object)this).Written.MarkWritten(value);
     }
 
     /// <summary>
@@ -423,7 +423,7 @@ internal class BinarySerializer : SerializationWriter
         WriteObjectType(serializer, writeType);
         WriteObjectId(value, writeId);
         serializer.WriteValue(this, value, throwOnFailure);
-        ((ObjectReaderContext)(object)this).bx.f(value);
+        ((ObjectReaderContext)(object)this).Written.MarkWritten(value);
     }
 
     /// <summary>
@@ -444,7 +444,7 @@ internal class BinarySerializer : SerializationWriter
             WriteNativeSerializable(serializable, writeId, true);
             return;
         }
-        ValueSerializer serializer = global::TypeHelper.j(value);
+        ValueSerializer serializer = global::TypeHelper.GetSerializer(value);
         if (serializer != null)
         {
             WriteObjectWithHandler(value, serializer, writeId, true, true);
@@ -483,7 +483,7 @@ internal class BinarySerializer : SerializationWriter
             return;
         }
         System.Type type = value.GetType();
-        System.ComponentModel.TypeConverter converter = global::TypeHelper.i(type);
+        System.ComponentModel.TypeConverter converter = global::TypeHelper.GetConverter(type);
         // The converter fallback is used only when the type converts both to and from string,
         // since the reader has to turn the text back into an object.
         bool cannotConvert = converter == null || !converter.CanConvertFrom(typeof(string)) || !converter.CanConvertTo(typeof(string));
@@ -513,7 +513,7 @@ internal class BinarySerializer : SerializationWriter
         // Layout for converted values: null flag false, kind 3, type name, converted text, id.
         output.Write(false);
         output.Write(3);
-        output.WriteStringData(((ObjectReaderContext)(object)this).bx.l(type));
+        output.WriteStringData(((ObjectReaderContext)(object)this).Written.RegisterType(type));
         output.WriteStringData(text);
         WriteObjectId(value, writeId);
     }
@@ -532,10 +532,10 @@ internal class BinarySerializer : SerializationWriter
         }
         // The image is saved in its own format first, and PNG is used only when that gives no
         // stream.
-        System.IO.MemoryStream stream = global::ImageHelper.h(image, image.RawFormat);
+        System.IO.MemoryStream stream = global::ImageHelper.SaveToStream(image, image.RawFormat);
         if (stream == null)
         {
-            stream = global::ImageHelper.h(image, System.Drawing.Imaging.ImageFormat.Png);
+            stream = global::ImageHelper.SaveToStream(image, System.Drawing.Imaging.ImageFormat.Png);
         }
         WriteStream(stream);
     }
@@ -581,7 +581,7 @@ internal class BinarySerializer : SerializationWriter
         {
             WriteInt32(4);
             WriteEnum((int)lengthRef.Dimension);
-            bj(lengthRef.Elements);
+            WriteObjectArray(lengthRef.Elements);
             return;
         }
         if (length is C1.C1PreviewClient.LengthExp expression)

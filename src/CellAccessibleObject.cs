@@ -140,7 +140,7 @@ internal class CellAccessibleObject : AccessibleObject
 				else if(this.rowIndex == -2)
 					return c.Name + "[Column Footer]";
 				else
-					return this.View.ja(this.rowIndex, c).ToString();
+					return this.View.GetCellText(this.rowIndex, c).ToString();
 			}
 		}
 	}
@@ -169,7 +169,7 @@ internal class CellAccessibleObject : AccessibleObject
 			}
 			if(this.rowIndex == -1)
 			{
-				if(!this.GridList.bl())
+				if(!this.GridList.CanSort())
 				{
 					return null;
 				}
@@ -186,7 +186,7 @@ internal class CellAccessibleObject : AccessibleObject
 		}
 		if(this.rowIndex == -1)
 		{
-			if(!this.GridList.bl())
+			if(!this.GridList.CanSort())
 			{
 				return;
 			}

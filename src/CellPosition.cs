@@ -1,7 +1,7 @@
 /// <summary>
 /// Row, column and split of one cell; -1 in every field means no position is set.
 /// </summary>
-internal partial class CellPosition
+internal class CellPosition
 {
     private int row = -1;
     private int col = -1;
@@ -16,6 +16,14 @@ internal partial class CellPosition
         this.row = row;
         this.col = col;
         this.split = split;
+    }
+
+    /// <summary>
+    /// Sets the position; note the split comes first here, last in <see cref="Set"/>.
+    /// </summary>
+    internal void SetSplitRowCol(int split, int row, int col)
+    {
+        this.Set(row, col, split);
     }
 
     internal void Reset()

@@ -201,7 +201,7 @@ internal class RegexCellStyleRule : CellStyleRule
 /// <summary>
 /// Tracks the columns selected by clicking.
 /// </summary>
-internal partial class ColumnSelector
+internal class ColumnSelector
 {
     C1.Win.List.C1DataColumn p_BaseColumn = null;
     C1.Win.List.SelectedColumnCollection p_SelectedCol;

@@ -9,7 +9,7 @@ using C1.Win.List;
 /// Keeps the panes of one frame in a row-major grid: the pane at (row, col) sits at index Columns *
 /// row + col. Every insert and remove must keep that order.
 /// </summary>
-internal partial class SplitManager
+internal class SplitManager
 {
 	internal C1.Win.List.ListBase.Frame OwnerFrame;
 	internal SplitCollection Splits;
@@ -758,31 +758,31 @@ internal partial class SplitManager
 			v.BorderStyle = value;
 	}
 
-	internal void SetTrackingEnabled(bool value)
+	internal void SetAlternatingRows(bool value)
 	{
 		foreach (C1.Win.List.ListBase.View v in this.Splits)
 			v.alternatingRows = value;
 	}
 
-	internal void ForwardRowHeight(int value)
+	internal void ScrollViewsToRow(int value)
 	{
 		foreach (C1.Win.List.ListBase.View v in this.Splits)
 			v.ScrollToRow(value);
 	}
 
-	internal void ForwardColumnWidth(int value)
+	internal void SetViewsCurrentRow(int value)
 	{
 		foreach (C1.Win.List.ListBase.View v in this.Splits)
 			v.SetCurrentRow(value);
 	}
 
-	internal void ForwardEnabled(bool value)
+	internal void SetViewsAddNewRow(bool value)
 	{
 		foreach (C1.Win.List.ListBase.View v in this.Splits)
 			v.SetAddNewRow(value);
 	}
 
-	internal void ForwardReset()
+	internal void NotifyViewsFocusLost()
 	{
 		foreach (C1.Win.List.ListBase.View v in this.Splits)
 			v.OnFocusLost();
@@ -845,7 +845,7 @@ internal partial class SplitManager
 	{
 		if (!OwnerFrame.AllowHorizontalSplit)
 		{
-			return (this.focused.allowEditing) ? this.focused : null;
+			return (this.focused.allowFocus) ? this.focused : null;
 		}
 		else
 		{
@@ -857,7 +857,7 @@ internal partial class SplitManager
 					{
 						for (int s=0; s < this.Splits.Columns; s++)
 						{
-							if (this.Splits[r, s].allowEditing)
+							if (this.Splits[r, s].allowFocus)
 								return this.Splits[r, s];
 						}
 						return null;
@@ -874,7 +874,7 @@ internal partial class SplitManager
 	{
 		if (!OwnerFrame.AllowHorizontalSplit)
 		{
-			return (this.focused.allowEditing) ? this.focused : null;
+			return (this.focused.allowFocus) ? this.focused : null;
 		}
 		else
 		{
@@ -886,7 +886,7 @@ internal partial class SplitManager
 					{
 						for (int s=this.Splits.Columns-1; s >= 0; s--)
 						{
-							if (this.Splits[r, s].allowEditing)
+							if (this.Splits[r, s].allowFocus)
 								return this.Splits[r, s];
 						}
 						return null;
@@ -971,8 +971,8 @@ internal partial class SplitManager
 			C1.Win.List.ListBase.View v = 
 				this.Splits[this.Splits.Rows-1, 0];
 
-			return (v != null && v.containsAllowHorizontalSplitRect) 
-				? v.AllowHorizontalSplitRect : Rectangle.Empty;
+			return (v != null && v.HasHorizontalSplitBox) 
+				? v.HorizontalSplitBoxRect : Rectangle.Empty;
 		}
 	}
 
@@ -983,8 +983,8 @@ internal partial class SplitManager
 			C1.Win.List.ListBase.View v = 
 				this.Splits[0, this.Splits.Columns-1];
 
-			return (v != null && v.containsAllowVerticalSplitRect)
-				? v.allowVerticalSplitRect : Rectangle.Empty;
+			return (v != null && v.HasVerticalSplitBox)
+				? v.VerticalSplitBoxRect : Rectangle.Empty;
 		}
 	}
 

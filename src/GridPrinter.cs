@@ -172,13 +172,13 @@ class GridPrinter
         this.isFinalPass = !this.NeedsTwoPasses();
         // Called on split 0 before any layout. Other code reads the list's active view state, and
         // this call appears to set that state first.
-        this.list.aoj.be(this.list.Splits[0]);
+        this.list._splitter.SetActiveView(this.list.Splits[0]);
         if (this.document == null)
         {
             this.document = new C1.C1PreviewClient.C1PrintDocument();
             // The tag delimiters here must match the markers that ReplacePageTokens inserts. Other
             // text that contains them would be treated as a tag.
-            this.document.dg = ImageHelper.g_;
+            this.document.dg = ImageHelper.MeasureGraphics;
             this.document.TagOpenParen = "@@@[";
             this.document.TagCloseParen = "]@@@";
         }
@@ -359,10 +359,10 @@ class GridPrinter
                 a.Landscape = isLandscape;
                 a.PaperKind = size.Kind;
                 C1.C1PreviewClient.UnitTypeEnum defUnits = a.Width.Units;
-                a.LeftMargin = new C1.C1PreviewClient.Unit(StreamHelper.bf(margins.Left, C1.C1PreviewClient.UnitTypeEnum.InHs, defUnits, 0, 0), defUnits);
-                a.TopMargin = new C1.C1PreviewClient.Unit(StreamHelper.bf(margins.Top, C1.C1PreviewClient.UnitTypeEnum.InHs, defUnits, 0, 0), defUnits);
-                a.RightMargin = new C1.C1PreviewClient.Unit(StreamHelper.bf(margins.Right, C1.C1PreviewClient.UnitTypeEnum.InHs, defUnits, 0, 0), defUnits);
-                a.BottomMargin = new C1.C1PreviewClient.Unit(StreamHelper.bf(margins.Bottom, C1.C1PreviewClient.UnitTypeEnum.InHs, defUnits, 0, 0), defUnits);
+                a.LeftMargin = new C1.C1PreviewClient.Unit(StreamHelper.ConvertUnits(margins.Left, C1.C1PreviewClient.UnitTypeEnum.InHs, defUnits, 0, 0), defUnits);
+                a.TopMargin = new C1.C1PreviewClient.Unit(StreamHelper.ConvertUnits(margins.Top, C1.C1PreviewClient.UnitTypeEnum.InHs, defUnits, 0, 0), defUnits);
+                a.RightMargin = new C1.C1PreviewClient.Unit(StreamHelper.ConvertUnits(margins.Right, C1.C1PreviewClient.UnitTypeEnum.InHs, defUnits, 0, 0), defUnits);
+                a.BottomMargin = new C1.C1PreviewClient.Unit(StreamHelper.ConvertUnits(margins.Bottom, C1.C1PreviewClient.UnitTypeEnum.InHs, defUnits, 0, 0), defUnits);
             }
         }
     }
@@ -388,7 +388,7 @@ class GridPrinter
         {
             this.stringFormat.FormatFlags |= StringFormatFlags.NoWrap;
         }
-        this.rowCount = this.list.bq();
+        this.rowCount = this.list.GetRowCount();
         this.NormalizeOptions();
         this.ResetPageCounters();
         // -1 keeps the grid's heights, 0 fits the content without a limit, and a positive value
@@ -496,10 +496,10 @@ class GridPrinter
         }
 
         this.groupOpenedImage = new Bitmap(13, 13);
-        this.groupOpenedImage = (Bitmap)this.list.apt[ImageKeys.m];
+        this.groupOpenedImage = (Bitmap)this.list.DefaultImages[ImageKeys.GroupOpened];
 
         this.groupClosedImage = new Bitmap(13, 13);
-        this.groupClosedImage = (Bitmap)this.list.apt[ImageKeys.n];
+        this.groupClosedImage = (Bitmap)this.list.DefaultImages[ImageKeys.GroupClosed];
     }
     /// <summary>
     /// The check and group images are each added to the document dictionary once, keyed by name, so
@@ -599,7 +599,7 @@ class GridPrinter
         switch (this.list.DataView)
         {
             case DataViewEnum.Normal:
-                h += this.PixelsToDoc(this.list.CaptionHeight + this.list.aoj.dc_.columnFooterHeight + this.list.aoj.dc_.columnHeaderHeight + this.list.aoj.dc_.footerRowHeight);
+                h += this.PixelsToDoc(this.list.CaptionHeight + this.list._splitter.ActiveView.columnFooterHeight + this.list._splitter.ActiveView.columnHeaderHeight + this.list._splitter.ActiveView.footerRowHeight);
                 break;
             case DataViewEnum.MultipleLines:
                 h += this.PixelsToDoc(this.list.CaptionHeight);
@@ -624,7 +624,7 @@ class GridPrinter
     {
         PresentationEnum pe = a.DataColumn.ValueItems.Presentation;
         object o = null;
-        ValueItem item = a.DataColumn.ValueItems.f(b);
+        ValueItem item = a.DataColumn.ValueItems.FindItem(b);
         if (item != null)
         {
             o = item.DisplayValue;
@@ -716,25 +716,25 @@ class GridPrinter
             a.Style.Borders.All = C1.C1PreviewClient.LineDef.Empty;
             if (b.Borders.Top > 1)
             {
-                double cnvt = StreamHelper.bf(b.Borders.Top, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Point, this.screenDpi, 0);
+                double cnvt = StreamHelper.ConvertUnits(b.Borders.Top, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Point, this.screenDpi, 0);
                 s = cnvt.ToString("f", nfi) + "pt";
                 a.Style.Borders.Top = new C1.C1PreviewClient.LineDef(s, borderColor);
             }
             if (b.Borders.Right > 1)
             {
-                double cnvt = StreamHelper.bf(b.Borders.Right, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Point, this.screenDpi, 0);
+                double cnvt = StreamHelper.ConvertUnits(b.Borders.Right, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Point, this.screenDpi, 0);
                 s = cnvt.ToString("f", nfi) + "pt";
                 a.Style.Borders.Right = new C1.C1PreviewClient.LineDef(s, borderColor);
             }
             if (b.Borders.Bottom > 1)
             {
-                double cnvt = StreamHelper.bf(b.Borders.Bottom, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Point, this.screenDpi, 0);
+                double cnvt = StreamHelper.ConvertUnits(b.Borders.Bottom, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Point, this.screenDpi, 0);
                 s = cnvt.ToString("f", nfi) + "pt";
                 a.Style.Borders.Bottom = new C1.C1PreviewClient.LineDef(s, borderColor);
             }
             if (b.Borders.Left > 1)
             {
-                s = (StreamHelper.bf(b.Borders.Left, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Point, this.screenDpi, 0)).ToString("f", nfi) + "pt";
+                s = (StreamHelper.ConvertUnits(b.Borders.Left, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Point, this.screenDpi, 0)).ToString("f", nfi) + "pt";
                 a.Style.Borders.Left = new C1.C1PreviewClient.LineDef(s, borderColor);
             }
         }
@@ -768,7 +768,7 @@ class GridPrinter
             {
                 if (this.list.Splits[i].DisplayColumns[j].Visible)
                 {
-                    if (this.list.Splits[i].DisplayColumns[j].ar || this.list.Splits[i].DisplayColumns[j].DataColumn.Level > 0)
+                    if (this.list.Splits[i].DisplayColumns[j].Linked || this.list.Splits[i].DisplayColumns[j].DataColumn.Level > 0)
                     {
                         r = true;
                     }
@@ -849,23 +849,23 @@ class GridPrinter
     }
     private C1.C1PreviewClient.Unit PixelsToUnit(int a)
     {
-        double inDocUnit = StreamHelper.bf(a, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Document, this.screenDpi, 0);
+        double inDocUnit = StreamHelper.ConvertUnits(a, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Document, this.screenDpi, 0);
         return new C1.C1PreviewClient.Unit(inDocUnit, C1.C1PreviewClient.UnitTypeEnum.Document);
     }
     private int PixelsToDoc(int a)
     {
-        double d = StreamHelper.bf(a, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Document, this.screenDpi, 0);
+        double d = StreamHelper.ConvertUnits(a, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Document, this.screenDpi, 0);
         return (int)Math.Round(d);
     }
     private int HundredthsToDoc(int a)
     {
-        double inDocUnit = StreamHelper.bf(a, C1.C1PreviewClient.UnitTypeEnum.InHs, C1.C1PreviewClient.UnitTypeEnum.Document, 0, 0);
+        double inDocUnit = StreamHelper.ConvertUnits(a, C1.C1PreviewClient.UnitTypeEnum.InHs, C1.C1PreviewClient.UnitTypeEnum.Document, 0, 0);
         return (int)Math.Round(inDocUnit);
     }
 
     private int DocToPixels(int a)
     {
-        double inDocUnit = StreamHelper.bf(a, C1.C1PreviewClient.UnitTypeEnum.Document, C1.C1PreviewClient.UnitTypeEnum.Pixel, 0, this.screenDpi);
+        double inDocUnit = StreamHelper.ConvertUnits(a, C1.C1PreviewClient.UnitTypeEnum.Document, C1.C1PreviewClient.UnitTypeEnum.Pixel, 0, this.screenDpi);
         return (int)Math.Round(inDocUnit);
     }
 
@@ -917,7 +917,7 @@ class GridPrinter
         {
             // General alignment is resolved from the content here: text that passes the check is
             // right-aligned, and everything else is left-aligned.
-            horizontalAlignment = TextChecks.b(b) ? AlignHorzEnum.Far : AlignHorzEnum.Near;
+            horizontalAlignment = TextChecks.IsNumber(b) ? AlignHorzEnum.Far : AlignHorzEnum.Near;
         }
         AlignHorzEnum e_horizontalAlignment;
         switch (horizontalAlignment)
@@ -1126,9 +1126,9 @@ class GridPrinter
     /// </summary>
     private void RenderSplitHeaders(C1.C1PreviewClient.RenderTable a)   //with headers of splits
     {
-        if (this.list.aoj.dc_.splitHeaderText.Trim() != "" && this.isFinalPass)
+        if (this.list._splitter.ActiveView.splitHeaderText.Trim() != "" && this.isFinalPass)
         {
-            a.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(this.PixelsToDoc(this.list.aoj.dc_.columnFooterHeight), C1.C1PreviewClient.UnitTypeEnum.Document);
+            a.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(this.PixelsToDoc(this.list._splitter.ActiveView.columnFooterHeight), C1.C1PreviewClient.UnitTypeEnum.Document);
             for (int i = 0; i < this.columns.Count; )
             {
                 int s = this.columns[i].SplitIndex;
@@ -1154,7 +1154,7 @@ class GridPrinter
     {
         if (this.list.ColumnHeaders)
         {
-            int height = this.PixelsToDoc(this.list.aoj.dc_.columnHeaderHeight);
+            int height = this.PixelsToDoc(this.list._splitter.ActiveView.columnHeaderHeight);
             int maxHeight = this.MeasureHeaderHeight();
             if (this.maxRowHeight >= 0)
             {
@@ -1197,7 +1197,7 @@ class GridPrinter
             return;
         if (this.list.ColumnFooters)
         {
-            a.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(this.PixelsToDoc(this.list.aoj.dc_.footerRowHeight), C1.C1PreviewClient.UnitTypeEnum.Document);
+            a.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(this.PixelsToDoc(this.list._splitter.ActiveView.footerRowHeight), C1.C1PreviewClient.UnitTypeEnum.Document);
             for (int i = 0; i < this.columns.Count; ++i)
             {
                 ColumnLayout c = this.columns[i];
@@ -1227,12 +1227,12 @@ class GridPrinter
         if (this.PrintOptions.OwnerDrawPageHeader)
         {
             C1.Win.List.C1OwnerDrawPrint print = new C1.Win.List.C1OwnerDrawPrint(this.document);
-            print.a(this.PrintOptions.PageHeaderHeight / 100f);
-            print.b();
+            print.SetHeight(this.PrintOptions.PageHeaderHeight / 100f);
+            print.StartArea();
             C1.Win.List.OwnerDrawPageEventArgs e = new C1.Win.List.OwnerDrawPageEventArgs(print);
-            this.list.cy(e);
-            print.c();
-            return print.d();
+            this.list.RaiseOwnerDrawPageHeader(e);
+            print.EndArea();
+            return print.GetArea();
         }
         else
         {
@@ -1307,12 +1307,12 @@ class GridPrinter
         if (this.PrintOptions.OwnerDrawPageFooter)
         {
             C1.Win.List.C1OwnerDrawPrint print = new C1.Win.List.C1OwnerDrawPrint(this.document);
-            print.a(this.PrintOptions.PageFooterHeight / 100f);
-            print.b();
+            print.SetHeight(this.PrintOptions.PageFooterHeight / 100f);
+            print.StartArea();
             C1.Win.List.OwnerDrawPageEventArgs e = new C1.Win.List.OwnerDrawPageEventArgs(print);
-            this.list.cz(e);
-            print.c();
-            return print.d();
+            this.list.RaiseOwnerDrawPageFooter(e);
+            print.EndArea();
+            return print.GetArea();
         }
         else
         {
@@ -1424,8 +1424,8 @@ class GridPrinter
     }
     private void RenderMultipleLines(C1.C1PreviewClient.RenderTable a)
     {
-        int sc = this.list.aoj.dc_.cq_;
-        C1.Win.List.Split vw = (C1.Win.List.Split)this.list.aoj.dc_;
+        int sc = this.list._splitter.ActiveView.ColumnCount;
+        C1.Win.List.Split vw = (C1.Win.List.Split)this.list._splitter.ActiveView;
         this.columns.Clear();
         int wid = 0;
         int oldLevel = -1;
@@ -1606,7 +1606,7 @@ class GridPrinter
                 }
                 C1.Win.List.C1DisplayColumn vc = c.DisplayColumns[col.ColumnIndex];
                 C1.Win.List.Style s = c.GetCellStyleFor(d, vc, !this.PrintOptions.ShowSelection);
-                string cellContent = c.ja(d, vc).ToString();
+                string cellContent = c.GetCellText(d, vc).ToString();
 
                 this.ApplyValueItems(vc, ref cellContent, ref s);
 
@@ -1635,7 +1635,7 @@ class GridPrinter
     }
     private void RenderNormal(C1.C1PreviewClient.RenderTable a)
     {
-        C1.Win.List.ListBase.View lb = this.list.aoj.dc_;
+        C1.Win.List.ListBase.View lb = this.list._splitter.ActiveView;
         this.RenderCaption(a);
         this.RenderSplitHeaders(a);
         this.RenderColumnHeaders(a);
@@ -1699,7 +1699,7 @@ class GridPrinter
                         }
                         else if (p == PresentationEnum.RadioButton)
                         {
-                            text = column.DataColumn.ValueItems.e(text);
+                            text = column.DataColumn.ValueItems.GetStoredValue(text);
                             Image imageCell = this.DrawRadioButtons(this.DocToPixels(col.EndX), this.DocToPixels(height), text, s, column);
                             if (imageCell != null)
                             {
@@ -1789,7 +1789,7 @@ class GridPrinter
             Graphics m1 = Graphics.FromImage(blankImage);
             OwnerDrawCellEventArgs e = new C1.Win.List.OwnerDrawCellEventArgs(m1, 
                 new Rectangle(0, 0, width, height), split, row, col, text, style, column);
-            this.list.cx(e);
+            this.list.RaiseOwnerDrawCellPrint(e);
             // The recording metafile is disposed before its stream is reread, so the stream holds
             // the finished recording when it is loaded.
             m1.Dispose();
@@ -1828,7 +1828,7 @@ class GridPrinter
             Metafile m = new Metafile(hdc, new Rectangle(0, 0, a, b), MetafileFrameUnit.Pixel, EmfType.EmfOnly);
             using (Graphics m1 = Graphics.FromImage(m)) 
             {
-                e.DataColumn.ValueItems.n(m1, c, new Rectangle(0, 0, a, b), d);
+                e.DataColumn.ValueItems.PrintRadioButtons(m1, c, new Rectangle(0, 0, a, b), d);
             }
             result = m;
             return result;
@@ -1882,7 +1882,7 @@ class GridPrinter
                     col.SplitIndex = s;
                     col.ColumnIndex = c;
                     col.Width = this.list.Splits[s].DisplayColumns[c].Width;
-                    col.CanSplit = this.list.Splits[s].DisplayColumns[c].ar;
+                    col.CanSplit = this.list.Splits[s].DisplayColumns[c].Linked;
                     col.GroupKey = level;
                     col.SpanCount = 1;
                     col.ImageKey = "";
@@ -1963,7 +1963,7 @@ class GridPrinter
             // This is the text left from the previous row, or from the header measurement before
             // row 0. It is compared below to detect a repeated value.
             string founder = col.DisplayText;
-            col.DisplayText = this.list.Splits[col.SplitIndex].ja(a, vc).ToString();
+            col.DisplayText = this.list.Splits[col.SplitIndex].GetCellText(a, vc).ToString();
             // This is set to false just before the test below, so it never blocks merging there.
             isOleNeeded = false;
             if (col.ColumnIndex == 0)

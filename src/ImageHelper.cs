@@ -15,7 +15,7 @@ internal static class ImageHelper
     /// <summary>
     /// A Graphics on a small bitmap, for measuring text where no window or printer is at hand.
     /// </summary>
-    public static Graphics g_
+    public static Graphics MeasureGraphics
     {
         get
         {
@@ -32,7 +32,7 @@ internal static class ImageHelper
     /// The image saved in the format, positioned at 0; null when there is no encoder for the
     /// format or the image cannot be saved in it.
     /// </summary>
-    public static MemoryStream h(Image image, ImageFormat format)
+    public static MemoryStream SaveToStream(Image image, ImageFormat format)
     {
         if (Array.Find(ImageCodecInfo.GetImageEncoders(), c => c.FormatID == format.Guid) == null)
             return null;

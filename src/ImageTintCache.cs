@@ -9,7 +9,7 @@ using C1.Framework;
 /// Keeps one recoloured copy of the source image for each colour, and owns those copies. Changing
 /// the source image disposes them.
 /// </summary>
-internal partial class ImageTintCache : IDisposable
+internal class ImageTintCache : IDisposable
 {
     private readonly Dictionary<Color, Image> _imageMap = new Dictionary<Color, Image>();
 

@@ -18,7 +18,7 @@ internal class ListAccessibleObject : Control.ControlAccessibleObject
 
 	public override int GetChildCount()
 	{
-		return List.aom.Count;
+		return List.splits.Count;
 	}
 	
 	public override AccessibleObject GetChild(int i)
@@ -26,7 +26,7 @@ internal class ListAccessibleObject : Control.ControlAccessibleObject
 		// Only negative indexes are rejected; indexes past the end go straight to the aom indexer.
 		if(i < 0)
 			return null;
-		C1.Win.List.ListBase.View view = List.aom[i];
+		C1.Win.List.ListBase.View view = List.splits[i];
 		return new ViewAccessibleObject(this, view);
 	}
 	public override AccessibleObject HitTest(int X, int Y)
@@ -34,7 +34,7 @@ internal class ListAccessibleObject : Control.ControlAccessibleObject
 		Point pt = new Point(X, Y);
 		pt = List.PointToClient(pt);
 		
-		C1.Win.List.ListBase.View view = List.aoj.b(pt);
+		C1.Win.List.ListBase.View view = List._splitter.GetViewAt(pt);
 
 		if (view != null)
 		{			
@@ -48,7 +48,7 @@ internal class ListAccessibleObject : Control.ControlAccessibleObject
 	{
 		if(List.Focused)
 		{
-			C1.Win.List.ListBase.View view = List.aoj.dc_;
+			C1.Win.List.ListBase.View view = List._splitter.ActiveView;
 			if(view != null)
 				return new ViewAccessibleObject(this, view);
 		}
@@ -62,15 +62,15 @@ internal class ListAccessibleObject : Control.ControlAccessibleObject
 
 	public override AccessibleObject Navigate(AccessibleNavigation dir)
 	{
-		if (List.aom.Count > 0) 
+		if (List.splits.Count > 0) 
 		{
 			switch (dir)
 			{
 				case AccessibleNavigation.FirstChild :	
-					return new ViewAccessibleObject(this, List.aom[0]);
+					return new ViewAccessibleObject(this, List.splits[0]);
 
 				case AccessibleNavigation.LastChild :
-					return new ViewAccessibleObject(this, List.aom[List.aom.Count - 1]);
+					return new ViewAccessibleObject(this, List.splits[List.splits.Count - 1]);
 			}
 		}
 		return null;

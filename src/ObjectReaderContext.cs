@@ -5,7 +5,7 @@ using C1.C1PreviewClient.NativeSerialization;
 
 /// <summary>
 /// The object tables shared by a serialization writer and reader: the writer numbers the objects
-/// and types it puts into the stream (<see cref="bx"/>), the reader keeps the objects it has read
+/// and types it puts into the stream (<see cref="Written"/>), the reader keeps the objects it has read
 /// under those numbers (<see cref="Objects"/>), so that an id read later resolves to the same
 /// instance.
 /// </summary>
@@ -14,7 +14,7 @@ internal abstract class ObjectReaderContext
     /// <summary>
     /// The writer's table of object ids and type ids.
     /// </summary>
-    internal readonly WrittenObjects bx = new WrittenObjects();
+    internal readonly WrittenObjects Written = new WrittenObjects();
 
     /// <summary>
     /// The reader's table of objects by id, and the stack of objects being read.
@@ -33,7 +33,7 @@ internal abstract class ObjectReaderContext
         /// <summary>
         /// Returns the id of the object, giving it the next free id the first time.
         /// </summary>
-        public int s(object value)
+        public int GetObjectId(object value)
         {
             int id;
             if (!ids.TryGetValue(value, out id))
@@ -47,7 +47,7 @@ internal abstract class ObjectReaderContext
         /// <summary>
         /// Returns the id of a type whose name is already in the stream, or 0.
         /// </summary>
-        public int d(Type type)
+        public int GetTypeId(Type type)
         {
             int id;
             return typeIds.TryGetValue(type, out id) ? id : 0;
@@ -58,7 +58,7 @@ internal abstract class ObjectReaderContext
         /// that later writes of the same type only need the id. The reader numbers the names it
         /// reads in the same order.
         /// </summary>
-        public string l(Type type)
+        public string RegisterType(Type type)
         {
             if (!typeIds.ContainsKey(type))
                 typeIds.Add(type, typeIds.Count + 1);
@@ -68,7 +68,7 @@ internal abstract class ObjectReaderContext
         /// <summary>
         /// Records that the object is completely in the stream.
         /// </summary>
-        public void f(object value)
+        public void MarkWritten(object value)
         {
             written.Add(value);
         }

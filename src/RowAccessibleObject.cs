@@ -160,7 +160,7 @@ internal class RowAccessibleObject : AccessibleObject
 				return "Column Header Row";
 			if(this.rowIndex == -2)
 				return "Column Footer Row";
-			return ((C1.Win.List.ListBase.C1ListBase)this.GridList).i(this.rowIndex);
+			return ((C1.Win.List.ListBase.C1ListBase)this.GridList).GetTextAt(this.rowIndex);
 		}
 	}
 
@@ -253,7 +253,7 @@ internal class RowAccessibleObject : AccessibleObject
 		{
 			// Removal runs before adding, so RemoveSelection and TakeSelection together leave this
 			// row selected.
-			this.GridList.apo.a(true);
+			this.GridList.selectedIndices.Clear(true);
 		}
 		if((flags & AccessibleSelection.AddSelection) != 0 || (flags & AccessibleSelection.ExtendSelection) != 0 || (flags & AccessibleSelection.TakeSelection) != 0)
 		{

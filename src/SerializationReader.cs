@@ -308,7 +308,7 @@ internal class SerializationReader : ObjectReaderContext, IDisposable
             {
                 Type type = ResolveType(ReadTypeNameData(), expectedType);
                 string text = ReadStringData();
-                obj = TypeHelper.i(type).ConvertFrom(text);
+                obj = TypeHelper.GetConverter(type).ConvertFrom(text);
                 Objects.Add(input.ReadInt32(), obj);
                 return obj;
             }

@@ -127,7 +127,7 @@ internal abstract class SerializationWriter : ObjectReaderContext, IDisposable
         WriteSingle(value.Y);
     }
 
-    internal void bu(Rectangle value)
+    internal void WriteRectangle(Rectangle value)
     {
         WriteInt32(value.X);
         WriteInt32(value.Y);
@@ -135,57 +135,37 @@ internal abstract class SerializationWriter : ObjectReaderContext, IDisposable
         WriteInt32(value.Height);
     }
 
-    internal void bw(char[] value)
+    internal void WriteCharArray(char[] value)
     {
         WriteArray(value, WriteChar);
     }
 
-    internal void bl(int[] value)
+    internal void WriteInt32Array(int[] value)
     {
         WriteArray(value, WriteInt32);
     }
 
-    internal void bm(string[] value)
+    internal void WriteStringArray(string[] value)
     {
         WriteArray(value, WriteString);
     }
 
-    internal void bo(float[] value)
-    {
-        WriteFloatArray(value);
-    }
-
-    internal void bp(double[] value)
+    internal void WriteDoubleArray(double[] value)
     {
         WriteArray(value, WriteDouble);
     }
 
-    internal void bq(Color[] value)
-    {
-        WriteColorArray(value);
-    }
-
-    internal void bs(RectangleF value)
-    {
-        WriteRectangleF(value);
-    }
-
-    internal void bt(PointF value)
-    {
-        WritePoint(value);
-    }
-
-    internal void bv(byte[] value)
+    internal void WriteByteArray(byte[] value)
     {
         WriteArray(value, WriteByte);
     }
 
-    internal void bj(Unit[] value)
+    internal void WriteUnitArray(Unit[] value)
     {
         WriteArray(value, u => WriteLength(u.AsUnit));
     }
 
-    internal void bj(UnitPoint[] value)
+    internal void WriteUnitPointArray(UnitPoint[] value)
     {
         WriteArray(value, p =>
         {
@@ -194,7 +174,7 @@ internal abstract class SerializationWriter : ObjectReaderContext, IDisposable
         });
     }
 
-    internal void bj(object[] value)
+    internal void WriteObjectArray(object[] value)
     {
         WriteArray(value, o => WriteObject(o, false, true));
     }
@@ -202,7 +182,7 @@ internal abstract class SerializationWriter : ObjectReaderContext, IDisposable
 
 /// <summary>
 /// Writes and reads the values of one kind of object for which the object itself has no native
-/// serialization (brushes, blends, lists...). <see cref="TypeHelper.j"/> finds the handler of a
+/// serialization (brushes, blends, lists...). <see cref="TypeHelper.GetSerializer"/> finds the handler of a
 /// value.
 /// </summary>
 internal abstract class ValueSerializer

@@ -63,30 +63,30 @@ internal class SplitHoverTracker
 			this.mode = DropDownMode.None;
 		}
 
-		int col;
-		if (this.ddView.HitTestRecordSelector(pt, out col))
-		{
-			this.ddView.InvalidateRecordSelector(col);
-			return;
-		}
-
 		int row;
-		if ((row = this.ddView.HitTestColumnHeaderIndex(pt)) >= 0)
+		if (this.ddView.HitTestRecordSelector(pt, out row))
 		{
-			this.ddView.InvalidateRow(row);
+			this.ddView.InvalidateRecordSelector(row);
 			return;
 		}
 
-		if ((row = this.ddView.HitTestColumnFooterIndex(pt)) >= 0)
+		int col;
+		if ((col = this.ddView.HitTestColumnHeaderIndex(pt)) >= 0)
 		{
-			this.ddView.InvalidateColumnFooter(row);
+			this.ddView.InvalidateColumnHeader(col);
 			return;
 		}
 
-		if (this.ddView.HitTestAll(pt, out col, out row))
+		if ((col = this.ddView.HitTestColumnFooterIndex(pt)) >= 0)
 		{
-			if (this.ddView.displayColumns[row].Summarized)
-				this.ddView.InvalidateCell(col, row);
+			this.ddView.InvalidateColumnFooter(col);
+			return;
+		}
+
+		if (this.ddView.HitTestAll(pt, out row, out col))
+		{
+			if (this.ddView.displayColumns[col].Summarized)
+				this.ddView.InvalidateCell(row, col);
 			return;
 		}
 

@@ -10,7 +10,7 @@ internal static class StreamHelper
     /// <summary>
     /// Converts a length between units; a DPI argument is used only when its unit is Pixel.
     /// </summary>
-    public static double bf(double value, UnitTypeEnum from, UnitTypeEnum to, double fromDpi, double toDpi)
+    public static double ConvertUnits(double value, UnitTypeEnum from, UnitTypeEnum to, double fromDpi, double toDpi)
     {
         return value / UnitsPerInch(from, fromDpi) * UnitsPerInch(to, toDpi);
     }

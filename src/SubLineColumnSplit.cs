@@ -11,7 +11,7 @@ using C1.Win.List.ListBase;
 /// <summary> 
 /// Split type of View object whose columns are arranged on sublines
 /// </summary>
-internal partial class SubLineColumnSplit : Split
+internal class SubLineColumnSplit : Split
 {
 	#region Member variables
 
@@ -142,7 +142,7 @@ internal partial class SubLineColumnSplit : Split
 	{
 		int w = 0;
 		
-		for (int i = 0; i < _numCols; i++)
+		for (int i = 0; i < ColumnCount; i++)
 		{
 			C1DisplayColumn c = displayColumns[i];
 			if (c.Visible)
@@ -166,7 +166,7 @@ internal partial class SubLineColumnSplit : Split
 	{
 		// Only columns after afterThisCol are scaled. Passing -1 scales the whole line, and
 		// passing the resized column keeps that column and the ones before it at their new width.
-		for (int i = 0; i < _numCols; i++)
+		for (int i = 0; i < ColumnCount; i++)
 		{
 			if (i <= afterThisCol) continue;
 			C1DisplayColumn c = displayColumns[i];
@@ -177,7 +177,7 @@ internal partial class SubLineColumnSplit : Split
 			}
 		}
 
-		if (_numCols > 0)
+		if (ColumnCount > 0)
 		{
 			int w = _calcLineWidth(subline);
 			// Rounding leaves a remainder, which is taken from or given to the last visible column
@@ -219,9 +219,9 @@ internal partial class SubLineColumnSplit : Split
 	{
 		// Starts from the last visible column overall, so a line with no visible columns falls
 		// back to that index.
-		int last = GetLastVisibleCol(_numCols - 1);
+		int last = GetLastVisibleCol(ColumnCount - 1);
 
-		for (int i = 0; i < _numCols; i++)
+		for (int i = 0; i < ColumnCount; i++)
 		{
 			C1DisplayColumn c = displayColumns[i];
 			
@@ -244,7 +244,7 @@ internal partial class SubLineColumnSplit : Split
 		// Starts from the first visible column overall, so a line with no visible columns falls
 		// back to that index.
 		int first = GetFirstVisibleCol(0);
-		for (int i = 0; i < _numCols; i++)
+		for (int i = 0; i < ColumnCount; i++)
 		{
 			C1DisplayColumn c = displayColumns[i];
 			
@@ -297,7 +297,7 @@ internal partial class SubLineColumnSplit : Split
 	internal int GetTotalVisibleWidth()
 	{
 		int total = 0;
-		int i, n = _numCols;
+		int i, n = ColumnCount;
 		for (i = 0; i < n; i++)
 		{
 			C1DisplayColumn c = displayColumns[i];
@@ -316,7 +316,7 @@ internal partial class SubLineColumnSplit : Split
 		// Skipped while a column resize is in progress, because _changeThisSubLine would otherwise
 		// be undone by recalibration. The _layingOut flag stops re-entry if a width change
 		// triggers another layout.
-		if (_contlResize != -1 || _numCols == 0) return;
+		if (_contlResize != -1 || ColumnCount == 0) return;
 		if (_layingOut) return;
 		_layingOut = true;
 		// The order matters. Sublines must be renumbered before widths are calibrated per line,
@@ -418,7 +418,7 @@ internal partial class SubLineColumnSplit : Split
 		{
 			Moving = true;
 
-			moveToColumn = GetLastVisibleCol(_numCols - 1);
+			moveToColumn = GetLastVisibleCol(ColumnCount - 1);
 			drawColMoveIndicator(i, pt);
 		}
 		else
@@ -673,7 +673,7 @@ internal partial class SubLineColumnSplit : Split
 		Rectangle r = GetCellBounds(GetBottomRow(), index);
 		C1DisplayColumn dc = displayColumns[index];
 		// The filter rows stack per subline, each offset by the row height plus the row divider.
-		r.Y = FilterArea.Y + DefaultRowHeight*dc.SubLine + (dc.SubLine * RowDivider.Width);
+		r.Y = FilterArea.Y + DefaultRowHeight*dc.SubLine + (dc.SubLine * GridLines.Width);
 		return r;
 	}
 
@@ -690,8 +690,8 @@ internal partial class SubLineColumnSplit : Split
 		C1DisplayColumn dc = displayColumns[col];
 		// Each subline sits one row height plus one divider below the previous one. For example,
 		// with a height of 20, a divider of 1 and subline 2, the offset is 42.
-		r.Y += DefaultRowHeight*dc.SubLine + (dc.SubLine*RowDivider.Width);
-		r.Height = this.DefaultRowHeight + RowDivider.Width;
+		r.Y += DefaultRowHeight*dc.SubLine + (dc.SubLine*GridLines.Width);
+		r.Height = this.DefaultRowHeight + GridLines.Width;
 		return r;
 	}
 
@@ -752,7 +752,7 @@ internal partial class SubLineColumnSplit : Split
 			r.Height = this.footerRowHeight * this.SubLineCount;
 			r.X = ClientRect.X;
 		}
-		r.Width = _rsWidth;
+		r.Width = RecordSelectorWidth;
 		return r;
 	}
 
@@ -776,7 +776,7 @@ internal partial class SubLineColumnSplit : Split
 		{
 			// Divides the available height among the sublines and subtracts the dividers between
 			// them. For example, 100 over 3 lines with a divider of 1 gives 33 - 2 = 31.
-			dataWidth = (int)dataWidth/SubLineCount - (SubLineCount-1)*this.RowDivider.Width;
+			dataWidth = (int)dataWidth/SubLineCount - (SubLineCount-1)*this.GridLines.Width;
 			grid._autoSize = dataWidth;
 		}
 	}
@@ -796,7 +796,7 @@ internal partial class SubLineColumnSplit : Split
 		// sublines use the subline divider.
 		if (c.SubLine == (this.SubLineCount-1))
 		{
-			RowDivider.Draw(e.Graphics, rect);
+			GridLines.Draw(e.Graphics, rect);
 		}
 		else
 		{
@@ -816,7 +816,7 @@ internal partial class SubLineColumnSplit : Split
 		{
 			// One record is SubLineCount rows, each with its own divider. For example, 3 lines of
 			// 20 with a divider of 1 gives 63.
-			if (SubLineCount != 0) return DefaultRowHeight*SubLineCount + SubLineCount*this.RowDivider.Width;
+			if (SubLineCount != 0) return DefaultRowHeight*SubLineCount + SubLineCount*this.GridLines.Width;
 			return this.DefaultRowHeight;
 		}
 	}
@@ -828,11 +828,11 @@ internal partial class SubLineColumnSplit : Split
 	{
 		get
 		{
-			return _split;
+			return level;
 		}
 		set
 		{
-			_split = value;
+			level = value;
 		}
 	}
 
@@ -862,7 +862,7 @@ internal partial class SubLineColumnSplit : Split
 		rect.Y = r.Y;
 		// The top is placed from the row rectangle passed in, not from the data row, and is then
 		// offset down to the column's subline.
-		rect.Y += DefaultRowHeight*dc.SubLine + (dc.SubLine*this.RowDivider.Width);
+		rect.Y += DefaultRowHeight*dc.SubLine + (dc.SubLine*this.GridLines.Width);
 
 		if(alternatingRows)
 		{
@@ -894,7 +894,7 @@ internal partial class SubLineColumnSplit : Split
 	internal override int GetLastColumnIndex()
 	{
 		if (this.rightColumnCache >= 0) return this.rightColumnCache;
-		this.rightColumnCache = GetLastVisibleCol(_numCols-1);
+		this.rightColumnCache = GetLastVisibleCol(ColumnCount-1);
 		return this.rightColumnCache;
 	}
 	#endregion
@@ -971,7 +971,7 @@ internal partial class SubLineColumnSplit : Split
 		if (pt.X != lastMousePoint.X || pt.Y != lastMousePoint.Y)
 			return;
 
-		this.grid.RecordManager.LastClickManager(this);
+		this.grid._splitter.TrySetActiveView(this);
 
 		int col;
 		if (HitTestColumnHeader(pt, out col))

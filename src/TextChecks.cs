@@ -9,7 +9,7 @@ internal static class TextChecks
     /// True when the text is a number in the current culture (such text aligns right under
     /// General alignment).
     /// </summary>
-    public static bool b(string text)
+    public static bool IsNumber(string text)
     {
         double value;
         return double.TryParse(text, NumberStyles.Any, CultureInfo.CurrentCulture, out value);

@@ -29,7 +29,7 @@ internal static class TypeHelper
     /// Returns the handler for the value, or null. Lists other than arrays that can be created
     /// with a parameterless constructor are handled by <see cref="ListSerializer"/>.
     /// </summary>
-    public static ValueSerializer j(object value)
+    public static ValueSerializer GetSerializer(object value)
     {
         Type type = value.GetType();
         for (Type t = type; t != null; t = t.BaseType)
@@ -43,7 +43,7 @@ internal static class TypeHelper
         return null;
     }
 
-    public static TypeConverter i(Type type)
+    public static TypeConverter GetConverter(Type type)
     {
         return TypeDescriptor.GetConverter(type);
     }

@@ -43,13 +43,13 @@ internal class ViewAccessibleObject : AccessibleObject
 		get 
 		{ 
 			AccessibleStates states =  AccessibleStates.Default;
-			if(view.allowEditing)
+			if(view.allowFocus)
 			{
 				states |= AccessibleStates.Focusable | AccessibleStates.Selectable;
 			}
-			// Marked selected when this view is the one held in aoj.dc_, the same view GetFocused
+			// Marked selected when this view is the one held in _splitter.ActiveView, the same view GetFocused
 			// reports.
-			if(view == this.GridList.aoj.dc_)
+			if(view == this.GridList._splitter.ActiveView)
 			{
 				states |= AccessibleStates.Selected;
 			}
@@ -82,12 +82,12 @@ internal class ViewAccessibleObject : AccessibleObject
 
 	private C1.Win.List.ListBase.View GetNext()
 	{
-		bool old = this.GridList.aqr;
-		// aqr is set around the lookup and then restored to its old value, so the list's own state
+		bool old = this.GridList._accessibilityNavigating;
+		// _accessibilityNavigating is set around the lookup and then restored to its old value, so the list's own state
 		// is left as it was.
-		this.GridList.aqr = true;
-		C1.Win.List.ListBase.View v = this.GridList.aoj.ba(view);
-		this.GridList.aqr = old;
+		this.GridList._accessibilityNavigating = true;
+		C1.Win.List.ListBase.View v = this.GridList._splitter.GetRightNeighbor(view);
+		this.GridList._accessibilityNavigating = old;
 		// A lookup that returns this same view means there is no neighbour, so null is returned.
 		if(v == null || v == view)
 			return null;
@@ -95,29 +95,29 @@ internal class ViewAccessibleObject : AccessibleObject
 	}
 	private C1.Win.List.ListBase.View GetPrev()
 	{
-		bool old = this.GridList.aqr;
-		this.GridList.aqr = true;
-		C1.Win.List.ListBase.View v = this.GridList.aoj.bb(view);
-		this.GridList.aqr = old;
+		bool old = this.GridList._accessibilityNavigating;
+		this.GridList._accessibilityNavigating = true;
+		C1.Win.List.ListBase.View v = this.GridList._splitter.GetLeftNeighbor(view);
+		this.GridList._accessibilityNavigating = old;
 		if(v == null || v == view)
 			return null;
 		return v;
 	}
 	private C1.Win.List.ListBase.View FindSplitUp()
 	{
-		for(int split=0; split < this.GridList.aom.adi; split++)
+		for(int split=0; split < this.GridList.splits.AcrossSplits; split++)
 		{
-			for(int frozen = 0; frozen < this.GridList.aom.adj; frozen++)
+			for(int frozen = 0; frozen < this.GridList.splits.DownSplits; frozen++)
 			{
 				// Finds this view in the aom grid, indexed by split and frozen position.
-				if(view == this.GridList.aom[split, frozen])
+				if(view == this.GridList.splits[split, frozen])
 				{
 					if(split == 0)
 						return null;
 					// Only a split above that allows editing counts as a move target.
-					if(this.GridList.aom[split - 1, frozen].allowEditing)
+					if(this.GridList.splits[split - 1, frozen].allowFocus)
 					{
-						return this.GridList.aom[split - 1, frozen];
+						return this.GridList.splits[split - 1, frozen];
 					}
 					return null;
 				}
@@ -127,17 +127,17 @@ internal class ViewAccessibleObject : AccessibleObject
 	}
 	private C1.Win.List.ListBase.View FindSplitDown()
 	{
-		for(int split=0; split < this.GridList.aom.adi; split++)
+		for(int split=0; split < this.GridList.splits.AcrossSplits; split++)
 		{
-			for(int frozen = 0; frozen < this.GridList.aom.adj; frozen++)
+			for(int frozen = 0; frozen < this.GridList.splits.DownSplits; frozen++)
 			{
-				if(view == this.GridList.aom[split, frozen])
+				if(view == this.GridList.splits[split, frozen])
 				{
-					if(split == this.GridList.aom.adi - 1)
+					if(split == this.GridList.splits.AcrossSplits - 1)
 						return null;
-					if(this.GridList.aom[split + 1, frozen].allowEditing)
+					if(this.GridList.splits[split + 1, frozen].allowFocus)
 					{
-						return this.GridList.aom[split + 1, frozen];
+						return this.GridList.splits[split + 1, frozen];
 					}
 					return null;
 				}
@@ -183,13 +183,13 @@ internal class ViewAccessibleObject : AccessibleObject
 
 	private bool HasColumnHeader
 	{
-		// Header and footer count as children only when cp_ is above zero, unlike GetRowItem,
+		// Header and footer count as children only when VisibleColumnCount is above zero, unlike GetRowItem,
 		// which checks only the show flags.
-		get { return this.CurrentView.showColumnHeaders && this.CurrentView.cp_ > 0; }
+		get { return this.CurrentView.showColumnHeaders && this.CurrentView.VisibleColumnCount > 0; }
 	}
 	private bool HasColumnFooter
 	{
-		get { return this.CurrentView.showFooter && this.CurrentView.cp_ > 0; }
+		get { return this.CurrentView.showFooter && this.CurrentView.VisibleColumnCount > 0; }
 	}
 
 	public override int GetChildCount()
@@ -320,15 +320,15 @@ internal class ViewAccessibleObject : AccessibleObject
 		{
 			// bg sets the current view; RemoveSelection runs after adding, so AddSelection plus
 			// RemoveSelection ends with no current view.
-			this.GridList.aoj.bg(this.view);
+			this.GridList._splitter.TrySetActiveView(this.view);
 		}
 		if((flags & AccessibleSelection.RemoveSelection) != 0)
 		{
-			this.GridList.aoj.bg(null);
+			this.GridList._splitter.TrySetActiveView(null);
 		}
 		if((flags & AccessibleSelection.TakeSelection) != 0 || (flags & AccessibleSelection.TakeFocus) != 0)
 		{
-			this.GridList.aoj.bg(this.view);
+			this.GridList._splitter.TrySetActiveView(this.view);
 		}
 
 	}

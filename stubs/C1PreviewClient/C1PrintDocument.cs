@@ -32,7 +32,7 @@ namespace C1.C1PreviewClient
         /// <summary>
         /// The Graphics text is measured on.
         /// </summary>
-        public Graphics dg { get; set; } = ImageHelper.g_;
+        public Graphics dg { get; set; } = ImageHelper.MeasureGraphics;
 
         public string TagOpenParen { get; set; } = "[";
 

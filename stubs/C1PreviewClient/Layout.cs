@@ -190,7 +190,7 @@ namespace C1.C1PreviewClient
             {
                 if (units == UnitTypeEnum.Default)
                     units = document.DefaultUnit;
-                return StreamHelper.bf(value, units, UnitTypeEnum.Document, document.dg.DpiX, 0);
+                return StreamHelper.ConvertUnits(value, units, UnitTypeEnum.Document, document.dg.DpiX, 0);
             }
         }
 

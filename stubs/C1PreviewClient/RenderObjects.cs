@@ -229,13 +229,13 @@ namespace C1.C1PreviewClient
             base.Serialize(s);
             if (c != null)
             {
-                bool written = s.bx.IsWritten(c);
+                bool written = s.Written.IsWritten(c);
                 s.WriteInt32(written ? 21 : 20);
                 s.WriteTaggedObject(c);
                 if (!written)
                 {
                     s.WriteObject(c, false, true);
-                    s.bx.f(c);
+                    s.Written.MarkWritten(c);
                 }
             }
             if (d != null)

@@ -188,11 +188,11 @@ namespace C1.Win.List.Tests
 				list.Hover(30, list.RowTop(2) + 4);
 				ui.Pump(300);
 				Assert.Equal("0 2 n2", asked);
-				Assert.Equal(SystemColors.Info.ToArgb(), ScreenPixel(list.aqi.Left + 2, list.aqi.Bottom - 3).ToArgb());
+				Assert.Equal(SystemColors.Info.ToArgb(), ScreenPixel(list.TipWindow.Left + 2, list.TipWindow.Bottom - 3).ToArgb());
 				list.Hover(30, list.RowTop(3) + 4);
 				ui.Pump(300);
 				Assert.Equal("0 3 n3", asked);
-				Assert.False(list.aqi.Visible);
+				Assert.False(list.TipWindow.Visible);
 
 				// The vertical scroll thumb is dragged with the real mouse.
 				list.ScrollTips = true;
@@ -203,9 +203,9 @@ namespace C1.Win.List.Tests
 				Xdotool(ui, $"mousemove {p.X} {p.Y} mousedown 1");
 				Xdotool(ui, $"mousemove {p.X} {p.Y + 40}");
 				Assert.StartsWith("Vertical ", scrollTip);
-				Assert.True(list.aqi.Visible);
+				Assert.True(list.TipWindow.Visible);
 				Xdotool(ui, "mouseup 1");
-				Assert.False(list.aqi.Visible);
+				Assert.False(list.TipWindow.Visible);
 				Assert.True(list.TopIndex > 0);
 			}
 		}

@@ -21,8 +21,8 @@ namespace C1.Win.List.Tests
 			{
 				Color selectedFore = list.SelectedStyle.ForeColor;
 				var tu = new ThemeAccessor(theme);
-				C1List.d(tu, list.Style, normal);
-				C1List.d(tu, list.SelectedStyle, selected);
+				C1List.ApplyThemeToStyle(tu, list.Style, normal);
+				C1List.ApplyThemeToStyle(tu, list.SelectedStyle, selected);
 				Assert.Equal(Color.Navy.ToArgb(), list.Style.BackColor.ToArgb());
 				Assert.Equal(Color.Yellow, list.Style.ForeColor);
 				Assert.Equal(font, list.Style.Font);

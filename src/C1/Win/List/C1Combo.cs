@@ -199,7 +199,7 @@ namespace C1.Win.List
 		{
 			if(_dropDownList != null)
 			{
-				_dropDownList.arc = true;
+				_dropDownList._isComboList = true;
 				((ISupportInitialize)_dropDownList).BeginInit();
 			}
 		}
@@ -576,7 +576,7 @@ namespace C1.Win.List
 			set 
 			{
 				_dropDownList.Caption = value;
-				_dropDownList.anb = System.Drawing.Rectangle.Empty;
+				_dropDownList._layoutBounds = System.Drawing.Rectangle.Empty;
 			}
 			get
 			{
@@ -1059,9 +1059,9 @@ namespace C1.Win.List
 
 				// Worked example: 5 rows with amz 18 gives 90. Column headers of 20 bring it to
 				// 110, single dividers add 5 for 115, and the final +2 returns 117.
-				int h = dropCount * _dropDownList.amz;
+				int h = dropCount * _dropDownList._rowHeight;
 			
-				if (_dropDownList.HScrollBar.h)
+				if (_dropDownList.HScrollBar.needed)
 					h += _dropDownList.HScrollBar.Height;
 			
 				if (this.Caption != null && this.Caption.Length > 0)
@@ -1950,13 +1950,13 @@ namespace C1.Win.List
 			set
 			{
 				_dropDownList.PropBag = value;
-				_dropDownList.anb = System.Drawing.Rectangle.Empty;
+				_dropDownList._layoutBounds = System.Drawing.Rectangle.Empty;
 			}
 			get
 			{
 				if (DesignMode)
 				{
-					_dropDownList.arb = true;
+					_dropDownList._omitDefaultsInPropBag = true;
 				}
 				return _dropDownList.PropBag;
 			}
@@ -2051,11 +2051,11 @@ namespace C1.Win.List
 		{
 			set
 			{
-				_dropDownList.dk_ = value;
+				_dropDownList.HotTracking = value;
 			}
 			get
 			{
-				return _dropDownList.dk_;
+				return _dropDownList.HotTracking;
 			}
 		}
 
@@ -2117,8 +2117,8 @@ namespace C1.Win.List
 			set 
 			{
 				// Valid values run from -1 (no selection) up to, but not including, the value of
-				// _dropDownList.bq(). Anything else throws ArgumentOutOfRangeException.
-				if (value < -1 || value >= _dropDownList.bq()) 
+				// _dropDownList.GetRowCount(). Anything else throws ArgumentOutOfRangeException.
+				if (value < -1 || value >= _dropDownList.GetRowCount()) 
 				{
 					throw new ArgumentOutOfRangeException();
 				}
@@ -2248,7 +2248,7 @@ namespace C1.Win.List
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public SplitCollection Splits
 		{
-			get {return _dropDownList.aom;}
+			get {return _dropDownList.splits;}
 		}
 
 		/// <summary>
@@ -2387,7 +2387,7 @@ namespace C1.Win.List
 		{
 			get
 			{
-				return _dropDownList.ep;
+				return _dropDownList.WillChangeToIndex;
 			}
 		}
 
@@ -2522,7 +2522,7 @@ namespace C1.Win.List
 		{
 			get
 			{
-				return _dropDownList.aqy;
+				return _dropDownList._imgList;
 			}
 			set
 			{
@@ -2558,15 +2558,15 @@ namespace C1.Win.List
 		{
 			set 
 			{
-				_dropDownList.anr = value;
+				_dropDownList._autoSelect = value;
 				if (value)
 				{
-					_dropDownList.ex();
+					_dropDownList.SelectCurrentPosition();
 				}
 			}
 			get 
 			{
-				return _dropDownList.anr;
+				return _dropDownList._autoSelect;
 			}
 		}
 
@@ -2635,7 +2635,7 @@ namespace C1.Win.List
 			if (_dropDownList != null && Parent != null)
 			{
 				// as the bindingcontext is changed, the index pointer and total count should be refreshed
-				_dropDownList.c();
+				_dropDownList.FollowBindingContext();
 				UpdateOwnerDraw();
 			}
 		}
@@ -2882,7 +2882,7 @@ namespace C1.Win.List
 
 		private void evt_Click(object sender, EventArgs e)
 		{
-			if(_dropDownList.p)
+			if(_dropDownList._selectingByMouse)
 			{
 				DroppedDown = false;
 			}
@@ -3297,10 +3297,10 @@ namespace C1.Win.List
 				return;
 			}
 			UpdateEditorText();
-			// SelectionChangeCommitted is raised only when _dropDownList.p is set, or when
-			// _dropDownList.q is set while the list is closed. RowChange is raised in every case
+			// SelectionChangeCommitted is raised only when _dropDownList._selectingByMouse is set, or when
+			// _dropDownList._selectingByKey is set while the list is closed. RowChange is raised in every case
 			// that reaches here.
-			if (_dropDownList.p || (_dropDownList.q && !DroppedDown) )
+			if (_dropDownList._selectingByMouse || (_dropDownList._selectingByKey && !DroppedDown) )
 			{
 				OnSelectionChangeCommitted(EventArgs.Empty);
 			}
@@ -3803,13 +3803,13 @@ namespace C1.Win.List
 		{
 			// The prefix search uses the user's MatchCompare mode. FindExactMatch always forces
 			// MatchCompareEnum.Equal.
-			return _dropDownList.l(prefix, MatchCol, MatchCompare, false, true);
+			return _dropDownList.FindMatch(prefix, MatchCol, MatchCompare, false, true);
 		}
 
 		// exactly match
 		private int FindExactMatch(string text)
 		{
-			return _dropDownList.l(text, MatchCol, MatchCompareEnum.Equal, false, true);
+			return _dropDownList.FindMatch(text, MatchCol, MatchCompareEnum.Equal, false, true);
 		}
 
 		private string GetTextAfterBackspace()
@@ -4932,7 +4932,7 @@ namespace C1.Win.List
 
 			_dropDownList.CausesValidation = false;
 
-			_dropDownList.anr = false;
+			_dropDownList._autoSelect = false;
 			_dropDownList.AddItemSeparator = ';';
 			_dropDownList.AllowRowSizing = RowSizingEnum.AllRows; 
 			_dropDownList.BackColor = System.Drawing.SystemColors.Window;
@@ -4975,7 +4975,7 @@ namespace C1.Win.List
 			_dropDownList.TopIndexChange += new SplitEventHandler(evt_TopIndexChange);
 			_dropDownList.UnboundColumnFetch += new UnboundColumnFetchEventHandler(evt_UnboundColumnFetch);
 			_dropDownList.ValueMemberChanged += new EventHandler(evt_ValueMemberChange);
-			_dropDownList.awo += new EventHandler(evt_TextUpdated);
+			_dropDownList.SelectedTextChanged += new EventHandler(evt_TextUpdated);
 		}
 
 		private void DetachListEvents()
@@ -5009,7 +5009,7 @@ namespace C1.Win.List
 				_dropDownList.TopIndexChange -= new SplitEventHandler(evt_TopIndexChange);
 				_dropDownList.UnboundColumnFetch -= new UnboundColumnFetchEventHandler(evt_UnboundColumnFetch);
 				_dropDownList.ValueMemberChanged -= new EventHandler(evt_ValueMemberChange);
-				_dropDownList.awo -= new EventHandler(evt_TextUpdated);
+				_dropDownList.SelectedTextChanged -= new EventHandler(evt_TextUpdated);
 			}
 		}
 
@@ -5249,14 +5249,14 @@ namespace C1.Win.List
 			{
 				string s = GetLastMemberName(DisplayMember);
 				// With a DisplayMember, the text is read by the last member name. Otherwise it
-				// falls back to _dropDownList.j(index, 0).
+				// falls back to _dropDownList.GetItemTextTranslated(index, 0).
 				if (s != null && s.Length > 0)
 				{
-					return _dropDownList.k(index, s);
+					return _dropDownList.GetItemTextTranslated(index, s);
 				}
 				else
 				{
-					return _dropDownList.j(index, 0);
+					return _dropDownList.GetItemTextTranslated(index, 0);
 				}
 			}
 			catch
@@ -5341,9 +5341,9 @@ namespace C1.Win.List
                 // skipped.
                 _dropDownList.SelectedIndices.Clear();
 
-                // The base close-up is skipped while _dropDownList.aqi is visible and its cd_ is
+                // The base close-up is skipped while _dropDownList.TipWindow is visible and its _takingFocus is
                 // set.
-                if (_dropDownList.aqi != null && _dropDownList.aqi.Visible && _dropDownList.aqi.cd_)
+                if (_dropDownList.TipWindow != null && _dropDownList.TipWindow.Visible && _dropDownList.TipWindow._takingFocus)
                     return;
             }
 
@@ -5490,7 +5490,7 @@ namespace C1.Win.List
 			BackgroundStyle eb = tu.GetBackgroundBrush("C1Input\\C1TextBox\\Default\\Background", null);
 			if (eb != null)
 			{
-				SolidBrush b0 = eb.fi(new Rectangle(0, 0, 1, 1)) as SolidBrush;
+				SolidBrush b0 = eb.CreateBrush(new Rectangle(0, 0, 1, 1)) as SolidBrush;
 
 				if (b0 != null)
 					EditorBackColor = b0.Color;
@@ -5537,24 +5537,24 @@ namespace C1.Win.List
 			string calselectedDate = "C1CalendarView\\C1DateEdit\\Calendar\\Day\\Selected\\Background";
 
 			// the width for underline
-			ColorSchemes.cc_.a = tu.GetInt(ule + default1 + "\\Width", 0);
-			ColorSchemes.b.a = tu.GetInt(ule + hot + "\\Width", 0);
-			ColorSchemes.c.a = tu.GetInt(ule + focused + "\\Width", 0);
-			ColorSchemes.d.a = tu.GetInt(ule + ro + "\\Width", 0);
-			ColorSchemes.e.a = tu.GetInt(ule + disabled + "\\Width", 0);
+			ColorSchemes.Default.Width = tu.GetInt(ule + default1 + "\\Width", 0);
+			ColorSchemes.Hot.Width = tu.GetInt(ule + hot + "\\Width", 0);
+			ColorSchemes.Focused.Width = tu.GetInt(ule + focused + "\\Width", 0);
+			ColorSchemes.ReadOnly.Width = tu.GetInt(ule + ro + "\\Width", 0);
+			ColorSchemes.Disabled.Width = tu.GetInt(ule + disabled + "\\Width", 0);
 
 			// corner
 			Corners = tu.GetInt("BaseThemeProperties\\Geometry\\Corners\\Smallest", 0);
 			DropDownCorners = tu.GetInt("BaseThemeProperties\\Geometry\\Corners\\Smallest", 0);
 			
 			// default
-			ButtonImages.by_.ForeColor = tu.GetColor(fr0, SystemColors.ControlText);
+			ButtonImages.DefaultAppearance.ForeColor = tu.GetColor(fr0, SystemColors.ControlText);
 			var bc = SystemColors.Control;
 			var eu = tu.GetBackgroundBrush(bk0, null) as ThemeColorValue;
 
 			if (eu != null)
 			{
-				ButtonImages.by_.BackColor = eu.a;
+				ButtonImages.DefaultAppearance.BackColor = eu.Color;
 			}
 			else
 			{
@@ -5563,53 +5563,53 @@ namespace C1.Win.List
 				ThemeColorValue dtb = tu.GetBackgroundBrush(caldate, null) as ThemeColorValue;
 				if (dtb != null)
 				{
-					ButtonImages.by_.BackColor = dtb.a;
+					ButtonImages.DefaultAppearance.BackColor = dtb.Color;
 				}
 			}
 
-			if (ButtonImages.by_.BackColor == ButtonImages.by_.ForeColor)		// color invisible, use selecteddate background
+			if (ButtonImages.DefaultAppearance.BackColor == ButtonImages.DefaultAppearance.ForeColor)		// color invisible, use selecteddate background
 			{
-				ButtonImages.by_.BackColor = tu.GetColor(calselectedDate, SystemColors.Control);
+				ButtonImages.DefaultAppearance.BackColor = tu.GetColor(calselectedDate, SystemColors.Control);
 			}
 
-			bc = ButtonImages.by_.BackColor;
+			bc = ButtonImages.DefaultAppearance.BackColor;
 
 			// A missing border color falls back to the button's foreground color.
-			ButtonImages.by_.BorderColor = tu.GetColor(bd0, ButtonImages.by_.ForeColor);
-			ButtonImages.by_.Padding = 1;
+			ButtonImages.DefaultAppearance.BorderColor = tu.GetColor(bd0, ButtonImages.DefaultAppearance.ForeColor);
+			ButtonImages.DefaultAppearance.Padding = 1;
 
 			// hot
 			eu = tu.GetBackgroundBrush(bk1, null) as ThemeColorValue;
 			// do NOT make it inherit from hot as most claim transparency for Hot
-			ButtonImages.bz_.BackColor = eu != null? eu.a : bc;
-			ButtonImages.bz_.ForeColor = tu.GetColor(fr1, SystemColors.ControlText);
-			ButtonImages.bz_.BorderColor = tu.GetColor(bd1, ButtonImages.bz_.ForeColor);
-			ButtonImages.bz_.Padding = 1;
+			ButtonImages.FirstAppearance.BackColor = eu != null? eu.Color : bc;
+			ButtonImages.FirstAppearance.ForeColor = tu.GetColor(fr1, SystemColors.ControlText);
+			ButtonImages.FirstAppearance.BorderColor = tu.GetColor(bd1, ButtonImages.FirstAppearance.ForeColor);
+			ButtonImages.FirstAppearance.Padding = 1;
 
 			// hotpressed
 			eu = tu.GetBackgroundBrush(bk2, null) as ThemeColorValue;
-			ButtonImages.ca_.BackColor = eu != null? eu.a : bc;
-			ButtonImages.ca_.ForeColor = tu.GetColor(fr2, SystemColors.ControlText);
-			ButtonImages.ca_.BorderColor = tu.GetColor(bd2, ButtonImages.ca_.ForeColor);
-			ButtonImages.ca_.Padding = 1;
+			ButtonImages.ThirdAppearance.BackColor = eu != null? eu.Color : bc;
+			ButtonImages.ThirdAppearance.ForeColor = tu.GetColor(fr2, SystemColors.ControlText);
+			ButtonImages.ThirdAppearance.BorderColor = tu.GetColor(bd2, ButtonImages.ThirdAppearance.ForeColor);
+			ButtonImages.ThirdAppearance.Padding = 1;
 
 			// disabled
 			eu = tu.GetBackgroundBrush(bk3, null) as ThemeColorValue;
 			// A missing disabled background reuses the default button background in bc.
-			ButtonImages.cb_.BackColor = eu != null ? eu.a : bc;
-			ButtonImages.cb_.ForeColor = tu.GetColor(fr3, SystemColors.ControlText);
-			ButtonImages.cb_.BorderColor = tu.GetColor(bd3, ButtonImages.cb_.ForeColor);
-			ButtonImages.cb_.Padding = 1;
+			ButtonImages.SecondAppearance.BackColor = eu != null ? eu.Color : bc;
+			ButtonImages.SecondAppearance.ForeColor = tu.GetColor(fr3, SystemColors.ControlText);
+			ButtonImages.SecondAppearance.BorderColor = tu.GetColor(bd3, ButtonImages.SecondAppearance.ForeColor);
+			ButtonImages.SecondAppearance.Padding = 1;
 
 			// glyph
-			ButtonImages.i = tu.GetImage("C1InputPanel\\Elements\\Miscellaneous\\ArrowDownGlyph", null);
+			ButtonImages.SourceImage = tu.GetImage("C1InputPanel\\Elements\\Miscellaneous\\ArrowDownGlyph", null);
 
 			// underline color
-			ColorSchemes.cc_.b = tu.GetColor(und, Color.Transparent);
-			ColorSchemes.b.b = tu.GetColor(ulh, Color.Transparent);
-			ColorSchemes.c.b = tu.GetColor(ulf, Color.Transparent);
-			ColorSchemes.d.b = tu.GetColor(ulr, Color.Transparent);
-			ColorSchemes.e.b = tu.GetColor(uld, Color.Transparent);
+			ColorSchemes.Default.Color = tu.GetColor(und, Color.Transparent);
+			ColorSchemes.Hot.Color = tu.GetColor(ulh, Color.Transparent);
+			ColorSchemes.Focused.Color = tu.GetColor(ulf, Color.Transparent);
+			ColorSchemes.ReadOnly.Color = tu.GetColor(ulr, Color.Transparent);
+			ColorSchemes.Disabled.Color = tu.GetColor(uld, Color.Transparent);
 
 			// border color:
 			if (!ShouldSerializeEditorBorderColor())
@@ -5628,13 +5628,13 @@ namespace C1.Win.List
 			}
 
 			// styles
-			C1List.d(tu, Style, "C1TrueDBGrid\\Styles\\Normal\\");
-			C1List.d(tu, EvenRowStyle, "C1TrueDBGrid\\Styles\\EvenRow\\");
-			C1List.d(tu, FooterStyle, "C1TrueDBGrid\\Styles\\Footer\\");
-			C1List.d(tu, HeadingStyle, "C1TrueDBGrid\\Styles\\Heading\\");
-			C1List.d(tu, HighLightRowStyle, "C1TrueDBGrid\\Styles\\HighLightRow\\");
-			C1List.d(tu, OddRowStyle, "C1TrueDBGrid\\Styles\\OddRow\\");
-			C1List.d(tu, SelectedStyle, "C1TrueDBGrid\\Styles\\Selected\\");
+			C1List.ApplyThemeToStyle(tu, Style, "C1TrueDBGrid\\Styles\\Normal\\");
+			C1List.ApplyThemeToStyle(tu, EvenRowStyle, "C1TrueDBGrid\\Styles\\EvenRow\\");
+			C1List.ApplyThemeToStyle(tu, FooterStyle, "C1TrueDBGrid\\Styles\\Footer\\");
+			C1List.ApplyThemeToStyle(tu, HeadingStyle, "C1TrueDBGrid\\Styles\\Heading\\");
+			C1List.ApplyThemeToStyle(tu, HighLightRowStyle, "C1TrueDBGrid\\Styles\\HighLightRow\\");
+			C1List.ApplyThemeToStyle(tu, OddRowStyle, "C1TrueDBGrid\\Styles\\OddRow\\");
+			C1List.ApplyThemeToStyle(tu, SelectedStyle, "C1TrueDBGrid\\Styles\\Selected\\");
 			useCustomPaint = true;		// activate theme in case of normal painting
 		}
 

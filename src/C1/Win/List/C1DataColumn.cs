@@ -25,17 +25,17 @@ namespace C1.Win.List
 		/// <summary>
 		/// Type of the bound field (<see cref="DataType"/>).
 		/// </summary>
-		internal Type w = typeof(string);
+		internal Type dataType = typeof(string);
 
 		/// <summary>
 		/// Property that sorts the list by this column (<see cref="SortField"/>).
 		/// </summary>
-		internal PropertyDescriptor aas;
+		internal PropertyDescriptor sortField;
 
 		/// <summary>
 		/// Current sort direction (<see cref="Sortdir"/>).
 		/// </summary>
-		internal SortDirEnum t = SortDirEnum.None;
+		internal SortDirEnum sortDir = SortDirEnum.None;
 
 		/// <summary>
 		/// The column is in the selected columns.
@@ -45,7 +45,7 @@ namespace C1.Win.List
 		/// <summary>
 		/// Pictures of the cell button and of the filter-bar button (null: the standard ones).
 		/// </summary>
-		internal Image x, y;
+		internal Image buttonPicture, filterButtonPicture;
 
 		/// <summary>
 		/// Ordinal that names a column without caption and field ("Column 0").
@@ -58,11 +58,6 @@ namespace C1.Win.List
 		public C1DataColumn()
 		{
 			valueItems = new ValueItems(this);
-		}
-
-		internal bool u
-		{
-			get { return mb_Selected; }
 		}
 
 		/// <summary>
@@ -107,7 +102,7 @@ namespace C1.Win.List
 		[Browsable(false)]
 		public Type DataType
 		{
-			get { return w; }
+			get { return dataType; }
 		}
 
 		/// <summary>
@@ -169,8 +164,8 @@ namespace C1.Win.List
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public PropertyDescriptor SortField
 		{
-			get { return aas; }
-			set { aas = value; }
+			get { return sortField; }
+			set { sortField = value; }
 		}
 
 		/// <summary>
@@ -179,10 +174,10 @@ namespace C1.Win.List
 		[DefaultValue(SortDirEnum.None)]
 		public SortDirEnum Sortdir
 		{
-			get { return t; }
+			get { return sortDir; }
 			set
 			{
-				t = value;
+				sortDir = value;
 				Changed();
 			}
 		}

@@ -12,7 +12,7 @@ namespace C1.Win.List
     /// displayed column.
     /// </summary>
 	[TypeConverter(typeof(ExpandableObjectConverter))]
-	public partial class C1DisplayColumn : IDisposable
+	public class C1DisplayColumn : IDisposable
 	{
 		internal C1.Win.List.ListBase.View ListView;
 		private bool m_disposed = false;
@@ -217,7 +217,7 @@ namespace C1.Win.List
 
         /// <summary>
         /// Attaches a deserialized column to its view. DCIdx must have been set from the stored
-        /// index first; the default of -1 makes the ColumnList lookup fail. m_serializing is
+        /// index first; the default of -1 makes the columns lookup fail. m_serializing is
         /// cleared only after the lookup.
         /// </summary>
         internal void Rebind(C1.Win.List.ListBase.View owner)
@@ -228,7 +228,7 @@ namespace C1.Win.List
             m_defaultStyle.AttachFrame(owner.grid);
             m_defaultFooterStyle.AttachFrame(owner.grid);
 
-            dataColumn = ListView.grid.ColumnList[this.m_serializingIndex];
+            dataColumn = ListView.grid.columns[this.m_serializingIndex];
 
             m_serializing = false;
             AddEventHandlers();
@@ -265,9 +265,9 @@ namespace C1.Win.List
                     m_defaultFooterStyle.StyleModified -= new StyleChangedHandler(HeadingStyle_Change);
                     m_ColumnDivider.GridLinesChanged -= new GridLines.GridLinesChangedHandler(ColumnDivider_GridLinesChanged);
 
-                    ListView.grid.GridStyles.RemoveStyleFromNamedStylesProvider(m_defaultHeadingStyle.Name);
-                    ListView.grid.GridStyles.RemoveStyleFromNamedStylesProvider(m_defaultStyle.Name);
-                    ListView.grid.GridStyles.RemoveStyleFromNamedStylesProvider(m_defaultFooterStyle.Name);
+                    ListView.grid._styles.RemoveStyleFromNamedStylesProvider(m_defaultHeadingStyle.Name);
+                    ListView.grid._styles.RemoveStyleFromNamedStylesProvider(m_defaultStyle.Name);
+                    ListView.grid._styles.RemoveStyleFromNamedStylesProvider(m_defaultFooterStyle.Name);
 				}
 			}
 			m_disposed = true;
@@ -482,13 +482,13 @@ namespace C1.Win.List
                         if (ListView != null && this.DCIdx <= ListView.GetFirstColumnIndex())
                         {
                             ListView.leftColumnCache = -1;
-                            ListView.grid.OnScrollValueChanged(new SplitEventArgs(ListView.grid.Views.IndexOf(ListView)));
+                            ListView.grid.OnScrollValueChanged(new SplitEventArgs(ListView.grid.splits.IndexOf(ListView)));
                         }
 
                     } else if (ListView != null && ListView.GetFirstColumnIndex() == this.DCIdx)
 					{
                         ListView.leftColumnCache = -1;
-                        ListView.grid.OnScrollValueChanged(new SplitEventArgs(ListView.grid.Views.IndexOf(ListView)));
+                        ListView.grid.OnScrollValueChanged(new SplitEventArgs(ListView.grid.splits.IndexOf(ListView)));
                     }
 					
 					visible = value;
@@ -496,13 +496,13 @@ namespace C1.Win.List
                     // The stored sizing keeps the current width together with the new visibility,
                     // so a hidden column keeps its width for when it is shown again.
                     if (ListView != null && ListView.grid != null)
-                        ListView.grid.p_ColumnWidthStorage.StoreSizing(ListView, this.dataColumn, dimensions.Width, value);
+                        ListView.grid._splitter.SyncColumnWidth(ListView, this.dataColumn, dimensions.Width, value);
 
                     if (ListView != null)
                     {
                         // The cumulated width is reset so that RecalcLayout recomputes it with
                         // this column included or left out.
-                        ListView.p_CumulatedWidth = 0;
+                        ListView.totalColumnWidth = 0;
                         ListView.RecalcLayout();
                         ListView.InvalidateGrid();
                     }
@@ -560,7 +560,7 @@ namespace C1.Win.List
                         if (ListView != null && ListView.GetFirstColumnIndex() == this.DCIdx)
                         {
                             ListView.leftColumnCache = -1;
-                            ListView.grid.OnScrollValueChanged(new SplitEventArgs(ListView.grid.Views.IndexOf(ListView)));
+                            ListView.grid.OnScrollValueChanged(new SplitEventArgs(ListView.grid.splits.IndexOf(ListView)));
                         }
                     }
                     #endregion
@@ -569,7 +569,7 @@ namespace C1.Win.List
 
                     //storing changes
                     if (ListView != null && ListView.grid != null && !ListView.layoutInProgress)
-                        ListView.grid.p_ColumnWidthStorage.StoreSizing(ListView, this.dataColumn, value, visible);
+                        ListView.grid._splitter.SyncColumnWidth(ListView, this.dataColumn, value, visible);
 
                     if (ListView != null)
                     {
@@ -659,7 +659,7 @@ namespace C1.Win.List
         public void FixColumn(bool v)
         {
             // Releasing a column sends it to the last position, columnCount - 1.
-            int columnCount = ListView.columnCount;
+            int columnCount = ListView.ColumnCount;
             if (v)
                 FixColumn(v, 0);
             else
@@ -676,7 +676,7 @@ namespace C1.Win.List
             {
                 // Checked before the duplicate test, so calling this on an already-fixed column
                 // when every column is fixed still throws.
-                if (ListView.fixedColumns.Count + 1 > ListView.columnCount)
+                if (ListView.fixedColumns.Count + 1 > ListView.ColumnCount)
                     throw new Exception("The fixed columns must be less or equal to the total columns.");
 
                 if (ListView.fixedColumns.Contains(index))
@@ -700,7 +700,7 @@ namespace C1.Win.List
                 AllowSizing = false;
                 ListView.ComputeRowsWidth();
                 ListView.LayoutColumns();
-                ListView.scrollOffset = 0;
+                ListView.leftColumnOffset = 0;
                 ListView.RecalcLayout();
                 return;
             }
@@ -715,8 +715,8 @@ namespace C1.Win.List
             // 1.
             if (pos < fixedCount)
                 pos = fixedCount;
-            else if (pos >= ListView.columnCount - 1)
-                pos = ListView.columnCount - 1;
+            else if (pos >= ListView.ColumnCount - 1)
+                pos = ListView.ColumnCount - 1;
 
             ListView.displayColumns.RemoveAt(ListView.displayColumns.IndexOf(this));
             ListView.displayColumns.Insert(pos, this);
@@ -724,7 +724,7 @@ namespace C1.Win.List
             ListView.firstScrollableColumn = 0;
             ListView.ComputeRowsWidth();
             ListView.LayoutColumns();
-            ListView.scrollOffset = 0;
+            ListView.leftColumnOffset = 0;
             ListView.RecalcLayout();
         }
 
@@ -943,7 +943,7 @@ namespace C1.Win.List
                 if (m_serializing)
                     return -1;
                 else
-                    return ListView.grid.ColumnList.IndexOf(dataColumn);
+                    return ListView.grid.columns.IndexOf(dataColumn);
             }
             set
             {

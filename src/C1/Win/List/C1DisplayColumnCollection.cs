@@ -95,7 +95,7 @@ namespace C1.Win.List
 		}
 
 		// adds a display column at the end
-		internal int a(C1DisplayColumn column)
+		internal int Add(C1DisplayColumn column)
 		{
 			return List.Add(column);
 		}

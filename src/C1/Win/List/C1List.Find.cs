@@ -160,7 +160,7 @@ namespace C1.Win.List
         /// the selected row instead of at the top, <paramref name="ignoreCase"/> compares without
         /// case.
         /// </summary>
-        internal int l(string text, MatchColEnum col, MatchCompareEnum compare, bool afterSelected, bool ignoreCase)
+        internal int FindMatch(string text, MatchColEnum col, MatchCompareEnum compare, bool afterSelected, bool ignoreCase)
         {
             return FindRow(text, afterSelected ? SelectedIndex : -1, MatchColumn(), compare == MatchCompareEnum.Equal, ignoreCase);
         }
@@ -180,7 +180,7 @@ namespace C1.Win.List
             for (int n = 1; n <= count; n++)
             {
                 int row = (startIndex + n) % count;
-                string cell = j(row, col) ?? string.Empty;
+                string cell = GetItemTextTranslated(row, col) ?? string.Empty;
                 bool match = exact
                     ? string.Compare(cell, text, ignoreCase, CultureInfo.CurrentCulture) == 0
                     : cell.StartsWith(text, ignoreCase, CultureInfo.CurrentCulture);
@@ -227,8 +227,8 @@ namespace C1.Win.List
         /// </summary>
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
-            p = false;
-            q = true;
+            _selectingByMouse = false;
+            _selectingByKey = true;
             try
             {
                 base.OnKeyPress(e);
@@ -243,7 +243,7 @@ namespace C1.Win.List
             }
             finally
             {
-                q = false;
+                _selectingByKey = false;
             }
         }
 

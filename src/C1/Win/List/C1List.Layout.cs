@@ -21,7 +21,7 @@ namespace C1.Win.List
         /// Set by a combo while its designer reads <see cref="PropBag"/>: from then on the string
         /// leaves out the values that equal their defaults.
         /// </summary>
-        internal bool arb;
+        internal bool _omitDefaultsInPropBag;
 
         #region Public members
 
@@ -41,7 +41,7 @@ namespace C1.Win.List
                 XmlWriterSettings settings = new XmlWriterSettings();
                 settings.OmitXmlDeclaration = true;
                 using (XmlWriter writer = XmlWriter.Create(text, settings))
-                    WriteLayout(!arb).Save(writer);
+                    WriteLayout(!_omitDefaultsInPropBag).Save(writer);
                 return text.ToString();
             }
             set

@@ -25,30 +25,30 @@ namespace C1.Win.List
         /// Set by the accessibility objects while they look up a neighbouring split, and restored
         /// after.
         /// </summary>
-        internal bool aqr;
+        internal bool _accessibilityNavigating;
 
         /// <summary>
         /// AutoSelect: when data arrives, the row at the data source's current position is
         /// selected.
         /// </summary>
-        internal bool anr;
+        internal bool _autoSelect;
 
         /// <summary>
         /// True while the current selection change comes from a mouse press on a row of this
         /// list; it stays set until the click that ends the press has been raised.
         /// </summary>
-        internal bool p;
+        internal bool _selectingByMouse;
 
         /// <summary>
         /// True while the current selection change comes from a key handled by this list.
         /// </summary>
-        internal bool q;
+        internal bool _selectingByKey;
 
         /// <summary>
         /// Raised when the text of the selected row may have changed while its index stayed the
         /// same (new data, a new sort order).
         /// </summary>
-        internal event EventHandler awo;
+        internal event EventHandler SelectedTextChanged;
 
         #region Constructors
 
@@ -172,26 +172,9 @@ namespace C1.Win.List
         }
 
         /// <summary>
-        /// The index the selection is about to move to (WillChangeToIndex).
-        /// </summary>
-        internal int ep
-        {
-            get { return WillChangeToIndex; }
-        }
-
-        /// <summary>
-        /// Row tracking (HotTracking).
-        /// </summary>
-        internal bool dk_
-        {
-            get { return HotTracking; }
-            set { HotTracking = value; }
-        }
-
-        /// <summary>
         /// Selects the row at the data source's current position.
         /// </summary>
-        internal void ex()
+        internal void SelectCurrentPosition()
         {
             if (_currencyManager != null && _currencyManager.Position >= 0 && _currencyManager.Position < ListCount)
                 SelectedIndex = _currencyManager.Position;
@@ -221,8 +204,8 @@ namespace C1.Win.List
         [C1Description("C1List.AllowSort", "Specifies if a user is allowed to sort by clicking a column header.")]
         public bool AllowSort
         {
-            get { return apf; }
-            set { apf = value; }
+            get { return _allowSort; }
+            set { _allowSort = value; }
         }
 
         /// <summary>
@@ -237,19 +220,6 @@ namespace C1.Win.List
             Invalidate();
         }
 
-        /// <summary>
-        /// The display text of a cell, translated through its column's value items.
-        /// </summary>
-        internal string j(int row, int col)
-        {
-            return GetItemTextTranslated(row, col);
-        }
-
-        internal string k(int row, string colName)
-        {
-            return GetItemTextTranslated(row, colName);
-        }
-
         #endregion
 
         #region Mouse and keyboard
@@ -260,7 +230,7 @@ namespace C1.Win.List
         /// </summary>
         protected override void OnMouseDown(MouseEventArgs e)
         {
-            p = false;
+            _selectingByMouse = false;
             base.OnMouseDown(e);
             if (e.Button != MouseButtons.Left)
                 return;
@@ -280,7 +250,7 @@ namespace C1.Win.List
                     row = -1;
                 }
             }
-            p = true;
+            _selectingByMouse = true;
             view.OnListClick(pt, row, col);
         }
 
@@ -290,7 +260,7 @@ namespace C1.Win.List
         protected override void OnClick(EventArgs e)
         {
             base.OnClick(e);
-            p = false;
+            _selectingByMouse = false;
         }
 
         /// <summary>
@@ -310,8 +280,8 @@ namespace C1.Win.List
         /// </summary>
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            p = false;
-            q = true;
+            _selectingByMouse = false;
+            _selectingByKey = true;
             try
             {
                 ListBoxView view = _splitter.ActiveView as ListBoxView;
@@ -338,7 +308,7 @@ namespace C1.Win.List
             }
             finally
             {
-                q = false;
+                _selectingByKey = false;
             }
         }
 
@@ -353,10 +323,10 @@ namespace C1.Win.List
         protected override void OnDataSourceChanged(EventArgs e)
         {
             base.OnDataSourceChanged(e);
-            if (anr)
-                ex();
-            if (awo != null)
-                awo(this, EventArgs.Empty);
+            if (_autoSelect)
+                SelectCurrentPosition();
+            if (SelectedTextChanged != null)
+                SelectedTextChanged(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -365,8 +335,8 @@ namespace C1.Win.List
         protected override void OnAfterSort(FilterEventArgs e)
         {
             base.OnAfterSort(e);
-            if (awo != null)
-                awo(this, EventArgs.Empty);
+            if (SelectedTextChanged != null)
+                SelectedTextChanged(this, EventArgs.Empty);
         }
 
         #endregion
@@ -407,19 +377,19 @@ namespace C1.Win.List
         [C1Description("C1List.OwnerDrawPageFooter", "Fires when the page footer is printed and PrintInfo.OwnerDrawPageFooter is True.")]
         public event OwnerDrawPageEventHandler OwnerDrawPageFooter;
 
-        internal void cx(OwnerDrawCellEventArgs e)
+        internal void RaiseOwnerDrawCellPrint(OwnerDrawCellEventArgs e)
         {
             if (OwnerDrawCellPrint != null)
                 OwnerDrawCellPrint(this, e);
         }
 
-        internal void cy(OwnerDrawPageEventArgs e)
+        internal void RaiseOwnerDrawPageHeader(OwnerDrawPageEventArgs e)
         {
             if (OwnerDrawPageHeader != null)
                 OwnerDrawPageHeader(this, e);
         }
 
-        internal void cz(OwnerDrawPageEventArgs e)
+        internal void RaiseOwnerDrawPageFooter(OwnerDrawPageEventArgs e)
         {
             if (OwnerDrawPageFooter != null)
                 OwnerDrawPageFooter(this, e);
@@ -442,12 +412,12 @@ namespace C1.Win.List
         /// fore colour, font, alignment, padding and borders. What the theme does not hold stays
         /// as it was.
         /// </summary>
-        internal static void d(ThemeAccessor tu, Style style, string path)
+        internal static void ApplyThemeToStyle(ThemeAccessor tu, Style style, string path)
         {
             BackgroundStyle back = tu.GetBackgroundBrush(path + "Background", null);
             if (back != null)
             {
-                using (Brush brush = back.fi(new Rectangle(0, 0, 1, 1)))
+                using (Brush brush = back.CreateBrush(new Rectangle(0, 0, 1, 1)))
                 {
                     if (brush is SolidBrush)
                         style.BackColor = ((SolidBrush)brush).Color;

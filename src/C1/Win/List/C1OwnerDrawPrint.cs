@@ -23,13 +23,13 @@ namespace C1.Win.List
         }
 
         /// <summary>Sets the height of the area, in inches.</summary>
-        internal void a(float heightInches)
+        internal void SetHeight(float heightInches)
         {
             height = heightInches;
         }
 
-        /// <summary>Starts the area; the handler draws into it until <see cref="c"/>.</summary>
-        internal void b()
+        /// <summary>Starts the area; the handler draws into it until <see cref="EndArea"/>.</summary>
+        internal void StartArea()
         {
             area = new RenderArea(document);
             area.cb = new Unit(height * 300, UnitTypeEnum.Document);
@@ -37,13 +37,13 @@ namespace C1.Win.List
         }
 
         /// <summary>Ends the area.</summary>
-        internal void c()
+        internal void EndArea()
         {
             open = false;
         }
 
         /// <summary>The area drawn.</summary>
-        internal RenderObject d()
+        internal RenderObject GetArea()
         {
             return area;
         }

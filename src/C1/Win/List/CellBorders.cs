@@ -113,7 +113,7 @@ namespace C1.Win.List
 		/// <summary>
 		/// Draws the borders inside <paramref name="r"/>.
 		/// </summary>
-		internal void j(Graphics g, Rectangle r)
+		internal void Draw(Graphics g, Rectangle r)
 		{
 			Current._draw(g, r);
 		}

@@ -18,7 +18,7 @@ namespace C1.Win.List
 		/// Set while the list gives the tip the focus on purpose, so that the owner does not treat
 		/// the focus change as the list being left.
 		/// </summary>
-		internal bool cd_;
+		internal bool _takingFocus;
 
 		internal CellTipWindow()
 		{
@@ -32,9 +32,9 @@ namespace C1.Win.List
 		/// Lays out a scroll tip on one line with its top-left corner at <paramref name="location"/>
 		/// (screen coordinates).
 		/// </summary>
-		internal void a(string text, Point location, Style2 style, Size maxSize)
+		internal void LayoutScrollTip(string text, Point location, Style2 style, Size maxSize)
 		{
-			b(text, location, style, maxSize, 0, false);
+			LayoutTip(text, location, style, maxSize, 0, false);
 		}
 
 		/// <summary>
@@ -43,7 +43,7 @@ namespace C1.Win.List
 		/// longer than <paramref name="wrapWidth"/> pixels are wrapped; the tip never grows past
 		/// <paramref name="maxSize"/>.
 		/// </summary>
-		internal void b(string text, Point location, Style2 style, Size maxSize, int wrapWidth, bool rtl)
+		internal void LayoutTip(string text, Point location, Style2 style, Size maxSize, int wrapWidth, bool rtl)
 		{
 			_text = text ?? string.Empty;
 			_style = style;

@@ -9,23 +9,23 @@ namespace C1.Win.List
 	internal class ColorSchemes
 	{
 		/// <summary>Default state.</summary>
-		internal readonly StateColor cc_ = new StateColor();
+		internal readonly StateColor Default = new StateColor();
 		/// <summary>Mouse over the control.</summary>
-		internal readonly StateColor b = new StateColor();
+		internal readonly StateColor Hot = new StateColor();
 		/// <summary>Focused.</summary>
-		internal readonly StateColor c = new StateColor();
+		internal readonly StateColor Focused = new StateColor();
 		/// <summary>Read-only.</summary>
-		internal readonly StateColor d = new StateColor();
+		internal readonly StateColor ReadOnly = new StateColor();
 		/// <summary>Disabled.</summary>
-		internal readonly StateColor e = new StateColor();
+		internal readonly StateColor Disabled = new StateColor();
 
 		/// <summary>
 		/// Height in pixels of the bottom line, which the widest underline takes over; it is at
 		/// least the one pixel of a border line.
 		/// </summary>
-		internal int a()
+		internal int GetBottomLineHeight()
 		{
-			return Math.Max(1, Math.Max(cc_.a, Math.Max(b.a, Math.Max(c.a, Math.Max(d.a, e.a)))));
+			return Math.Max(1, Math.Max(Default.Width, Math.Max(Hot.Width, Math.Max(Focused.Width, Math.Max(ReadOnly.Width, Disabled.Width)))));
 		}
 	}
 
@@ -35,8 +35,8 @@ namespace C1.Win.List
 	/// </summary>
 	internal class StateColor
 	{
-		internal int a;
-		internal Color b;
+		internal int Width;
+		internal Color Color;
 	}
 
 	/// <summary>

@@ -83,7 +83,7 @@ namespace C1.Win.List
 			this.dropDownForm = new DropDownContainer(this);
 			// The popup is moved again whenever it is resized, so its anchoring stays right.
 			this.dropDownForm.Resize += new EventHandler(this.OnObjectResize);
-			ThemeRenderer.a(this, ref this.themeRenderer);
+			ThemeRenderer.EnsureRenderer(this, ref this.themeRenderer);
 			this.SetRoundCorners();
 		}
 
@@ -143,7 +143,7 @@ namespace C1.Win.List
 
 			if (themeRenderer != null)
 			{
-				this.themeRenderer.ew();
+				this.themeRenderer.ReleaseRenderer();
 			}
 		}
 		#endregion
@@ -1317,7 +1317,7 @@ namespace C1.Win.List
 			}
 			else
 				if (UseVisualStyles && ThemeRenderer.IsThemeActive)
-				return this.themeRenderer.j(ColorProperty.BorderColor);
+				return this.themeRenderer.GetTextBoxColor(ColorProperty.BorderColor);
 			else
 				return SystemColors.ControlDarkDark;
 		}
@@ -1491,7 +1491,7 @@ namespace C1.Win.List
 		internal bool UseVisualStyles
 		{
 			// Visual styles apply only in System flat mode and only while themes are active.
-			get { return flatStyle == FlatModeEnum.System && ThemeRenderer.ci_; }
+			get { return flatStyle == FlatModeEnum.System && ThemeRenderer.IsThemeActive; }
 		}
 		private void OnDropContainerPositionChanged()
 		{
@@ -1724,11 +1724,11 @@ namespace C1.Win.List
 					if (comboStyle == ComboStyleEnum.SimpleCombo)
 					{
 						ControlPaint.DrawBorder3D(g, base.ClientRectangle, Border3DStyle.Sunken);
-						this.themeRenderer.i(g, this.editRect, !en, this.Focused);
+						this.themeRenderer.DrawTextBoxBorder(g, this.editRect, !en, this.Focused);
 					}
 					else
 					{
-						this.themeRenderer.i(g, base.ClientRectangle, !en, this.Focused);
+						this.themeRenderer.DrawTextBoxBorder(g, base.ClientRectangle, !en, this.Focused);
 					}
 				}
 				else
@@ -1787,27 +1787,27 @@ namespace C1.Win.List
 
 		private void OnPaintBorderSpaceBottom(PaintEventArgs e)
 		{
-			StateColor cs = ColorSchemes.cc_;
+			StateColor cs = ColorSchemes.Default;
 
 			if (!base.Enabled)
-				cs = ColorSchemes.e;
+				cs = ColorSchemes.Disabled;
 			else if (this.Focused)
-				cs = ColorSchemes.c;
+				cs = ColorSchemes.Focused;
 			else if (this.IsMouseOverControl())
-				cs = ColorSchemes.b;
+				cs = ColorSchemes.Hot;
 
 			// Drawing is skipped when the scheme has no colour, a transparent one, or zero
 			// thickness.
-			if (cs.b.IsEmpty || cs.b == System.Drawing.Color.Transparent || cs.a == 0)
+			if (cs.Color.IsEmpty || cs.Color == System.Drawing.Color.Transparent || cs.Width == 0)
 				return;
 
-			int height = cs.a;
+			int height = cs.Width;
 			// The bottom accent line sits inside the client area with the scheme's thickness,
 			// shortened by the appearance margins.
 			Point startPoint = new Point(base.ClientRectangle.Left + ButtonImages.DefaultAppearance.Padding.Left, base.ClientRectangle.Bottom - System.Math.Max(1, height - ButtonImages.DefaultAppearance.Padding.Bottom));
 			Point endPoint = new Point(base.ClientRectangle.Right - ButtonImages.DefaultAppearance.Padding.Right, startPoint.Y);
 
-			using (Pen p = new Pen(cs.b, (float)height))
+			using (Pen p = new Pen(cs.Color, (float)height))
 			{
 				e.Graphics.DrawLine(p, startPoint, endPoint);
 			}
@@ -1883,7 +1883,7 @@ namespace C1.Win.List
 						bounds.X -= 1;
 				}
 
-				this.themeRenderer.d(graphics, bounds, visualState);
+				this.themeRenderer.DrawDropDownButton(graphics, bounds, visualState);
 			}
 			else
 			{
@@ -1898,7 +1898,7 @@ namespace C1.Win.List
 					cs = new ColorScheme(ButtonImages.DefaultAppearance.ForeColor, ButtonImages.DefaultAppearance.BackColor, ButtonImages.DefaultAppearance.BorderColor);
 				}
 
-				FlatButtonPainter.k(graphics, flatStyle, this.buttonRect, bs, cs);
+				FlatButtonPainter.DrawButton(graphics, flatStyle, this.buttonRect, bs, cs);
 			}
 		}
 
@@ -2191,7 +2191,7 @@ namespace C1.Win.List
 					// manual mode the requested height sets contentHeight, so the edit area
 					// follows what the designer or layout asks for.
 					if (autoSize)
-						height = ContentHeight + borderThickness * 2 + (ColorSchemes.a() - borderThickness / 2);
+						height = ContentHeight + borderThickness * 2 + (ColorSchemes.GetBottomLineHeight() - borderThickness / 2);
 					else
 						contentHeight = height - borderThickness * 2;
 				}
@@ -2298,10 +2298,8 @@ namespace C1.Win.List
 				// 3 = -360.
 				if (dropdownOpened)
 					z *= SystemInformation.MouseWheelScrollLines;
-				Point mousePoint = new Point(x, y);
 				// Wheel messages carry screen coordinates in lParam.
-				Point p = mousePoint;
-				Point formCursorPosition = base.PointToClient(p);
+				Point formCursorPosition = base.PointToClient(new Point(x, y));
 				OnMouseWheel(new HandledMouseEventArgs(Control.MouseButtons, 0, formCursorPosition.X, formCursorPosition.Y, z));
 			}
 		}

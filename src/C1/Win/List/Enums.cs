@@ -409,7 +409,7 @@ namespace C1.Win.List
 namespace C1.Win.List.ListBase
 {
 	/// <summary>Where the current cell moves after Enter: a none, b right, d left, e up, anything else down.</summary>
-	internal enum cd
+	internal enum DirectionAfterEnter
 	{
 		a, b, c, d, e
 	}

@@ -13,7 +13,7 @@ namespace C1.Win.List
 		/// Draws the button: Standard and System as a classic 3D combo button; Flat as a plain box in
 		/// the scheme's colours; Popup the same, but raised under the mouse and sunken when pushed.
 		/// </summary>
-		internal static void k(Graphics g, FlatModeEnum mode, Rectangle r, ButtonStateEnum state, ColorScheme cs)
+		internal static void DrawButton(Graphics g, FlatModeEnum mode, Rectangle r, ButtonStateEnum state, ColorScheme cs)
 		{
 			bool inactive = (state & ButtonStateEnum.Inactive) != 0;
 			bool pushed = (state & ButtonStateEnum.Pushed) != 0;

@@ -77,11 +77,6 @@ namespace C1.Win.List
 			owner._styleSet.RemoveStyleByName(name);
 		}
 
-		internal void g(string name)
-		{
-			RemoveStyleFromNamedStylesProvider(name);
-		}
-
 		/// <summary>
 		/// Returns an enumerator over the styles.
 		/// </summary>

@@ -215,7 +215,7 @@ namespace C1.Win.List
                     ScrollToRowIndex(bottomsel);
             }
 
-            int bottomrow = GetLastVisibleRow();
+            int bottomrow = GetBottomRow();
 
             // if partial row selected, select one less
             if (partialRow(bottomrow))
@@ -227,7 +227,7 @@ namespace C1.Win.List
             {
 				ScrollToRowIndex(bottomrow);
 
-				bottomrow = GetLastVisibleRow();
+				bottomrow = GetBottomRow();
 
                 if (partialRow(bottomrow))
                     bottomrow--;
@@ -296,20 +296,20 @@ namespace C1.Win.List
 					SetBottomRow(bottomsel);
 			}
 
-			int bottomrow = GetTopRow();
+			int toprow = GetTopRow();
 			int current = currentRow;
 
 			// Already at the top?
-			if (current == bottomrow && bottomrow > 0)
+			if (current == toprow && toprow > 0)
 			{
-				SetBottomRow(bottomrow);
-				bottomrow = GetTopRow();
+				SetBottomRow(toprow);
+				toprow = GetTopRow();
 
-				if (current == bottomrow)
+				if (current == toprow)
 					return;
 			}
 
-			int newrow = bottomrow;
+			int newrow = toprow;
 
 			Keys modifiers = Control.ModifierKeys;
 			switch (list.SelectionMode)
@@ -346,7 +346,7 @@ namespace C1.Win.List
 			C1List list = this.grid as C1List;
 			// The selection is rebuilt only when the row is not already the selected one. A
 			// repeated key or click on the same row therefore raises no change.
-			if (list.SelectedIndex != newRow || !grid.SelectedIndexList.Contains(newRow))
+			if (list.SelectedIndex != newRow || !grid.selectedIndices.Contains(newRow))
 			{
 				// The veto is asked before the old selection is cleared, so a cancel keeps it.
 				if (!list.TrySelectIndex(newRow))
@@ -498,7 +498,7 @@ namespace C1.Win.List
             if (!allowRowSelectClick)
                 return;
 
-			if (!allowEditing)
+			if (!allowFocus)
 				return;
 
             C1List list = grid as C1List;
@@ -561,7 +561,7 @@ namespace C1.Win.List
 			C1List list = (C1List)grid;
 
 			// The row tracker is reset before each click selection.
-			rowSelectTracker.Reset();
+			rowSelectTracker.ClearSelection();
 
 			switch (list.SelectionMode)
 			{
@@ -585,10 +585,10 @@ namespace C1.Win.List
 
 		private void ToggleSelect(int row)
 		{
-			if (IsRowVisible(row))
-				columnSelectTracker.Remove(row);
+			if (IsRowSelected(row))
+				columnSelectTracker.RemoveFromSelection(row);
 			else
-				columnSelectTracker.Add(row);
+				columnSelectTracker.AddToSelection(row);
 
 			if (grid.ShowHeaderCheckBox)
 				InvalidateRecordSelector(-1);
@@ -608,7 +608,7 @@ namespace C1.Win.List
 
 		private void UnSelectAll()
 		{
-			columnSelectTracker.Clear();
+			columnSelectTracker.ClearSelection();
 		}
 
 		/// <summary>
@@ -625,10 +625,10 @@ namespace C1.Win.List
 				newRow = temp;
 			}
 
-			columnSelectTracker.Clear();
+			columnSelectTracker.ClearSelection();
 			for (int i = oldRow; i <= newRow; i++)
 			{
-				columnSelectTracker.Add(i);
+				columnSelectTracker.AddToSelection(i);
 			}
 		}
 		#endregion
@@ -676,7 +676,7 @@ namespace C1.Win.List
 					if (isRowTracking)
 					{
 						UnSelectAll();
-						columnSelectTracker.Add(row);
+						columnSelectTracker.AddToSelection(row);
 						InvalidateRowCells(currentRow);
 					}
 				}
@@ -725,7 +725,7 @@ namespace C1.Win.List
 							return;		// Cancel means don't do downstream processing
 						cb.EndSelectionChange();
 						UnSelectAll();
-						columnSelectTracker.Add(row);
+						columnSelectTracker.AddToSelection(row);
 					}
 					break;
 
@@ -737,7 +737,7 @@ namespace C1.Win.List
 							return;		// Cancel means don't do downstream processing
 						cb.EndSelectionChange();
 						UnSelectAll();
-						columnSelectTracker.Add(row);
+						columnSelectTracker.AddToSelection(row);
 					}
 					break;
 

@@ -73,10 +73,6 @@ namespace C1.Win.List
 			Dispose();
 		}
 
-		internal void a() { Hide(); }
-		internal void b() { Show(); }
-		internal void c(Point screenPoint) { Move(screenPoint); }
-		internal void d(Point screenPoint) { ClearAndDestroy(screenPoint); }
 	}
 
 	/// <summary>
@@ -107,8 +103,5 @@ namespace C1.Win.List
 			Dispose();
 		}
 
-		internal void a() { Hide(); }
-		internal void c(Point location) { Show(location); }
-		internal void e() { Close(); }
 	}
 }

@@ -61,11 +61,6 @@ namespace C1.Win.List
 				owner.Invalidate();
 		}
 
-		internal void a(bool silent)
-		{
-			Clear(silent);
-		}
-
 		/// <summary>
 		/// Tells whether a row is selected.
 		/// </summary>

@@ -12,8 +12,10 @@ using C1.Win.List.Localization;
     /// <summary>
     /// A Split is a division on a List object.
     /// </summary>
-	public partial class Split : ListBase.View
+	public class Split : ListBase.View
 	{
+		internal int SplitWidth { get { return this.ClientRect.Width; } }
+
 		/// <summary>
 		/// Padding added to the height of the filter bar.
 		/// </summary>
@@ -90,7 +92,7 @@ using C1.Win.List.Localization;
 			int count = this.DisplayColumns.Count;
 
 			for(int j = 0; j < count; j++)
-				split.DisplayColumns.a(this.DisplayColumns[j].Clone());
+				split.DisplayColumns.Add(this.DisplayColumns[j].Clone());
 
 			return split;
 		}
@@ -175,8 +177,8 @@ using C1.Win.List.Localization;
 		{
 			Rectangle rect = getFilterRect(col);
 
-			rect.Width -= displayColumns[col].ColumnDivider.e;
-			rect.Height -= cy_.e;
+			rect.Width -= displayColumns[col].ColumnDivider.Width;
+			rect.Height -= GridLines.Width;
 			
 			return rect;
 		}
@@ -191,18 +193,18 @@ using C1.Win.List.Localization;
 		{
 			Rectangle rc = this.FilterArea;
 			C1DisplayColumn dc = this.displayColumns[col];
-			// The cell's X is the client left plus the record selector width (cr_), plus the
+			// The cell's X is the client left plus the record selector width (RecordSelectorWidth), plus the
 			// column offset, minus the horizontal scroll offset, so filter cells scroll with their
 			// columns.
-			rc.X = this.ClientRect.Left + this.cr_ + dc.OffsetX - this.leftColumnOffset;
+			rc.X = this.ClientRect.Left + this.RecordSelectorWidth + dc.OffsetX - this.leftColumnOffset;
 
-			rc.Width = dc.Width + dc.ColumnDivider.e;
+			rc.Width = dc.Width + dc.ColumnDivider.Width;
 
 			// When ExtendRightColumn is on and the columns are narrower than the data area, the
 			// last visible column's filter cell takes the leftover width, the same as its data
 			// cell. For example, columns totalling 300 in a 340 wide area give it 40 more.
 			if(this.stretchLastColumn && this.totalColumnWidth < this.dataRect.Width)
-				if(col == this.GetLastVisibleCol(this.cq_ - 1))
+				if(col == this.GetLastVisibleCol(this.ColumnCount - 1))
 					rc.Width += this.dataRect.Width - this.totalColumnWidth;
 
 			// Four pixels are taken off the bottom to leave room for the raised 3D band drawn
@@ -218,7 +220,7 @@ using C1.Win.List.Localization;
 		/// <param name="e"></param>
 		private void DrawFilterBar(PaintEventArgs e)
 		{
-			if(this.FilterBar && this.cq_ > 0)
+			if(this.FilterBar && this.ColumnCount > 0)
 			{
                 // While the bar paints, the cell-button hiding in renderInnerCell is turned off so
                 // the filter cells keep their buttons. It is turned back on at the end so data
@@ -252,7 +254,7 @@ using C1.Win.List.Localization;
 					// Borders are drawn on the full text rectangle first. After that the inner
 					// bounds are taken, and text is drawn with borders off so they are not drawn
 					// twice.
-					style.Borders.j(e.Graphics, cellrc);
+					style.Borders.Draw(e.Graphics, cellrc);
 
 					cellrc = style.GetInnerBounds(cellrc);
 
@@ -263,7 +265,7 @@ using C1.Win.List.Localization;
                     string val = this.GetFilterText(dc);
                     this.renderInnerCell(e.Graphics, style, ref cellrc, col, 0,
                         val, dc.Filtered, false, dc.Sorted, activecell,
-                        dc.dataColumn.y
+                        dc.dataColumn.filterButtonPicture
                         );
 
                     style.DrawText(e.Graphics, cellrc, val);
@@ -272,12 +274,12 @@ using C1.Win.List.Localization;
 				}
 					
 				// This is the record selector area to the left of the filter bar, the width of
-				// cr_, where the filter image is drawn.
+				// RecordSelectorWidth, where the filter image is drawn.
 				rc = this.FilterArea;
 				rc.X = this.ClientRect.X;
-				rc.Width = this.cr_;
+				rc.Width = this.RecordSelectorWidth;
 
-				img = (System.Drawing.Image)this.grid.apt[ImageKeys.g];
+				img = (System.Drawing.Image)this.grid.DefaultImages[ImageKeys.FilterBar];
 				this.recordSelectorStyle.DrawImage(e.Graphics, rc, img);
 
 				// The raised band is the 4 px strip just above the data rows, the strip left free
@@ -311,9 +313,9 @@ using C1.Win.List.Localization;
 			if(!this.marqueeVisible)
 				return;
 
-			// The marquee is drawn only by the split that aoj.dc_ points to, so other splits skip
+			// The marquee is drawn only by the split that _splitter.ActiveView points to, so other splits skip
 			// it.
-			if((object)this.grid.aoj.dc_ != (object)this)
+			if((object)this.grid._splitter.ActiveView != (object)this)
 				return;
 
 			if(this.FilterEditing)
@@ -362,7 +364,7 @@ using C1.Win.List.Localization;
 				// raw value, and the text is used only when the display value is a string.
 				if (valueItems.Translate && valueItems.Presentation != PresentationEnum.RadioButton)
 				{
-					var vi = valueItems.f(text);
+					var vi = valueItems.FindItem(text);
 					if (vi != null && vi.DisplayValue is string)
 					{
 						text = vi.DisplayValue.ToString();
@@ -382,7 +384,7 @@ using C1.Win.List.Localization;
 
 				// This draws the value item's presentation for the cell, and the method then
 				// reports the cell as handled.
-				valueItems.j(g, text, r, style);
+				valueItems.PaintCell(g, text, r, style);
 
 				return true;
 			}
@@ -405,7 +407,7 @@ using C1.Win.List.Localization;
 		/// <returns></returns>
 		private bool IsSameValue(string val, int row, int col)
         {
-			return this.ja(row, this.displayColumns[col]) == val;
+			return this.GetCellText(row, this.displayColumns[col]) == val;
         }
 
 		/// <summary>
@@ -416,11 +418,11 @@ using C1.Win.List.Localization;
 		/// <returns></returns>
 		private SpanRange GetSpanRange(int row, int col)
 		{
-			string text = this.ja(row, this.displayColumns[col]);
+			string text = this.GetCellText(row, this.displayColumns[col]);
 			SpanRange e = new SpanRange(row, col);
-            // The span grows up while the row above shows the same text, but never above row gz(),
+            // The span grows up while the row above shows the same text, but never above row GetTopRow(),
             // the row returned by FirstRow.
-            while (e.StartRow > this.gz() && this.IsSameValue(text, e.StartRow - 1, col))
+            while (e.StartRow > this.GetTopRow() && this.IsSameValue(text, e.StartRow - 1, col))
             {
                 e.StartRow--;
             }
@@ -441,13 +443,13 @@ using C1.Win.List.Localization;
 		/// <returns></returns>
 		internal virtual bool IsSpanned(int col)
         {
-			// With no display columns (cq_ is 0) there is nothing to index, so the method returns
+			// With no display columns (ColumnCount is 0) there is nothing to index, so the method returns
 			// false.
-			if (this.cq_ == 0)
+			if (this.ColumnCount == 0)
             {
 				return false;
             }
-			return this.displayColumns[col].ar;
+			return this.displayColumns[col].Linked;
 		}
 
 		/// <summary>
@@ -514,7 +516,7 @@ using C1.Win.List.Localization;
 
 			// Each visible column with filter text adds one clause, and clauses are joined with
 			// AND. An empty result means no filter.
-			for(int col = 0; col < this.cq_; col++)
+			for(int col = 0; col < this.ColumnCount; col++)
 			{
 				C1DisplayColumn dc = this.displayColumns[col];
 				if(!dc.Visible)
@@ -527,9 +529,9 @@ using C1.Win.List.Localization;
 					if(filter.Length > 0)
 						filter += " AND ";
 
-					if(dce.w == typeof(string))
+					if(dce.dataType == typeof(string))
 						filter += dce.DataField + " Like '" + dce.FilterText.Replace("'", "''") + "*'";
-					else if(dce.w == typeof(DateTime))
+					else if(dce.dataType == typeof(DateTime))
 					{
 						DateTime dt;
 						try
@@ -573,10 +575,10 @@ using C1.Win.List.Localization;
 
 			// Listeners are told about the filter change before the new filter string is built and
 			// handed to the list.
-			this.grid.ed(EventArgs.Empty);
+			this.grid.BeginFilterChange(EventArgs.Empty);
 
 			string filter = this.BuildFilter();
-			this.grid.bo(filter);
+			this.grid.ApplyFilter(filter);
 		}
 
 		/// <summary>
@@ -586,7 +588,7 @@ using C1.Win.List.Localization;
 		{
 			get
 			{
-				return this.grid.aog;
+				return this.grid._filterBarBackColor;
 			}
 		}
 
@@ -716,7 +718,7 @@ using C1.Win.List.Localization;
 			{
 				this.ClearSelectionState();
 
-				this.rowSelectTracker.d();
+				this.rowSelectTracker.ClearSelection();
 				return;
 			}
 
@@ -747,9 +749,9 @@ using C1.Win.List.Localization;
 		{
 			if (this.FilterBar && this.FilterEditing)
 			{
-				// Escape during filter editing goes back to the top row (gz()) and leaves the
+				// Escape during filter editing goes back to the top row (GetTopRow()) and leaves the
 				// filter bar, and the base cancel is not run.
-				this.SetCurrentRowIndex(this.gz());
+				this.SetCurrentRowIndex(this.GetTopRow());
 				this.EndFilterEdit();
 				return;
 			}
@@ -825,7 +827,7 @@ using C1.Win.List.Localization;
 			// With translation on, typed display text is mapped back to the stored value before
 			// validation.
 			if (dce.ValueItems.Translate)
-				data = dce.ValueItems.e(data);
+				data = dce.ValueItems.GetStoredValue(data);
 
 			return base.ValidateCell(row, dc, data);
 		}
@@ -837,7 +839,7 @@ using C1.Win.List.Localization;
 		{
 			if(this.grid != null)
 			{
-				this.grid.aoj.ab();
+				this.grid._splitter.RefreshLayouts();
 				this.InvalidateGrid();
 			}
 		}
@@ -856,7 +858,7 @@ using C1.Win.List.Localization;
 			// display value is a string. Otherwise it shows the raw data.
 			if (valueItems != null && valueItems.Translate && valueItems.Values.Count > 0)
 			{
-				ValueItem vi = valueItems.f(editdata);
+				ValueItem vi = valueItems.FindItem(editdata);
 				if (vi != null && vi.DisplayValue.GetType() == typeof(string))
 				{
 					return vi.DisplayValue.ToString();
@@ -890,16 +892,16 @@ using C1.Win.List.Localization;
 			{
 				// A height is applied only when the layout has more than one row. The row of this
 				// split in aom is found and resized, and a single-row layout ignores the value.
-				if(this.grid != null && this.grid.aom.RowCount > 1)
+				if(this.grid != null && this.grid.splits.RowCount > 1)
 				{
-					int i = this.grid.aom.RowCount;
-					int j = this.grid.aom.ColCount;
+					int i = this.grid.splits.RowCount;
+					int j = this.grid.splits.ColCount;
 					int y,x;
 					for(y = 0; y < i; y++)
 						for(x = 0; x < j; x++)
-                            if (this == this.grid.aom[y, x])
+                            if (this == this.grid.splits[y, x])
                             {
-                                this.grid.af(y, value);
+                                this.grid.SetSplitRowHeight(y, value);
                                 return;
                             }
 				}
@@ -933,11 +935,11 @@ using C1.Win.List.Localization;
 		{
 			set
 			{
-				this.allowEditing = value;
+				this.allowFocus = value;
 			}
 			get
 			{
-				return this.allowEditing;
+				return this.allowFocus;
 			}
 		}
 
@@ -1436,7 +1438,7 @@ using C1.Win.List.Localization;
 			}
 			get
 			{
-				return this.gz();
+				return this.GetTopRow();
 			}
 		}
 
@@ -1448,7 +1450,7 @@ using C1.Win.List.Localization;
 		{
 			get
 			{
-				return this.arr;
+				return this.secondaryColumns;
 			}
 		}
 
@@ -1462,11 +1464,11 @@ using C1.Win.List.Localization;
 		{
 			set
 			{
-				this.arr = value;
+				this.secondaryColumns = value;
 			}
 			get
 			{
-				return this.arr;
+				return this.secondaryColumns;
 			}
 		}
 
@@ -1675,11 +1677,11 @@ using C1.Win.List.Localization;
 				this.fixedSizeValue = value;
 				// Size changes reach the layout only when there is more than one split (adj > 1).
 				// Otherwise the value is just stored.
-				if(this.grid != null && this.grid.aom.adj > 1)
+				if(this.grid != null && this.grid.splits.DownSplits > 1)
 				{
-					this.grid.aoj.ad(this, this.fixedSizeValue, this.sizeMode);
-					this.grid.aoj.y();
-					this.grid.aoj.ab();
+					this.grid._splitter.SetColumnSizeOf(this, this.fixedSizeValue, this.sizeMode);
+					this.grid._splitter.DistributeWidths();
+					this.grid._splitter.RefreshLayouts();
 
                     this.InvalidateGrid();
                 }
@@ -1700,11 +1702,11 @@ using C1.Win.List.Localization;
 			set
 			{
 				this.sizeMode = value;
-				if(this.grid != null && this.grid.aom.adj > 1)
+				if(this.grid != null && this.grid.splits.DownSplits > 1)
 				{					
-					this.grid.aoj.ad(this, this.fixedSizeValue, this.sizeMode);
-					this.grid.aoj.y();
-					this.grid.aoj.ab();
+					this.grid._splitter.SetColumnSizeOf(this, this.fixedSizeValue, this.sizeMode);
+					this.grid._splitter.DistributeWidths();
+					this.grid._splitter.RefreshLayouts();
 
                     this.InvalidateGrid();
                 }

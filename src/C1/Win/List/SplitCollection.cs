@@ -74,17 +74,7 @@ namespace C1.Win.List
 			get { return rows; }
 		}
 
-		internal int adi
-		{
-			get { return rows; }
-		}
-
 		internal int DownSplits
-		{
-			get { return columns; }
-		}
-
-		internal int adj
 		{
 			get { return columns; }
 		}

@@ -392,7 +392,7 @@ namespace C1.Win.List
                         apply |= attrs.ActiveFlags;
                         // Lookup in the frame's style table is by node name. The code checks for a
                         // null result, so a node with no matching frame style adds nothing.
-                        Style styleOfFrame = OwnerFrame._Styles[attrs.Name];
+                        Style styleOfFrame = OwnerFrame._styles[attrs.Name];
                         if (styleOfFrame != null)
                             apply |= styleOfFrame.getFlagsExceptBottom();
                     }
@@ -403,8 +403,8 @@ namespace C1.Win.List
             {
                 // A null name is checked before the lookup, so that a nameless node is never
                 // looked up.
-                if (attrs.Name != null && OwnerFrame._Styles[attrs.Name] != null)
-                    apply |= OwnerFrame._Styles[attrs.Name].getFlagsExceptBottom();
+                if (attrs.Name != null && OwnerFrame._styles[attrs.Name] != null)
+                    apply |= OwnerFrame._styles[attrs.Name].getFlagsExceptBottom();
             }
             CopyAttributes(parentStyle, apply);
         }
@@ -795,7 +795,7 @@ namespace C1.Win.List
         }
 
         #region Helper Funcs
-        internal int MeasureCellHeight(Graphics g, string text)
+        internal int MeasureCellWidth(Graphics g, string text)
         {
             return Data.MeasureTextAndImage(g, text, null);
         }
@@ -823,7 +823,7 @@ namespace C1.Win.List
         /// </summary>
         internal void DrawText(System.Drawing.Graphics g, System.Drawing.Rectangle Rect, string s, bool selected, bool focused, System.Drawing.Rectangle clip, DrawCellFlags flags)
         {
-            if (OwnerFrame.VisualStyle == FlatModeEnum.System && ThemeRenderer.IsThemeActive)
+            if (OwnerFrame._flatStyle == FlatModeEnum.System && ThemeRenderer.IsThemeActive)
             {
                 System.Drawing.Brush backBrush = (System.Drawing.Brush)Node.GetAttribute(AttributeFlags.BackColor);
                 System.Drawing.Image backImage = (System.Drawing.Image)Node.GetAttribute(AttributeFlags.BackgroundImage);
@@ -875,7 +875,7 @@ namespace C1.Win.List
 
         internal void DrawImage(System.Drawing.Graphics g, System.Drawing.Rectangle Rect, System.Drawing.Image img, bool selected, bool focused, System.Drawing.Rectangle clip, DrawCellFlags flags)
         {
-            if (OwnerFrame.VisualStyle == FlatModeEnum.System && ThemeRenderer.IsThemeActive)
+            if (OwnerFrame._flatStyle == FlatModeEnum.System && ThemeRenderer.IsThemeActive)
             {
                 System.Drawing.Brush backBrush = (System.Drawing.Brush)Node.GetAttribute(AttributeFlags.BackColor);
                 System.Drawing.Image backImage = (System.Drawing.Image)Node.GetAttribute(AttributeFlags.BackgroundImage);

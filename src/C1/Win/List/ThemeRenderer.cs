@@ -26,15 +26,10 @@ namespace C1.Win.List
 			get { return IsThemeActive; }
 		}
 
-		internal static bool ci_
-		{
-			get { return IsThemeActive; }
-		}
-
 		/// <summary>
 		/// Creates the renderer of a control, unless it has one.
 		/// </summary>
-		internal static void a(Control owner, ref ThemeRenderer r)
+		internal static void EnsureRenderer(Control owner, ref ThemeRenderer r)
 		{
 			if (r == null)
 				r = new ThemeRenderer();
@@ -43,7 +38,7 @@ namespace C1.Win.List
 		/// <summary>
 		/// Draws the border of a text box.
 		/// </summary>
-		internal void i(Graphics g, Rectangle r, bool enabled, bool focused)
+		internal void DrawTextBoxBorder(Graphics g, Rectangle r, bool enabled, bool focused)
 		{
 			VisualStyleElement element = !enabled ? VisualStyleElement.TextBox.TextEdit.Disabled
 				: focused ? VisualStyleElement.TextBox.TextEdit.Focused : VisualStyleElement.TextBox.TextEdit.Normal;
@@ -53,7 +48,7 @@ namespace C1.Win.List
 		/// <summary>
 		/// Draws the drop-down button of a combo box.
 		/// </summary>
-		internal void d(Graphics g, Rectangle r, AppearanceState state)
+		internal void DrawDropDownButton(Graphics g, Rectangle r, AppearanceState state)
 		{
 			DrawState(g, r, state, VisualStyleElement.ComboBox.DropDownButton.Normal, VisualStyleElement.ComboBox.DropDownButton.Hot,
 				VisualStyleElement.ComboBox.DropDownButton.Pressed, VisualStyleElement.ComboBox.DropDownButton.Disabled);
@@ -62,7 +57,7 @@ namespace C1.Win.List
 		/// <summary>
 		/// Draws a push button.
 		/// </summary>
-		internal void c(Graphics g, Rectangle r, AppearanceState state)
+		internal void DrawPushButton(Graphics g, Rectangle r, AppearanceState state)
 		{
 			DrawState(g, r, state, VisualStyleElement.Button.PushButton.Normal, VisualStyleElement.Button.PushButton.Hot,
 				VisualStyleElement.Button.PushButton.Pressed, VisualStyleElement.Button.PushButton.Disabled);
@@ -89,7 +84,7 @@ namespace C1.Win.List
 		/// <summary>
 		/// Gets a colour of the text box part, such as its border colour.
 		/// </summary>
-		internal Color j(ColorProperty property)
+		internal Color GetTextBoxColor(ColorProperty property)
 		{
 			return Renderer(VisualStyleElement.TextBox.TextEdit.Normal).GetColor(property);
 		}
@@ -97,7 +92,7 @@ namespace C1.Win.List
 		/// <summary>
 		/// Releases the system renderer; the next drawing call makes a new one.
 		/// </summary>
-		internal void ew()
+		internal void ReleaseRenderer()
 		{
 			renderer = null;
 		}

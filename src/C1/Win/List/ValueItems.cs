@@ -145,7 +145,7 @@ namespace C1.Win.List
 		/// </summary>
 		public object Translation(object value)
 		{
-			ValueItem vi = f(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
+			ValueItem vi = FindItem(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
 			if (vi != null && vi.DisplayValue is string)
 				return vi.DisplayValue;
 			return value;
@@ -155,7 +155,7 @@ namespace C1.Win.List
 		/// Returns the stored value shown as <paramref name="display"/>, or the text itself when no
 		/// item shows it.
 		/// </summary>
-		internal string e(string display)
+		internal string GetStoredValue(string display)
 		{
 			foreach (ValueItem vi in values)
 			{
@@ -168,7 +168,7 @@ namespace C1.Win.List
 		/// <summary>
 		/// Returns the item of a stored value, or null.
 		/// </summary>
-		internal ValueItem f(string value)
+		internal ValueItem FindItem(string value)
 		{
 			foreach (ValueItem vi in values)
 			{
@@ -182,17 +182,17 @@ namespace C1.Win.List
 		/// Returns the item after the one of <paramref name="value"/>, wrapping to the first; the
 		/// first item when no item holds the value.
 		/// </summary>
-		internal ValueItem g(string value)
+		internal ValueItem GetNextItem(string value)
 		{
 			if (values.Count == 0)
 				return null;
-			return values[(values.IndexOf(f(value)) + 1) % values.Count];
+			return values[(values.IndexOf(FindItem(value)) + 1) % values.Count];
 		}
 
 		/// <summary>
 		/// Tells whether <paramref name="pt"/> is on the check box of a cell.
 		/// </summary>
-		internal bool r(Point pt, Rectangle cell, Graphics g, Style style)
+		internal bool IsOnCheckBox(Point pt, Rectangle cell, Graphics g, Style style)
 		{
 			return GetGlyphRect(style.GetInnerBounds(cell), style).Contains(pt);
 		}
@@ -200,7 +200,7 @@ namespace C1.Win.List
 		/// <summary>
 		/// Returns the item whose radio button or caption is at (x, y) in a cell, or null.
 		/// </summary>
-		internal ValueItem s(int x, int y, Rectangle cell, Graphics g, Style style)
+		internal ValueItem GetRadioItemAt(int x, int y, Rectangle cell, Graphics g, Style style)
 		{
 			Rectangle inner = style.GetInnerBounds(cell);
 			Rectangle glyph = GetGlyphRect(inner, style);
@@ -218,9 +218,9 @@ namespace C1.Win.List
 		/// Paints a cell of the column (inside its borders): background, then the check box, the
 		/// radio buttons, or the translated text or image.
 		/// </summary>
-		internal void j(Graphics g, string text, Rectangle r, Style style)
+		internal void PaintCell(Graphics g, string text, Rectangle r, Style style)
 		{
-			ValueItem vi = f(text);
+			ValueItem vi = FindItem(text);
 			if (presentation == PresentationEnum.CheckBox)
 			{
 				style.DrawPlainText(g, r, "");
@@ -249,7 +249,7 @@ namespace C1.Win.List
 		/// <summary>
 		/// Draws the radio buttons of the items in a cell rectangle, the one of <paramref name="value"/> checked (printing).
 		/// </summary>
-		internal void n(Graphics g, string value, Rectangle r, Style style)
+		internal void PrintRadioButtons(Graphics g, string value, Rectangle r, Style style)
 		{
 			DrawRadioButtons(g, value, style.GetInnerBounds(r), style);
 		}

@@ -701,7 +701,7 @@ namespace C1.Win.List.ListBase
         [Obsolete("Will be removed.")]
         public int DestinationCol
         {
-            get => _movedWithMouse.cellCol;
+            get => _movedWithMouse.Col;
         }
         #endregion
 
@@ -712,7 +712,7 @@ namespace C1.Win.List.ListBase
         [Obsolete("Will be removed.")]
         public int DestinationRow
         {
-            get => _movedWithMouse.cellRow;
+            get => _movedWithMouse.Row;
         }
         #endregion
 
@@ -723,7 +723,7 @@ namespace C1.Win.List.ListBase
         [Obsolete("Will be removed.")]
         public int DestinationSplit
         {
-            get => _movedWithMouse.splitIndex;
+            get => _movedWithMouse.Split;
         }
         #endregion
 
@@ -1348,7 +1348,7 @@ namespace C1.Win.List.ListBase
         {
             // Row is relative to the first displayed row. Current row 25 with top row 20 gives 5.
             get => _splitter.ActiveView.currentRow - _splitter.ActiveView.GetTopRow();
-            set => _splitter.ForwardColumnWidth(value);
+            set => _splitter.SetViewsCurrentRow(value);
 		}
 		#endregion
 
@@ -1863,7 +1863,7 @@ namespace C1.Win.List.ListBase
 		[C1Description("C1ListBase.VisibleCols", "Returns the number of visible columns in the current split.")]
 		public int VisibleCols
 		{
-			get{return _splitter.ActiveView.VisibleCols;}
+			get{return _splitter.ActiveView.VisibleColumnCount;}
         }
 		#endregion
 		

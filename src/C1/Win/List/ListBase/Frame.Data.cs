@@ -31,12 +31,12 @@ namespace C1.Win.List.ListBase
         /// <summary>
         /// Cells may be edited (toggled check boxes, cycled values) and rows deleted.
         /// </summary>
-        internal bool aqa = true;
+        internal bool _allowEdit = true;
 
         /// <summary>
         /// The views show an add-new row after the data rows.
         /// </summary>
-        internal bool aqb;
+        internal bool _allowAddNew;
 
         private string _dataMember = string.Empty;
         // A data source set between BeginInit and EndInit is bound in EndInit.
@@ -103,7 +103,7 @@ namespace C1.Win.List.ListBase
 
             ((C1ListBase)this)._dataSource = dataSource;
             _dataMember = dataMember;
-            if (!ane)
+            if (!_initialized)
             {
                 _bindingPending = true;
                 return;
@@ -190,11 +190,11 @@ namespace C1.Win.List.ListBase
         /// Takes the currency manager from the (new) binding context and refreshes the rows;
         /// called when the binding context changes.
         /// </summary>
-        internal void c()
+        internal void FollowBindingContext()
         {
             // Only a binding in place follows (a context the lookup itself creates raises this
             // while the first binding is being made).
-            if (_binding == null || !ane)
+            if (_binding == null || !_initialized)
                 return;
             CurrencyManager manager = FindCurrencyManager();
             if (_binding.IsWrapping(manager))
@@ -212,7 +212,7 @@ namespace C1.Win.List.ListBase
         protected override void OnBindingContextChanged(EventArgs e)
         {
             base.OnBindingContextChanged(e);
-            c();
+            FollowBindingContext();
         }
 
         /// <summary>
@@ -370,12 +370,12 @@ namespace C1.Win.List.ListBase
         /// </summary>
         private void BindColumns()
         {
-            bool sorts = bl();
+            bool sorts = CanSort();
             foreach (C1DataColumn column in columns)
             {
                 PropertyDescriptor field = FindField(column);
                 Type type = field != null ? field.PropertyType : typeof(string);
-                column.w = Nullable.GetUnderlyingType(type) ?? type;
+                column.dataType = Nullable.GetUnderlyingType(type) ?? type;
                 column.SortField = (field != null && sorts) ? field : null;
             }
         }
@@ -390,7 +390,7 @@ namespace C1.Win.List.ListBase
         /// <summary>
         /// The data column at <paramref name="index"/>, or null.
         /// </summary>
-        internal C1DataColumn bp(int index)
+        internal C1DataColumn GetDataColumn(int index)
         {
             if (index < 0 || index >= columns.Count)
                 return null;
@@ -400,7 +400,7 @@ namespace C1.Win.List.ListBase
         /// <summary>
         /// A display column made for a newly added data column is shown.
         /// </summary>
-        internal bool eh()
+        internal bool AutoShowColumns()
         {
             return ((C1ListBase)this).autoCreateColumns;
         }
@@ -412,11 +412,6 @@ namespace C1.Win.List.ListBase
         internal int GetRowCount()
         {
             return _binding != null ? _binding.Count : 0;
-        }
-
-        internal int bq()
-        {
-            return GetRowCount();
         }
 
         internal int GetItemsCount()
@@ -543,7 +538,7 @@ namespace C1.Win.List.ListBase
         /// Moves the data position to <paramref name="row"/>; false when the source refuses.
         /// -1, no current row, leaves the position where it is.
         /// </summary>
-        internal bool bh(int row)
+        internal bool SetDataPosition(int row)
         {
             if (_binding == null || row == -1)
                 return true;
@@ -562,9 +557,9 @@ namespace C1.Win.List.ListBase
         }
 
         /// <summary>
-        /// True while a row added by <see cref="cb"/> is not yet committed.
+        /// True while a row added by <see cref="AddNewRow"/> is not yet committed.
         /// </summary>
-        internal bool bv()
+        internal bool IsAddNewPending()
         {
             return _addNewPending;
         }
@@ -572,7 +567,7 @@ namespace C1.Win.List.ListBase
         /// <summary>
         /// Adds a new row to the source; false when it cannot.
         /// </summary>
-        internal bool cb()
+        internal bool AddNewRow()
         {
             if (_binding == null || _bindingList == null || !_bindingList.AllowNew)
                 return false;
@@ -592,7 +587,7 @@ namespace C1.Win.List.ListBase
         /// <summary>
         /// Esc: the pending changes of the current row are cancelled.
         /// </summary>
-        internal void bx(C1DataColumn column)
+        internal void CancelRowEdit(C1DataColumn column)
         {
             if (_binding == null || _binding.PositionIndex < 0)
                 return;
@@ -606,9 +601,9 @@ namespace C1.Win.List.ListBase
         /// Delete key: the current row is removed when editing is allowed and the source allows
         /// it, unless a BeforeDelete handler cancels.
         /// </summary>
-        internal void bz()
+        internal void DeleteCurrentRow()
         {
-            if (!aqa || _bindingList == null || !_bindingList.AllowRemove || _binding.PositionIndex < 0)
+            if (!_allowEdit || _bindingList == null || !_bindingList.AllowRemove || _binding.PositionIndex < 0)
                 return;
             CancelEventArgs cancel = new CancelEventArgs();
             OnBeforeDelete(cancel);
@@ -684,18 +679,10 @@ namespace C1.Win.List.ListBase
         }
 
         /// <summary>
-        /// The text the views show for a cell.
-        /// </summary>
-        internal string fc(int row, C1DataColumn column)
-        {
-            return GetFormattedText(row, column);
-        }
-
-        /// <summary>
         /// The text of a cell addressed by the rows of a multi-line record; its first entry is the
         /// data row.
         /// </summary>
-        internal string fc(int[] rows, C1DataColumn column)
+        internal string GetFormattedRecordText(int[] rows, C1DataColumn column)
         {
             return GetFormattedText(rows[0], column);
         }
@@ -704,7 +691,7 @@ namespace C1.Win.List.ListBase
         /// Writes <paramref name="text"/>, converted to the field's type, into the current row;
         /// false when nothing was written.
         /// </summary>
-        internal bool fd(C1DataColumn column, string text)
+        internal bool WriteCurrentRowText(C1DataColumn column, string text)
         {
             PropertyDescriptor field = FindField(column);
             if (field == null || field.IsReadOnly || _binding == null || _binding.PositionIndex < 0)
@@ -730,9 +717,9 @@ namespace C1.Win.List.ListBase
             return true;
         }
 
-        internal bool fd(int[] rows, C1DataColumn column, string text)
+        internal bool WriteRecordText(int[] rows, C1DataColumn column, string text)
         {
-            return bh(rows[0]) && fd(column, text);
+            return SetDataPosition(rows[0]) && WriteCurrentRowText(column, text);
         }
 
         #endregion
@@ -742,7 +729,7 @@ namespace C1.Win.List.ListBase
         /// <summary>
         /// The bound list can sort.
         /// </summary>
-        internal bool bl()
+        internal bool CanSort()
         {
             return _bindingList != null && _bindingList.SupportsSorting;
         }
@@ -751,7 +738,7 @@ namespace C1.Win.List.ListBase
         /// Sorts the list by <paramref name="column"/> in the direction it holds, then raises
         /// AfterSort.
         /// </summary>
-        internal void bm(C1DataColumn column)
+        internal void SortByColumn(C1DataColumn column)
         {
             if (_bindingList == null || column.SortField == null)
                 return;
@@ -787,7 +774,7 @@ namespace C1.Win.List.ListBase
         /// <summary>
         /// The filter is about to change: the pending edit of the current row is committed.
         /// </summary>
-        internal void ed(EventArgs e)
+        internal void BeginFilterChange(EventArgs e)
         {
             CommitEdit();
         }
@@ -810,7 +797,7 @@ namespace C1.Win.List.ListBase
         /// <summary>
         /// Shows only the rows that match <paramref name="filter"/> ("" shows all).
         /// </summary>
-        internal void bo(string filter)
+        internal void ApplyFilter(string filter)
         {
             try
             {

@@ -18,7 +18,7 @@ namespace C1.Win.List.ListBase
         /// <summary>
         /// A cell counts as selected only when both its row and its column are selected.
         /// </summary>
-        internal bool apq;
+        internal bool _intersectSelection;
 
         /// <summary>
         /// Set while a drag extends the selection over a range of rows and columns.
@@ -89,7 +89,7 @@ namespace C1.Win.List.ListBase
         /// The selection is saved before a change so that a SelChange handler can cancel it; the
         /// designer raises no SelChange.
         /// </summary>
-        internal bool co()
+        internal bool ShouldSaveSelection()
         {
             return !IsDesignMode();
         }
@@ -103,7 +103,7 @@ namespace C1.Win.List.ListBase
             if (_currencyManager != null && index >= 0 && index < _currencyManager.Count && _currencyManager.Position != index)
                 _currencyManager.Position = index;
             if (_splitter.ActiveView.currentRow != index)
-                _splitter.ForwardColumnWidth(index);
+                _splitter.SetViewsCurrentRow(index);
             OnChange(EventArgs.Empty);
         }
 
@@ -122,40 +122,27 @@ namespace C1.Win.List.ListBase
         {
         }
 
-        /// <summary>
-        /// The accessible name of a data row: its display text.
-        /// </summary>
-        internal string i(int row)
-        {
-            return ((C1ListBase)this).GetTextAt(row);
-        }
-
         #endregion
 
         #region the names the views call
 
-        internal void da(CancelEventArgs e) { OnBeforeRowColChange(e); }
-        internal void db(RowColChangeEventArgs e) { OnRowColChange(e); }
-        internal void dc(CancelEventArgs e) { OnRowResize(e); }
-        internal void dd(CancelEventArgs e) { OnScroll1(e); }
-        internal void df(CancelEventArgs e) { OnSelChange(e); }
-        internal void dj(EventArgs e) { OnSelectionChanged(e); }
-        internal void dq(SplitEventArgs e) { NotifyScrolled(); OnTopIndexChange(e); }
-        internal void dr(SplitEventArgs e) { OnLeftColChange(e); }
-        internal void du(FetchCellStyleEventArgs e) { OnFetchCellStyle(e); }
-        internal void dv(FetchRowStyleEventArgs e) { OnFetchRowStyle(e); }
-        internal void dx(ColMoveEventArgs e) { OnColMove(e); }
-        internal void dy(FetchCellTipsEventArgs e) { OnFetchCellTips(e); }
-        internal void cw(OwnerDrawCellEventArgs e) { OnOwnerDrawCell(e); }
-        internal void ct(ColResizeEventArgs e) { OnColResize(e); }
-        internal void cu(ColEventArgs e) { OnHeadClick(e); }
-        internal void cv(ColEventArgs e) { OnFootClick(e); }
-        internal void ec(FetchScrollTipsEventArgs e) { OnFetchScrollTips(e); }
-        internal void dm(BeforeColEditEventArgs e) { OnBeforeColEdit(e); }
-        internal void dn(ColEventArgs e) { OnColEdit(e); }
-        internal void cr(BeforeColUpdateEventArgs e) { OnBeforeColUpdate(e); }
-        internal void cp(ColEventArgs e) { OnAfterColUpdate(e); }
-        internal void dl(ColEventArgs e) { OnAfterColEdit(e); }
+        internal void RaiseBeforeRowColChange(CancelEventArgs e) { OnBeforeRowColChange(e); }
+        internal void RaiseRowColChange(RowColChangeEventArgs e) { OnRowColChange(e); }
+        internal void RaiseRowResize(CancelEventArgs e) { OnRowResize(e); }
+        internal void RaiseScroll(CancelEventArgs e) { OnScroll1(e); }
+        internal void RaiseSelChange(CancelEventArgs e) { OnSelChange(e); }
+        internal void RaiseTopIndexChange(SplitEventArgs e) { NotifyScrolled(); OnTopIndexChange(e); }
+        internal void RaiseFetchCellStyle(FetchCellStyleEventArgs e) { OnFetchCellStyle(e); }
+        internal void RaiseFetchRowStyle(FetchRowStyleEventArgs e) { OnFetchRowStyle(e); }
+        internal void RaiseFetchCellTips(FetchCellTipsEventArgs e) { OnFetchCellTips(e); }
+        internal void RaiseOwnerDrawCell(OwnerDrawCellEventArgs e) { OnOwnerDrawCell(e); }
+        internal void RaiseColResize(ColResizeEventArgs e) { OnColResize(e); }
+        internal void RaiseFetchScrollTips(FetchScrollTipsEventArgs e) { OnFetchScrollTips(e); }
+        internal void RaiseBeforeColEdit(BeforeColEditEventArgs e) { OnBeforeColEdit(e); }
+        internal void RaiseColEdit(ColEventArgs e) { OnColEdit(e); }
+        internal void RaiseBeforeColUpdate(BeforeColUpdateEventArgs e) { OnBeforeColUpdate(e); }
+        internal void RaiseAfterColUpdate(ColEventArgs e) { OnAfterColUpdate(e); }
+        internal void RaiseAfterColEdit(ColEventArgs e) { OnAfterColEdit(e); }
 
         internal void FireHeaderClick(ColEventArgs e) { OnHeadClick(e); }
         internal void FireFooterClick(ColEventArgs e) { OnFootClick(e); }

@@ -24,12 +24,12 @@ namespace C1.Win.List.ListBase
         /// <summary>
         /// Arrow keys and Tab past the last column move on to the next row (WrapCellPointer).
         /// </summary>
-        internal bool aqt;
+        internal bool _wrapCellPointer;
 
         /// <summary>
         /// Where the current cell moves after Enter.
         /// </summary>
-        internal cd apx;
+        internal DirectionAfterEnter _directionAfterEnter;
 
         /// <summary>
         /// The row under the mouse becomes the selection.
@@ -37,7 +37,7 @@ namespace C1.Win.List.ListBase
         internal bool SelectOnHotTrack;
 
         /// <summary>
-        /// A click on a cell selects its column instead of its row.
+        /// A click on a column header that reaches the list view sorts by that column.
         /// </summary>
         internal bool SortOnHeaderClick;
 
@@ -66,7 +66,7 @@ namespace C1.Win.List.ListBase
         /// <summary>
         /// The window that shows cell tips and scroll tips.
         /// </summary>
-        internal CellTipWindow aqi
+        internal CellTipWindow TipWindow
         {
             get
             {
@@ -82,7 +82,7 @@ namespace C1.Win.List.ListBase
         /// <summary>
         /// The host control that keeps the focus while a cell tip is shown (none normally).
         /// </summary>
-        internal Control g;
+        internal Control _focusHost;
 
         private void OnCellTipTimer(object sender, EventArgs e)
         {
@@ -146,7 +146,7 @@ namespace C1.Win.List.ListBase
         /// <summary>
         /// Shows the cursor of a view operation (sizing, moving) over the list.
         /// </summary>
-        internal void ah(Cursor cursor)
+        internal void ShowOperationCursor(Cursor cursor)
         {
             if (_savedCursor == null)
                 _savedCursor = Cursor;
@@ -156,7 +156,7 @@ namespace C1.Win.List.ListBase
         /// <summary>
         /// Gives the list its own cursor back.
         /// </summary>
-        internal void ai()
+        internal void RestoreCursor()
         {
             if (_savedCursor != null)
             {
@@ -206,7 +206,7 @@ namespace C1.Win.List.ListBase
 
         private static Cursor SplitCursor(DragState drag)
         {
-            return (Cursor)apv[drag == DragState.HSplit ? ImageKeys.j : ImageKeys.k];
+            return (Cursor)s_cursors[drag == DragState.HSplit ? ImageKeys.ColumnResizeCursor : ImageKeys.RowResizeCursor];
         }
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace C1.Win.List.ListBase
             // A box released on itself (a click) or outside the data area creates nothing.
             bool create = _splitBar < 0 && DataBounds.Contains(x, y) && !(SplitDragAt(x, y, out int bar) == _currentCursor && bar < 0);
             _currentCursor = DragState.None;
-            ai();
+            RestoreCursor();
             if (create)
             {
                 if (rows)
@@ -243,7 +243,7 @@ namespace C1.Win.List.ListBase
             HideCellTip();
             if (e.Button == MouseButtons.Left && (_currentCursor = SplitDragAt(e.X, e.Y, out _splitBar)) != DragState.None)
             {
-                ah(SplitCursor(_currentCursor));
+                ShowOperationCursor(SplitCursor(_currentCursor));
                 return;
             }
             View view = _splitter.GetViewAt(e.Location);
@@ -276,7 +276,7 @@ namespace C1.Win.List.ListBase
             _splitter.ForwardMouseDown(e);
             DragState over = _splitter.HasLockedView ? DragState.None : SplitDragAt(e.X, e.Y, out _);
             if (over != DragState.None)
-                ah(SplitCursor(over));
+                ShowOperationCursor(SplitCursor(over));
         }
 
         /// <summary>
@@ -389,9 +389,9 @@ namespace C1.Win.List.ListBase
         {
             base.OnLostFocus(e);
             // The tip itself takes the focus for a moment when the list hosts it for a combo.
-            if (_tipWindow == null || !_tipWindow.cd_)
+            if (_tipWindow == null || !_tipWindow._takingFocus)
                 HideCellTip();
-            _splitter.ForwardReset();
+            _splitter.NotifyViewsFocusLost();
         }
 
         #endregion

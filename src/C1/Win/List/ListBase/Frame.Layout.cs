@@ -41,7 +41,7 @@ namespace C1.Win.List.ListBase
         /// The area the splits were last laid out in; Empty makes the next layout share the whole
         /// area among the splits again.
         /// </summary>
-        internal Rectangle anb = Rectangle.Empty;
+        internal Rectangle _layoutBounds = Rectangle.Empty;
 
         private bool captionHeightSet;
         private bool autoSizing;
@@ -183,10 +183,10 @@ namespace C1.Win.List.ListBase
             if (_splitter == null)
                 return;
             Rectangle bounds = DataBounds;
-            if (!force && bounds == anb)
+            if (!force && bounds == _layoutBounds)
                 return;
-            _splitter.OnBoundsChanged(anb, bounds);
-            anb = bounds;
+            _splitter.OnBoundsChanged(_layoutBounds, bounds);
+            _layoutBounds = bounds;
             _splitter.RefreshLayouts();
             Invalidate();
         }
@@ -216,7 +216,7 @@ namespace C1.Win.List.ListBase
         /// Split.Height: gives split row <paramref name="splitRow"/> the height and shares the
         /// rest among the other rows in proportion to their heights.
         /// </summary>
-        internal void af(int splitRow, int height)
+        internal void SetSplitRowHeight(int splitRow, int height)
         {
             int rows = splits.Rows;
             int avail = DataBounds.Height - (rows - 1) * SplitterWidth;
@@ -310,7 +310,7 @@ namespace C1.Win.List.ListBase
         #region sizes
 
         /// <summary>
-        /// Gets whether horizontal splits are allowed; accessibility navigation sets C1List.aqr to
+        /// Gets whether horizontal splits are allowed; accessibility navigation sets C1List._accessibilityNavigating to
         /// move across split columns all the same.
         /// </summary>
         internal bool AllowHorizontalSplit
@@ -318,7 +318,7 @@ namespace C1.Win.List.ListBase
             get
             {
                 C1List list = this as C1List;
-                return _allowHorizontalSplit || (list != null && list.aqr);
+                return _allowHorizontalSplit || (list != null && list._accessibilityNavigating);
             }
         }
 
@@ -342,7 +342,7 @@ namespace C1.Win.List.ListBase
         /// The item height, set or taken from the font: greater than 0, it makes the views size
         /// rows with GetRowHeight, which adds the row divider and the sub-lines.
         /// </summary>
-        internal int fb
+        internal int RowItemHeight
         {
             get
             {
@@ -428,7 +428,7 @@ namespace C1.Win.List.ListBase
         /// View.BeginUpdate: while a drag runs in <paramref name="view"/>, the view gets all
         /// mouse input, even outside its bounds.
         /// </summary>
-        internal void o(View view)
+        internal void LockView(View view)
         {
             _splitter.LockView(view);
         }
@@ -436,7 +436,7 @@ namespace C1.Win.List.ListBase
         /// <summary>
         /// View.EndUpdate: the drag ended.
         /// </summary>
-        internal void p()
+        internal void UnlockView()
         {
             _splitter.UnlockView();
         }

@@ -14,7 +14,7 @@ namespace C1.Win.List.ListBase
         // heading style), the caption and the record selectors.
         internal Style _headingStyle;
         internal Style _captionStyle;
-        internal Style anw;
+        internal Style _recordSelectorStyle;
 
         /// <summary>
         /// Set when EvenRowStyle or OddRowStyle was read, so they are saved.
@@ -22,9 +22,6 @@ namespace C1.Win.List.ListBase
         internal bool _rowStyleUsed;
 
         // the parents of the splits' current-row, even-row and odd-row styles
-        internal Style aob => _highStyle;
-        internal Style aoc => _evenRowStyle;
-        internal Style aod => _oddRowStyle;
 
         /// <summary>
         /// Creates the frame-level styles, each a named built-in style of the frame.
@@ -40,7 +37,7 @@ namespace C1.Win.List.ListBase
             _captionStyle = AddBuiltInStyle("Caption", _headingStyle);
             _captionStyle.HorizontalAlignment = AlignHorzEnum.Center;
             _footStyle = AddBuiltInStyle("Footer", _headingStyle);
-            anw = AddBuiltInStyle("RecordSelector", _headingStyle);
+            _recordSelectorStyle = AddBuiltInStyle("RecordSelector", _headingStyle);
             _evenRowStyle = AddBuiltInStyle("EvenRow", _lineStyle);
             _oddRowStyle = AddBuiltInStyle("OddRow", _lineStyle);
             _selStyle = AddBuiltInStyle("Selected", _lineStyle);
@@ -109,12 +106,12 @@ namespace C1.Win.List.ListBase
         /// <summary>
         /// The back colour of the filter bar.
         /// </summary>
-        internal Color aog = SystemColors.Window;
+        internal Color _filterBarBackColor = SystemColors.Window;
 
         /// <summary>
         /// Whether a column at the right edge is scrolled fully into view.
         /// </summary>
-        internal ColumnShowEnum aqq = ColumnShowEnum.PartiallyVisible;
+        internal ColumnShowEnum _columnShowMode = ColumnShowEnum.PartiallyVisible;
 
         /// <summary>
         /// Whether the record-selector header shows a select-all check box.
@@ -125,7 +122,7 @@ namespace C1.Win.List.ListBase
         /// Set on the list of a combo: a row selection hides the current-row look, and a cell tip
         /// takes the focus.
         /// </summary>
-        internal bool arc;
+        internal bool _isComboList;
 
         /// <summary>
         /// The custom cell renderer; null draws cells with their styles alone.
@@ -141,24 +138,16 @@ namespace C1.Win.List.ListBase
         {
             get
             {
-                ThemeRenderer.a(this, ref themeRenderer);
+                ThemeRenderer.EnsureRenderer(this, ref themeRenderer);
                 return themeRenderer;
             }
-        }
-
-        /// <summary>
-        /// The painter of in-cell buttons (the visual-styles renderer).
-        /// </summary>
-        internal ThemeRenderer arf
-        {
-            get { return ThemeRenderer; }
         }
 
         /// <summary>
         /// Draws a cell through <see cref="Renderer"/> and returns the parts it drew, which the
         /// view then leaves out.
         /// </summary>
-        internal DrawCellFlags cn(Graphics g, Rectangle r, int split, int row, int col, string text, Style style, GridRenderer.CellType type)
+        internal DrawCellFlags DrawCellWithRenderer(Graphics g, Rectangle r, int split, int row, int col, string text, Style style, GridRenderer.CellType type)
         {
             OwnerDrawCellEventArgs e = new OwnerDrawCellEventArgs(g, r, split, row, col, text, style);
             Renderer.OnDrawCell(this, e, type);
@@ -175,7 +164,7 @@ namespace C1.Win.List.ListBase
             {
                 DrawCellFlags drawn = DrawCellFlags.None;
                 if (Renderer != null)
-                    drawn = cn(e.Graphics, caption, -1, -1, -1, _cellCaptionView, _captionStyle, GridRenderer.CellType.Caption);
+                    drawn = DrawCellWithRenderer(e.Graphics, caption, -1, -1, -1, _cellCaptionView, _captionStyle, GridRenderer.CellType.Caption);
                 _captionStyle.DrawText(e.Graphics, caption, _cellCaptionView, DrawCellFlags.All & ~drawn);
             }
             _splitter.ForwardPaint(e);
@@ -187,27 +176,22 @@ namespace C1.Win.List.ListBase
         #region images and cursors
 
         /// <summary>
-        /// The images styles refer to by index; C1Combo.Images shows them as aqy.
+        /// The images styles refer to by index; C1Combo.Images shows them.
         /// </summary>
         internal C1PropImagesCollection _imgList = new C1PropImagesCollection();
 
-        internal C1PropImagesCollection aqy
-        {
-            get { return _imgList; }
-        }
-
         /// <summary>
         /// Images set for this frame in place of the defaults (record-selector glyphs, corners);
-        /// an image missing here is drawn from <see cref="apt"/>, or not at all.
+        /// an image missing here is drawn from <see cref="DefaultImages"/>, or not at all.
         /// </summary>
-        internal IDictionary apu = new Hashtable();
+        internal IDictionary _customImages = new Hashtable();
 
         private IDictionary images;
 
         /// <summary>
         /// The frame's default images by ImageKeys key.
         /// </summary>
-        internal IDictionary apt
+        internal IDictionary DefaultImages
         {
             get
             {
@@ -229,16 +213,16 @@ namespace C1.Win.List.ListBase
         /// <summary>
         /// The cursors by ImageKeys key.
         /// </summary>
-        internal static IDictionary apv = CreateCursors();
+        internal static IDictionary s_cursors = CreateCursors();
 
         private static IDictionary CreateCursors()
         {
             Hashtable cursors = new Hashtable();
-            cursors[ImageKeys.h] = Cursors.SizeAll;
-            cursors[ImageKeys.i] = Cursors.Arrow;
-            cursors[ImageKeys.j] = Cursors.VSplit;
-            cursors[ImageKeys.k] = Cursors.HSplit;
-            cursors[ImageKeys.l] = Cursors.Hand;
+            cursors[ImageKeys.MoveColumnCursor] = Cursors.SizeAll;
+            cursors[ImageKeys.HeaderCursor] = Cursors.Arrow;
+            cursors[ImageKeys.ColumnResizeCursor] = Cursors.VSplit;
+            cursors[ImageKeys.RowResizeCursor] = Cursors.HSplit;
+            cursors[ImageKeys.HandCursor] = Cursors.Hand;
             return cursors;
         }
 
@@ -265,15 +249,15 @@ namespace C1.Win.List.ListBase
         internal void LoadDefaultFlatImageIndexes()
         {
             Hashtable table = new Hashtable();
-            table[ImageKeys.a] = MenuGlyphImage(MenuGlyph.Arrow);
-            table[ImageKeys.b] = MenuGlyphImage(MenuGlyph.Checkmark);
-            table[ImageKeys.c] = MenuGlyphImage(MenuGlyph.Bullet);
-            table[ImageKeys.g] = TriangleImage(9, 9, new Point(0, 1), new Point(8, 1), new Point(4, 7));
-            table[ImageKeys.m] = TreeBoxImage(false);
-            table[ImageKeys.n] = TreeBoxImage(true);
-            table[ImageKeys.o] = TriangleImage(9, 5, new Point(0, 4), new Point(8, 4), new Point(4, 0));
-            table[ImageKeys.q] = TriangleImage(9, 5, new Point(0, 4), new Point(8, 4), new Point(4, 0));
-            table[ImageKeys.r] = TriangleImage(9, 5, new Point(0, 0), new Point(8, 0), new Point(4, 4));
+            table[ImageKeys.RecordSelectorCurrent] = MenuGlyphImage(MenuGlyph.Arrow);
+            table[ImageKeys.RecordSelectorEdit] = MenuGlyphImage(MenuGlyph.Checkmark);
+            table[ImageKeys.RecordSelectorAddNew] = MenuGlyphImage(MenuGlyph.Bullet);
+            table[ImageKeys.FilterBar] = TriangleImage(9, 9, new Point(0, 1), new Point(8, 1), new Point(4, 7));
+            table[ImageKeys.GroupOpened] = TreeBoxImage(false);
+            table[ImageKeys.GroupClosed] = TreeBoxImage(true);
+            table[ImageKeys.ColumnDropMarker] = TriangleImage(9, 5, new Point(0, 4), new Point(8, 4), new Point(4, 0));
+            table[ImageKeys.SortAscending] = TriangleImage(9, 5, new Point(0, 4), new Point(8, 4), new Point(4, 0));
+            table[ImageKeys.SortDescending] = TriangleImage(9, 5, new Point(0, 0), new Point(8, 0), new Point(4, 4));
             images = table;
         }
 

@@ -24,12 +24,12 @@ namespace C1.Win.List.ListBase
         internal StyleContext _styleSet;
         internal GridStyleCollection _styles;
         internal CellPosition _movedWithMouse;
-        internal RangeSelectionTracker app;
+        internal RangeSelectionTracker _rangeSelectionTracker;
 
         // Font-height caches keyed by font name and size x 100. Style keeps Font.Height in the
         // first, the views keep row heights (Font.Height + 2) in the second, so they stay apart.
         internal static Dictionary<string, Dictionary<int, int>> _fontHeights = new Dictionary<string, Dictionary<int, int>>();
-        internal static Dictionary<string, Dictionary<int, int>> aoi = new Dictionary<string, Dictionary<int, int>>();
+        internal static Dictionary<string, Dictionary<int, int>> _fontRowHeights = new Dictionary<string, Dictionary<int, int>>();
 
         internal int _rowHeight;
         internal string _cellCaptionView = string.Empty;
@@ -57,24 +57,18 @@ namespace C1.Win.List.ListBase
         /// <summary>
         /// Sorting by a header click is allowed (C1List.AllowSort).
         /// </summary>
-        internal bool apf = true;
+        internal bool _allowSort = true;
 
         /// <summary>
         /// False between BeginInit and EndInit: the views then skip rescaling their columns.
         /// </summary>
-        internal bool ane = true;
+        internal bool _initialized = true;
 
         #endregion
 
         #region aliases
 
-        internal SplitManager aoj => _splitter;
-        internal SplitManager p_ColumnWidthStorage => _splitter;
-        internal SplitManager RecordManager => _splitter;
-
         internal SplitCollection _splits => splits;
-        internal SplitCollection aom => splits;
-        internal SplitCollection Views => splits;
 
         /// <summary>
         /// Gets the collection of splits.
@@ -83,70 +77,10 @@ namespace C1.Win.List.ListBase
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public SplitCollection Splits => splits;
 
-        internal SelectedRowCollection apo => selectedIndices;
-        internal SelectedRowCollection SelectedRowIndexes => selectedIndices;
-        internal SelectedRowCollection SelectedIndexList => selectedIndices;
-
-        internal SelectedColumnCollection apn => selectedColumns;
-        internal SelectedColumnCollection SelectedColumnList => selectedColumns;
-
-        internal C1DataColumnCollection ColumnList => columns;
-        internal C1DataColumnCollection aow => columns;
-
-        internal GridStyleCollection _Styles => _styles;
-        internal GridStyleCollection ant => _styles;
-        internal GridStyleCollection GridStyles => _styles;
-
-        internal CellPosition aqw => _movedWithMouse;
-
-        internal int amz
-        {
-            get => _rowHeight;
-            set => _rowHeight = value;
-        }
-
-        internal string amw
-        {
-            get => _cellCaptionView;
-            set => _cellCaptionView = value;
-        }
-
-        internal int amx
-        {
-            get => _cellCaptionHeight;
-            set => _cellCaptionHeight = value;
-        }
-
-        internal FlatModeEnum aqv => _flatStyle;
-        internal FlatModeEnum VisualStyle => _flatStyle;
-
-        internal SelectionModeEnum ano => _selectionMode;
-
-        internal bool ans => _hotTracking;
-
-        internal bool anp => _columnHeaders;
-        internal bool anq => _columnFooters;
-
-        internal bool aqu => _emptyRows;
-
-        internal bool aqh => _scrollTips;
-
-        internal CellTipEnum aqj => _cellTips;
-        internal int aqn => _cellTipWidth;
-
-        // The parents of a view's styles; the view's field names differ from its public ones:
-        // any is the parent of Split.HeadingStyle, anz of InactiveStyle, aoe of GroupStyle.
-        internal Style anu => _lineStyle;
-        internal Style any => _headingStyle;
-        internal Style anz => _lineStyle;
-        internal Style anx => _footStyle;
-        internal Style aoa => _selStyle;
-        internal Style aoe => _lineStyle;
-
         /// <summary>
         /// The row divider lines (View.GridLines).
         /// </summary>
-        internal GridLines cd()
+        internal GridLines GetRowDivider()
         {
             return _rowDivider;
         }
@@ -170,7 +104,7 @@ namespace C1.Win.List.ListBase
             columns = new C1DataColumnCollection(this);
             selectedIndices = new SelectedRowCollection(this);
             selectedColumns = new SelectedColumnCollection(this);
-            app = new RangeSelectionTracker(this);
+            _rangeSelectionTracker = new RangeSelectionTracker(this);
             _movedWithMouse = new CellPosition();
             _rowDivider = new GridLines();
 
@@ -199,7 +133,7 @@ namespace C1.Win.List.ListBase
         /// </summary>
         public virtual void BeginInit()
         {
-            ane = false;
+            _initialized = false;
         }
 
         /// <summary>
@@ -208,7 +142,7 @@ namespace C1.Win.List.ListBase
         /// </summary>
         public virtual void EndInit()
         {
-            ane = true;
+            _initialized = true;
             if (_bindingPending)
             {
                 _bindingPending = false;

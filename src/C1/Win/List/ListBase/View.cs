@@ -14,7 +14,7 @@ namespace C1.Win.List.ListBase
 	/// style and any data static text
 	/// </summary>
 	[TypeConverter(typeof(GenericTypeConverter))]
-	public partial class View : IDisposable
+	public class View : IDisposable
 	{
 		internal const int SplitBorderWidth = 3;
 		internal Frame grid;
@@ -126,7 +126,7 @@ namespace C1.Win.List.ListBase
 		internal int listIndex = 1;
 		internal int listIndexCopy = 1;
 		internal Point mouseLocation = Point.Empty;
-		internal bool allowEditing = true;
+		internal bool allowFocus = true;
 		internal Size defaultImageSize = Size.Empty;
 		internal int cachedRowIndex = -1;
 		internal ArrayList fixedColumns = new ArrayList();
@@ -211,7 +211,7 @@ namespace C1.Win.List.ListBase
 			this.listIndex = 1;
 			this.listIndexCopy = 1;
 			this.mouseLocation = Point.Empty;
-			this.allowEditing = true;
+			this.allowFocus = true;
 			this.defaultImageSize = Size.Empty;
 			this.cachedRowIndex = -1;
 			this.fixedColumns = new ArrayList();
@@ -282,7 +282,7 @@ namespace C1.Win.List.ListBase
 
 			// The copy gets the row count from the owning frame, not from the source view, so its
 			// row states start fresh.
-			this.ResetRows(this.grid.bq());
+			this.ResetRows(this.grid.GetRowCount());
 
 			this.CreateScrollBars();
 
@@ -299,8 +299,8 @@ namespace C1.Win.List.ListBase
 			this.autoScrollTimer = new System.Timers.Timer(100.0);
 			this.autoScrollTimer.Elapsed += new System.Timers.ElapsedEventHandler(this.OnAutoScrollTimer);
 
-			rowSelectTracker = new ColumnSelector(this, this.grid.apn);
-			columnSelectTracker = new RowSelectionHandler(this, this.grid.apo);
+			rowSelectTracker = new ColumnSelector(this, this.grid.selectedColumns);
+			columnSelectTracker = new RowSelectionHandler(this, this.grid.selectedIndices);
 
 			this.listIndex = view.listIndex;
 			this.listIndexCopy = view.listIndexCopy;
@@ -366,17 +366,17 @@ namespace C1.Win.List.ListBase
 				
 					// Each style was registered with the frame by name; the names are released
 					// here so they do not outlive the view.
-					this.grid.ant.g(this.defaultStyle.Name);
-					this.grid.ant.g(this.headingStyle.Name);
-					this.grid.ant.g(this.recordSelectorStyle.Name);
-					this.grid.ant.g(this.footerStyle.Name);
-					this.grid.ant.g(this.evenRowStyle.Name);
-					this.grid.ant.g(this.oddRowStyle.Name);
-					this.grid.ant.g(this.selectedStyle.Name);
-					this.grid.ant.g(this.currentStyle.Name);
-					this.grid.ant.g(this.alternateEvenStyle.Name);
-					this.grid.ant.g(this.alternateOddStyle.Name);
-					this.grid.ant.g(this.highlightStyle.Name);
+					this.grid._styles.RemoveStyleFromNamedStylesProvider(this.defaultStyle.Name);
+					this.grid._styles.RemoveStyleFromNamedStylesProvider(this.headingStyle.Name);
+					this.grid._styles.RemoveStyleFromNamedStylesProvider(this.recordSelectorStyle.Name);
+					this.grid._styles.RemoveStyleFromNamedStylesProvider(this.footerStyle.Name);
+					this.grid._styles.RemoveStyleFromNamedStylesProvider(this.evenRowStyle.Name);
+					this.grid._styles.RemoveStyleFromNamedStylesProvider(this.oddRowStyle.Name);
+					this.grid._styles.RemoveStyleFromNamedStylesProvider(this.selectedStyle.Name);
+					this.grid._styles.RemoveStyleFromNamedStylesProvider(this.currentStyle.Name);
+					this.grid._styles.RemoveStyleFromNamedStylesProvider(this.alternateEvenStyle.Name);
+					this.grid._styles.RemoveStyleFromNamedStylesProvider(this.alternateOddStyle.Name);
+					this.grid._styles.RemoveStyleFromNamedStylesProvider(this.highlightStyle.Name);
 				}
 				this.disposed = true;
 			}
@@ -397,8 +397,8 @@ namespace C1.Win.List.ListBase
 
 			this.LoadDefaultImageSize();
 			
-			this.rowSelectTracker = new ColumnSelector(this, this.grid.apn);
-			this.columnSelectTracker = new RowSelectionHandler(this, this.grid.apo);
+			this.rowSelectTracker = new ColumnSelector(this, this.grid.selectedColumns);
+			this.columnSelectTracker = new RowSelectionHandler(this, this.grid.selectedIndices);
 
 			this.ResetRows(this.RowCount);
 		}
@@ -430,9 +430,9 @@ namespace C1.Win.List.ListBase
 
 			this.Clone();
 
-			showColumnHeaders = a.anp;
-			showFooter = a.anq;
-			showRecordSelectors = a.ano == SelectionModeEnum.CheckBox;
+			showColumnHeaders = a._columnHeaders;
+			showFooter = a._columnFooters;
+			showRecordSelectors = a._selectionMode == SelectionModeEnum.CheckBox;
 
 			// A height of zero means none was restored, so it falls back to the heading font
 			// height plus 4 px, e.g. a 13 px font gives 17 px.
@@ -490,17 +490,17 @@ namespace C1.Win.List.ListBase
 		{
 			// Every style except the heading derives from a frame-level style; the heading derives
 			// from the even-row style, so even-row font changes reach it.
-			this.defaultStyle = Style.CreateDerived(null,	this.grid.anu);
-			this.evenRowStyle = Style.CreateDerived(null,	this.grid.any);
-			this.footerStyle = Style.CreateDerived(null,	this.grid.anx);
-			this.oddRowStyle = Style.CreateDerived(null,	this.grid.anz);
-			this.selectedStyle = Style.CreateDerived(null,	this.grid.aoa);
-			this.currentStyle = Style.CreateDerived(null,	this.grid.aob);
-			this.alternateEvenStyle = Style.CreateDerived(null,	this.grid.aoc);
-			this.alternateOddStyle = Style.CreateDerived(null,	this.grid.aod);
+			this.defaultStyle = Style.CreateDerived(null,	this.grid._lineStyle);
+			this.evenRowStyle = Style.CreateDerived(null,	this.grid._headingStyle);
+			this.footerStyle = Style.CreateDerived(null,	this.grid._footStyle);
+			this.oddRowStyle = Style.CreateDerived(null,	this.grid._lineStyle);
+			this.selectedStyle = Style.CreateDerived(null,	this.grid._selStyle);
+			this.currentStyle = Style.CreateDerived(null,	this.grid._highStyle);
+			this.alternateEvenStyle = Style.CreateDerived(null,	this.grid._evenRowStyle);
+			this.alternateOddStyle = Style.CreateDerived(null,	this.grid._oddRowStyle);
 			this.headingStyle = Style.CreateDerived(null,	this.evenRowStyle);
-			this.recordSelectorStyle = Style.CreateDerived(null,	this.grid.anw);
-			this.highlightStyle = Style.CreateDerived(null,	this.grid.aoe);
+			this.recordSelectorStyle = Style.CreateDerived(null,	this.grid._recordSelectorStyle);
+			this.highlightStyle = Style.CreateDerived(null,	this.grid._lineStyle);
 			this.headingStyle.HorizontalAlignment = AlignHorzEnum.Near;
 
 			this.evenRowStyle.StyleModified += new StyleChangedHandler(this.OnStyleFontChanged);
@@ -515,14 +515,14 @@ namespace C1.Win.List.ListBase
 			if(this.verticalScrollBar == null) 
 			{
 				this.verticalScrollBar = new VBar(this);
-				this.verticalScrollBar.c(false);
+				this.verticalScrollBar.SetVisible(false);
 				((Control)this.verticalScrollBar.cf_).LocationChanged += new EventHandler(this.OnVScrollLocationChanged);
 			}
 
 			if(this.horizontalScrollBar == null) 
 			{
 				this.horizontalScrollBar = new HBar(this);
-				this.horizontalScrollBar.c(false);
+				this.horizontalScrollBar.SetVisible(false);
 				((Control)this.horizontalScrollBar.f).LocationChanged += new EventHandler(this.OnHScrollLocationChanged);
 			}
 
@@ -537,7 +537,7 @@ namespace C1.Win.List.ListBase
 		{
 			// Assumes the image table holds a bitmap for this key; a missing entry makes the cast
 			// or Size access throw.
-			Bitmap tmp = (Bitmap)this.grid.apt[ImageKeys.n];
+			Bitmap tmp = (Bitmap)this.grid.DefaultImages[ImageKeys.GroupClosed];
 			this.defaultImageSize = tmp.Size;
 		}
 		#endregion
@@ -570,8 +570,8 @@ namespace C1.Win.List.ListBase
 				if ((dc != null) && dc.Visible) 
 				{
 					dc.OffsetX = left; 
-					left += dc.Width + dc.ColumnDivider.e; 
-					this.visibleColumnsWidth += dc.Width + dc.ColumnDivider.e;
+					left += dc.Width + dc.ColumnDivider.Width; 
+					this.visibleColumnsWidth += dc.Width + dc.ColumnDivider.Width;
 				}
 			}
 
@@ -594,7 +594,7 @@ namespace C1.Win.List.ListBase
 
 				if ((dc != null) && dc.Visible) 
 				{
-					w += dc.Width + dc.ColumnDivider.e;
+					w += dc.Width + dc.ColumnDivider.Width;
 				}
 			}
 
@@ -618,14 +618,14 @@ namespace C1.Win.List.ListBase
 					if (nfixcols == 0) 
 					{
 						dc.OffsetX = left; 
-						left += dc.Width + dc.ColumnDivider.e;
-						this.totalColumnWidth += dc.Width + dc.ColumnDivider.e;
+						left += dc.Width + dc.ColumnDivider.Width;
+						this.totalColumnWidth += dc.Width + dc.ColumnDivider.Width;
 					} 
 					else if ((i < nfixcols) || (i >= this.firstScrollableColumn)) 
 					{
 						dc.OffsetX = left; 
-						left += dc.Width + dc.ColumnDivider.e;
-						this.totalColumnWidth += dc.Width + dc.ColumnDivider.e;
+						left += dc.Width + dc.ColumnDivider.Width;
+						this.totalColumnWidth += dc.Width + dc.ColumnDivider.Width;
 					}
 				}
 			}
@@ -658,7 +658,7 @@ namespace C1.Win.List.ListBase
 					C1ListBase list = this.grid as C1ListBase;
 					// Sized rows, a nonzero frame row height setting, or check-box mode with
 					// all-row sizing use GetRowHeight; otherwise the height comes from a font.
-					if ( (list == null) || (list.fb > 0 || (list.SelectionMode == SelectionModeEnum.CheckBox && list.AllowRowSizing == RowSizingEnum.AllRows) || this.rows[i].Height > 0) ) 
+					if ( (list == null) || (list.RowItemHeight > 0 || (list.SelectionMode == SelectionModeEnum.CheckBox && list.AllowRowSizing == RowSizingEnum.AllRows) || this.rows[i].Height > 0) ) 
 					{
 						int ht = this.GetRowHeight(i);
 						totrowheight += ht;
@@ -683,16 +683,16 @@ namespace C1.Win.List.ListBase
 
 								// Heights are cached per font name and size in a shared frame
 								// table, so each font is measured only once across views.
-								if (!Frame.aoi.TryGetValue(fName, out dict))
+								if (!Frame._fontRowHeights.TryGetValue(fName, out dict))
 								{
 									height = font.Height + 2;
 									dict = new Dictionary<int, int> { { fHeight, height } };
-									Frame.aoi.Add(fName, dict);
+									Frame._fontRowHeights.Add(fName, dict);
 								}
 								else if (!dict.TryGetValue(fHeight, out height))
 								{
 									height = font.Height + 2;
-									Frame.aoi[fName].Add(fHeight, height);
+									Frame._fontRowHeights[fName].Add(fHeight, height);
 								}
 
 								// The measured height is stored in Level, and GetRowHeight later
@@ -745,7 +745,7 @@ namespace C1.Win.List.ListBase
 			if (!this.resizeOnLayout) 
 				return;
 
-			if (!this.grid.ane)
+			if (!this.grid._initialized)
 				return;
 
 			int wth = newSize.Width - this.RecordSelectorWidth;
@@ -830,25 +830,25 @@ namespace C1.Win.List.ListBase
 
 		private Image GetSelectorImageB() 
 		{
-			Image i = (Image)this.grid.apu[ImageKeys.b];
+			Image i = (Image)this.grid._customImages[ImageKeys.RecordSelectorEdit];
 			if (i == null)
-				i = (Image)this.grid.apt[ImageKeys.b];
+				i = (Image)this.grid.DefaultImages[ImageKeys.RecordSelectorEdit];
 			return i;
 		}
 
 		private Image GetSelectorImageA() 
 		{
-			Image i = (Image)this.grid.apu[ImageKeys.a];
+			Image i = (Image)this.grid._customImages[ImageKeys.RecordSelectorCurrent];
 			if (i == null)
-				i = (Image)this.grid.apt[ImageKeys.a];
+				i = (Image)this.grid.DefaultImages[ImageKeys.RecordSelectorCurrent];
 			return i;
 		}
 
 		private Image GetSelectorImageC() 
 		{
-			Image i = (Image)this.grid.apu[ImageKeys.c];
+			Image i = (Image)this.grid._customImages[ImageKeys.RecordSelectorAddNew];
 			if (i == null)
-				i = (Image)this.grid.apt[ImageKeys.c];
+				i = (Image)this.grid.DefaultImages[ImageKeys.RecordSelectorAddNew];
 			return i;
 		}
 
@@ -879,7 +879,7 @@ namespace C1.Win.List.ListBase
 			// the data bottom.
 			while (r.Top < this.dataRect.Bottom) 
 			{
-				Image i = (Image)this.grid.apu[ImageKeys.d];
+				Image i = (Image)this.grid._customImages[ImageKeys.RecordSelectorFiller];
 				this.recordSelectorStyle.DrawImage(a.Graphics, r, i);
 				r.Offset(0, this.GridLinesHelper);
 			}
@@ -914,10 +914,10 @@ namespace C1.Win.List.ListBase
 
 				if (this.grid.Renderer != null)
 				{
-					int nView = this.grid.aom.IndexOf(this);
+					int nView = this.grid.splits.IndexOf(this);
 					GridRenderer.CellType type = GridRenderer.CellType.RecordSelector;
 					if (anySelectedRows) type = GridRenderer.CellType.RecordSelectorSelected;
-					DrawCellFlags flags = this.grid.cn(g, rr, nView, row, -1, "", htcell, type);
+					DrawCellFlags flags = this.grid.DrawCellWithRenderer(g, rr, nView, row, -1, "", htcell, type);
 					// Parts the custom renderer already drew (the returned flags) are masked out
 					// so they are not drawn twice.
 					htcell.DrawText(g, rr, "", false, anySelectedRows, (DrawCellFlags.Background | DrawCellFlags.Border | DrawCellFlags.Content) & ~flags);
@@ -931,7 +931,7 @@ namespace C1.Win.List.ListBase
 				if (row == -1) 
 					bs = this.GetSelectAllState();
 				else
-					bs = this.IsRowVisible(row) ? ButtonState.Checked : ButtonState.Normal;
+					bs = this.IsRowSelected(row) ? ButtonState.Checked : ButtonState.Normal;
 				
 				ControlPaint.DrawCheckBox(g, rr, bs);
 			}
@@ -971,15 +971,15 @@ namespace C1.Win.List.ListBase
 					}
 					else
 					{
-						Image tc = (Image)this.grid.apu[ImageKeys.e];
+						Image tc = (Image)this.grid._customImages[ImageKeys.TopLeftCorner];
 
 						// look for custom renderer
 						if (grid.Renderer != null)
 						{
-							int nView = this.grid.aom.IndexOf(this);
+							int nView = this.grid.splits.IndexOf(this);
 					
 							// render border only
-							grid.cn(a.Graphics, r, nView, -1, -1, "", recordSelectorStyle, GridRenderer.CellType.TopLeft);
+							grid.DrawCellWithRenderer(a.Graphics, r, nView, -1, -1, "", recordSelectorStyle, GridRenderer.CellType.TopLeft);
 					
 							// render RecordSelector header image 
 							recordSelectorStyle.DrawImage(a.Graphics, r, tc, DrawCellFlags.Content);
@@ -998,15 +998,15 @@ namespace C1.Win.List.ListBase
 				// Check for clipping
 				if (a.ClipRectangle.IntersectsWith(r)) 
 				{
-					Image tc = (Image)this.grid.apu[ImageKeys.f];
+					Image tc = (Image)this.grid._customImages[ImageKeys.BottomLeftCorner];
 					
 					// look for custom renderer
 					if(grid.Renderer != null)
 					{
-						int nView = this.grid.aom.IndexOf(this);
+						int nView = this.grid.splits.IndexOf(this);
 						
 						// render border only
-						grid.cn(a.Graphics, r, nView, -2, -1, "", recordSelectorStyle, GridRenderer.CellType.BottomLeft);
+						grid.DrawCellWithRenderer(a.Graphics, r, nView, -2, -1, "", recordSelectorStyle, GridRenderer.CellType.BottomLeft);
 						
 						recordSelectorStyle.DrawImage(a.Graphics, r, tc, DrawCellFlags.Content);
 					} 
@@ -1027,7 +1027,7 @@ namespace C1.Win.List.ListBase
 			this.PaintRows(a);
 
 			// The frame setting aqu turns on the filler below the last row.
-			if(this.grid.aqu && ncols > 0)
+			if(this.grid._emptyRows && ncols > 0)
 			{
 				this.DrawRowFooterArea(a);
 			}
@@ -1039,14 +1039,14 @@ namespace C1.Win.List.ListBase
 		/// </summary>
 		internal int RowIndexOf(int row)
 		{
-			int cnt = this.grid.apo.Count;
+			int cnt = this.grid.selectedIndices.Count;
 			if (cnt == 0) 
 				return -1;
 
 			int i = -1;
 			for (int j=0; j<cnt; j++) 
 			{
-				if (row != (int)this.grid.apo[j])
+				if (row != (int)this.grid.selectedIndices[j])
 					continue;
 
 				i = j;
@@ -1056,7 +1056,7 @@ namespace C1.Win.List.ListBase
 			return i;		
 		}
 
-		internal bool IsRowVisible(int row)
+		internal bool IsRowSelected(int row)
 		{
 			return (RowIndexOf(row) >= 0);
 		}
@@ -1067,10 +1067,10 @@ namespace C1.Win.List.ListBase
 		/// </summary>
 		internal ButtonState GetSelectAllState()
 		{
-			if(this.grid.apo.Count == 0) 
+			if(this.grid.selectedIndices.Count == 0) 
 				return ButtonState.Normal;
 
-			if(this.grid.apo.Count == this.rows.Count) 
+			if(this.grid.selectedIndices.Count == this.rows.Count) 
 				return ButtonState.Checked;
 
 			return ButtonState.Checked|ButtonState.Inactive;
@@ -1087,7 +1087,7 @@ namespace C1.Win.List.ListBase
 		{
 			C1DisplayColumn dc = this.displayColumns[col];
 
-			int w = dc.Width + dc.ColumnDivider.e;
+			int w = dc.Width + dc.ColumnDivider.Width;
 
 			// The last visible column absorbs leftover space, e.g. columns totalling 300 in a 400
 			// px area widen the last one by 100.
@@ -1236,7 +1236,7 @@ namespace C1.Win.List.ListBase
 			// drawn flat.
 			if (this.headerPressState == ResizeTarget.b && col == this.cachedRowIndex)
 				style.Borders.BorderType = BorderTypeEnum.Flat;
-			else if (this.grid.aqv == FlatModeEnum.Popup && this.splitHoverTracker.TryStartHover(eh.b, r, col, 0))
+			else if (this.grid._flatStyle == FlatModeEnum.Popup && this.splitHoverTracker.TryStartHover(eh.b, r, col, 0))
 				style.Borders.BorderType = BorderTypeEnum.Raised;
 
 			if (!dc.HeaderDivider)
@@ -1248,10 +1248,10 @@ namespace C1.Win.List.ListBase
 
 			// sort indicator
 			Bitmap sortImage = null;
-			if (dc.dataColumn.t == SortDirEnum.ASC)
-				sortImage = (Bitmap)this.grid.apt[ImageKeys.q];
-			else if (dc.dataColumn.t == SortDirEnum.DESC)
-				sortImage = (Bitmap)this.grid.apt[ImageKeys.r];
+			if (dc.dataColumn.sortDir == SortDirEnum.ASC)
+				sortImage = (Bitmap)this.grid.DefaultImages[ImageKeys.SortAscending];
+			else if (dc.dataColumn.sortDir == SortDirEnum.DESC)
+				sortImage = (Bitmap)this.grid.DefaultImages[ImageKeys.SortDescending];
 
 			if (sortImage != null)
 			{
@@ -1260,7 +1260,7 @@ namespace C1.Win.List.ListBase
 			}
 
 			if (this.grid.RightToLeft == RightToLeft.Yes)
-				style.HorizontalAlignment = this.MirrorAlignment(style.HorizontalAlignment, dc.dataColumn.w);
+				style.HorizontalAlignment = this.MirrorAlignment(style.HorizontalAlignment, dc.dataColumn.dataType);
 
 			bool pressed = false;
 			bool hot = false;
@@ -1282,11 +1282,11 @@ namespace C1.Win.List.ListBase
 
 			if (this.grid.Renderer != null)
 			{
-				int nView = this.grid.aom.IndexOf(this);
+				int nView = this.grid.splits.IndexOf(this);
 				GridRenderer.CellType type = GridRenderer.CellType.ColumnHeader;
 				if (hot) type = GridRenderer.CellType.ColumnHeaderHot;
 				if (pressed) type = GridRenderer.CellType.ColumnHeaderSelected;
-				DrawCellFlags flags = this.grid.cn(g, r, nView, -1, col, dc.dataColumn.Caption, style, type);
+				DrawCellFlags flags = this.grid.DrawCellWithRenderer(g, r, nView, -1, col, dc.dataColumn.Caption, style, type);
 				style.DrawText(g, r, dc.dataColumn.Caption, hot, pressed, this.headerRect, (DrawCellFlags.Background | DrawCellFlags.Border | DrawCellFlags.Content) & ~flags);
 				return;
 			}
@@ -1324,7 +1324,7 @@ namespace C1.Win.List.ListBase
 			Style style = dc.FooterStyle.Clone2();
 			if (this.headerPressState == ResizeTarget.c && col == this.cachedRowIndex)
 				style.Borders.BorderType = BorderTypeEnum.Flat;
-			else if (this.grid.aqv == FlatModeEnum.Popup && this.splitHoverTracker.TryStartHover(eh.d, r, col, 0))
+			else if (this.grid._flatStyle == FlatModeEnum.Popup && this.splitHoverTracker.TryStartHover(eh.d, r, col, 0))
 				style.Borders.BorderType = BorderTypeEnum.Raised;
 
 			if (!dc.FooterDivider)
@@ -1333,7 +1333,7 @@ namespace C1.Win.List.ListBase
 				style.Borders.Left = 0;
 
 			if (this.grid.RightToLeft == RightToLeft.Yes)
-				style.HorizontalAlignment = this.MirrorAlignment(style.HorizontalAlignment, dc.dataColumn.w);
+				style.HorizontalAlignment = this.MirrorAlignment(style.HorizontalAlignment, dc.dataColumn.dataType);
 
 			style.DrawText(a.Graphics, r, dc.dataColumn.FooterText);
 			a.Graphics.DrawLine(pen, r.Left, r.Top, r.Right, r.Top);
@@ -1382,18 +1382,18 @@ namespace C1.Win.List.ListBase
 			if (list == null)
 			{
 				if (this.rows[row].Height > 0 && this.rows[row].Visible)
-					height = this.rows[row].Height + GridLines.e;
+					height = this.rows[row].Height + GridLines.Width;
 				return height;
 			}
 
 			// The cached font height (Level) applies only in the same cases ComputeRowsHeight used
 			// to fill it.
-			if (!(list.SelectionMode == SelectionModeEnum.CheckBox && list.AllowRowSizing == RowSizingEnum.AllRows) && list.fb == 0 && this.rows[row].Level > 0)
-				height = this.rows[row].Level + GridLines.e;
+			if (!(list.SelectionMode == SelectionModeEnum.CheckBox && list.AllowRowSizing == RowSizingEnum.AllRows) && list.RowItemHeight == 0 && this.rows[row].Level > 0)
+				height = this.rows[row].Level + GridLines.Width;
 
 			// An explicit visible row height beats both the default and the font height.
 			if (this.rows[row].Height > 0 && this.rows[row].Visible)
-				height = this.rows[row].Height + GridLines.e;
+				height = this.rows[row].Height + GridLines.Width;
 
 			return height;
 		}
@@ -1458,8 +1458,8 @@ namespace C1.Win.List.ListBase
 			System.Drawing.Rectangle rc = GetCellBounds(row, col);
 			C1DisplayColumn dc = this.displayColumns[col];
 			// Divider and grid-line widths are removed so content does not draw over the lines.
-			rc.Width -= dc.ColumnDivider.e;
-			rc.Height -= GridLines.e;
+			rc.Width -= dc.ColumnDivider.Width;
+			rc.Height -= GridLines.Width;
 			return rc;
 		}
 
@@ -1512,7 +1512,7 @@ namespace C1.Win.List.ListBase
 		{
 			// The marquee is drawn only by the focused frame's current view while it has columns
 			// and the flag is set.
-			if (!this.marqueeVisible || !this.IsGridFocused || (object)this.grid.aoj.dc_ != (object)this || this.ColumnCount <= 0)
+			if (!this.marqueeVisible || !this.IsGridFocused || (object)this.grid._splitter.ActiveView != (object)this || this.ColumnCount <= 0)
 				return;
 
 			Rectangle r = this.GetCellRect(this.currentRow, this.currentColumn);
@@ -1613,8 +1613,8 @@ namespace C1.Win.List.ListBase
 			// Lines are drawn on the last pixel row and column of the cell.
 			r.Height--;
 			r.Width--;
-			GridLines.d(e.Graphics, r);
-			c.ColumnDivider.c(e.Graphics, r, this.grid.RightToLeft == RightToLeft.Yes);
+			GridLines.Draw(e.Graphics, r);
+			c.ColumnDivider.Draw(e.Graphics, r, this.grid.RightToLeft == RightToLeft.Yes);
 		}
 
 		internal Style GetCellStyle(int row, C1DisplayColumn col)
@@ -1678,19 +1678,19 @@ namespace C1.Win.List.ListBase
 			// unconditionally.
 			if(!forInc)
 			{
-				if(this.grid.apo.IndexOf(row) != -1)
+				if(this.grid.selectedIndices.IndexOf(row) != -1)
 					selrows = true;
 
                 // With apq set, a cell is selected only when both its column and its row are
                 // selected; otherwise either one is enough.
-                if (this.grid.apq) {
-                    if(c.dataColumn.u && selrows) 
+                if (this.grid._intersectSelection) {
+                    if(c.dataColumn.mb_Selected && selrows) 
 					{
                         isSelected = true;
                     }
                 }
                 else {
-                    if(c.dataColumn.u || selrows) 
+                    if(c.dataColumn.mb_Selected || selrows) 
 					{
                         isSelected = true;
                     }
@@ -1700,30 +1700,30 @@ namespace C1.Win.List.ListBase
 
 			bool cstate = this.marqueeStyle == MarqueeMode.d || this.marqueeStyle == MarqueeMode.e;
 
-            if(this.grid.apq) 
+            if(this.grid._intersectSelection) 
 			{
-                if(c.dataColumn.u && selrows) 
+                if(c.dataColumn.mb_Selected && selrows) 
 				{
                     isSelected = true;
                 }
             }
             else {
-                if(c.dataColumn.u || selrows) 
+                if(c.dataColumn.mb_Selected || selrows) 
 				{
                     isSelected = true;
                 }
             }
 
-			// When arc is set, any row selection removes the current-row look so only the
+			// When _isComboList is set, any row selection removes the current-row look so only the
 			// selection shows.
-			if(this.grid.arc) 
+			if(this.grid._isComboList) 
 			{
 				// multiple selection of disabled items is allowed,
 				// we have to handle the highlighting ourselves
-				if(this.grid.apo.Count > 0)
+				if(this.grid.selectedIndices.Count > 0)
 					isCurrentRow = false;
 
-				if (isCurrentRow && (cstate || (this.marqueeStyle == MarqueeMode.c && isCurrentCell)) || c.dataColumn.u) 
+				if (isCurrentRow && (cstate || (this.marqueeStyle == MarqueeMode.c && isCurrentCell)) || c.dataColumn.mb_Selected) 
 				{
 					icell.CopyInheritedAttributes(this.selectedStyle, false);
 				} 
@@ -1732,11 +1732,11 @@ namespace C1.Win.List.ListBase
 					icell.CopyInheritedAttributes(this.currentStyle, false);
 				}
 			}				
-			else if(isCurrentRow && this.grid.ano == SelectionModeEnum.CheckBox) 
+			else if(isCurrentRow && this.grid._selectionMode == SelectionModeEnum.CheckBox) 
 			{
 				icell.CopyInheritedAttributes(this.currentStyle, false);
 			}			
-			else if(isHotRow && this.grid.ans && this.grid.ano != SelectionModeEnum.CheckBox)
+			else if(isHotRow && this.grid._hotTracking && this.grid._selectionMode != SelectionModeEnum.CheckBox)
 			{
 				icell.CopyInheritedAttributes(this.currentStyle, false);
 			}
@@ -1774,9 +1774,9 @@ namespace C1.Win.List.ListBase
 			// The fetch-cell event gets the composed style last and may change it in place.
 			if (c.FetchStyle && append)
 			{
-				int viewIndex = this.grid.aom.IndexOf(this);
+				int viewIndex = this.grid.splits.IndexOf(this);
 				FetchCellStyleEventArgs e = new FetchCellStyleEventArgs(sf, viewIndex, row, colIndex, icell);
-				this.grid.du(e);
+				this.grid.RaiseFetchCellStyle(e);
 			}
 
 			return icell;
@@ -1788,7 +1788,7 @@ namespace C1.Win.List.ListBase
 			if((button || buttonText) && ((buttonAlways) || (activecell))) 
 			{
 				// draw any internal part borders
-				style.Borders.j(g, r);
+				style.Borders.Draw(g, r);
 				// adjust and draw the image
 				r = style.GetInnerBounds(r);
 
@@ -1802,11 +1802,11 @@ namespace C1.Win.List.ListBase
 						// A pressed active button is drawn flat with a border.
 						isButtonBorder = isFlatButton = true;
 					} 
-					else if (this.grid.aqv == FlatModeEnum.Flat) 
+					else if (this.grid._flatStyle == FlatModeEnum.Flat) 
 					{
 						isFlatButton = true;
 					} 
-					else if (this.grid.aqv == FlatModeEnum.Popup) 
+					else if (this.grid._flatStyle == FlatModeEnum.Popup) 
 					{
 						// Popup mode draws the button flat unless the hover tracker reports a
 						// hover.
@@ -1838,10 +1838,10 @@ namespace C1.Win.List.ListBase
 
 						}
 
-						style.Borders.j(g, r);
+						style.Borders.Draw(g, r);
 						margin.Inflate(1, 1);
 
-						this.grid.arf.c(g, margin, state);
+						this.grid.ThemeRenderer.DrawPushButton(g, margin, state);
 					} 
 					else 
 					{
@@ -1852,7 +1852,7 @@ namespace C1.Win.List.ListBase
 
 						style.BackColor = SystemColors.Control;
 
-						style.Borders.j(g, r);
+						style.Borders.Draw(g, r);
 
 						// Flat pressed buttons shift content 2 px down-right to look pushed.
 						if (isFlatButton & isButtonBorder)
@@ -1880,11 +1880,11 @@ namespace C1.Win.List.ListBase
 					{
 						pbs = this.mouseButtonState;
 					}
-					else if (this.grid.aqv == FlatModeEnum.Flat)
+					else if (this.grid._flatStyle == FlatModeEnum.Flat)
 					{
 						pbs = ButtonState.Flat;
 					}
-					else if (this.grid.aqv == FlatModeEnum.Popup)
+					else if (this.grid._flatStyle == FlatModeEnum.Popup)
 					{
 						pbs = this.splitHoverTracker.TryStartHover(eh.e, pushRect, col, row) ? ButtonState.Normal : ButtonState.Flat;
 					}
@@ -1921,7 +1921,7 @@ namespace C1.Win.List.ListBase
 
 						}
 
-						this.grid.arf.d(g, pushRect, state);
+						this.grid.ThemeRenderer.DrawDropDownButton(g, pushRect, state);
 
 					} 
 					else 
@@ -1944,16 +1944,16 @@ namespace C1.Win.List.ListBase
 			C1.Win.List.Styles.DrawCellFlags flags = C1.Win.List.Styles.DrawCellFlags.None;
 			if (this.grid.Renderer != null)
 			{
-				int nView = this.grid.aom.IndexOf(this);
+				int nView = this.grid.splits.IndexOf(this);
 				GridRenderer.CellType type = GridRenderer.CellType.Normal;
 				if (gt) type = GridRenderer.CellType.Highlight;
 				if (hc) type = GridRenderer.CellType.Cursor;
-				flags = this.grid.cn(g, r, nView, row, col, val, style, type);
+				flags = this.grid.DrawCellWithRenderer(g, r, nView, row, col, val, style, type);
 			}
 
 			// draw background, unless supressed by a callback              
 			if((flags & DrawCellFlags.Border) == 0)
-				style.Borders.j(g, r);
+				style.Borders.Draw(g, r);
 
 			// Content goes inside the border, and BorderType is cleared so later draws with this
 			// style skip it.
@@ -1962,7 +1962,7 @@ namespace C1.Win.List.ListBase
 			style.Borders.BorderType = BorderTypeEnum.None;
 
 			C1DisplayColumn dc = this.displayColumns[col];
-			if (!renderInnerCell(g, style, ref r, col, row, val, dc.Grouped, dc.Summarized, dc.Sorted, hc, dc.dataColumn.x))
+			if (!renderInnerCell(g, style, ref r, col, row, val, dc.Grouped, dc.Summarized, dc.Sorted, hc, dc.dataColumn.buttonPicture))
 			{             
 				// If the renderer painted the background, text is drawn without filling behind it.
 				if((flags & DrawCellFlags.Background) != 0) 
@@ -1999,17 +1999,17 @@ namespace C1.Win.List.ListBase
 			bool isHighlight = false;
 			bool selrows = false;
 
-			if(this.grid.apo.IndexOf(r) != -1)
+			if(this.grid.selectedIndices.IndexOf(r) != -1)
 				selrows = true;
 
-            if (this.grid.apq) {
-                if(dc.dataColumn.u && selrows) 
+            if (this.grid._intersectSelection) {
+                if(dc.dataColumn.mb_Selected && selrows) 
 				{
                     isHighlight = true;
                 }
             }
             else {
-                if(dc.dataColumn.u || selrows) 
+                if(dc.dataColumn.mb_Selected || selrows) 
 				{
                     isHighlight = true;
                 }
@@ -2046,17 +2046,17 @@ namespace C1.Win.List.ListBase
 			r = this.GetEditBounds(row, col);
 
 			if (this.grid.RightToLeft == RightToLeft.Yes)
-				icell.HorizontalAlignment = this.MirrorAlignment(icell.HorizontalAlignment, c.dataColumn.w);
+				icell.HorizontalAlignment = this.MirrorAlignment(icell.HorizontalAlignment, c.dataColumn.dataType);
 			
 			Rectangle vr = this.GetCellRect(row, col);
 
 			if (c.OwnerDraw)
 			{
-				int vwid = this.grid.aom.IndexOf(this);
+				int vwid = this.grid.splits.IndexOf(this);
 				OwnerDrawCellEventArgs ee = new OwnerDrawCellEventArgs(a.Graphics, r, vwid, row, col, val, icell, c);
 				// An owner-draw handler that sets Handled replaces all drawing except the grid
 				// lines.
-				grid.cw(ee);
+				grid.RaiseOwnerDrawCell(ee);
 				if (ee.Handled)
 				{
 					this.drawCellLines(a, r, c);
@@ -2156,7 +2156,7 @@ namespace C1.Win.List.ListBase
 			if(this.rows.Count == 0) 
 				return;
 
-			int viewIndex = this.grid.aom.IndexOf(this);
+			int viewIndex = this.grid.splits.IndexOf(this);
 
 			for (int i = this.GetTopRow(); i <= this.GetBottomRow(); i++) 
 			{
@@ -2167,7 +2167,7 @@ namespace C1.Win.List.ListBase
 					this.rowStyle = this.defaultStyle.Clone2();
 
 					FetchRowStyleEventArgs ee = new FetchRowStyleEventArgs(viewIndex, i, this.rowStyle);
-					this.grid.dv(ee);
+					this.grid.RaiseFetchRowStyle(ee);
 				}
 
 				if (!this.IsRowInView(i, e.ClipRectangle))
@@ -2179,7 +2179,7 @@ namespace C1.Win.List.ListBase
 				}
 			}
 
-			if(this.grid.aqu)
+			if(this.grid._emptyRows)
 			{
 				this.DrawEmptyRows(e);
 			}
@@ -2278,7 +2278,7 @@ namespace C1.Win.List.ListBase
 		internal void SetLeftOffsetCache(int newLft) 
 		{
 			// The horizontal position is pushed only while that bar is shown.
-			if (this.horizontalScrollBar.h) 
+			if (this.horizontalScrollBar.needed) 
 			{
 				// Make sure we're not going to go past the maximum left col
 				if (newLft > this.horizontalScrollBar.j)
@@ -2304,7 +2304,7 @@ namespace C1.Win.List.ListBase
 			int top = this.GetTopRowOffset();
 			// Only views sharing this list index follow the vertical position, and the source view
 			// is skipped.
-			foreach (View view in this.grid.aom) 
+			foreach (View view in this.grid.splits) 
 			{
 				if (view == this)
 					continue;
@@ -2330,7 +2330,7 @@ namespace C1.Win.List.ListBase
 		internal void SetVScrollPosition(int newTop) 
 		{
 			// The position is set when the bar is visible or flagged as needed.
-			if(this.verticalScrollBar.Visible || this.verticalScrollBar.ch_)
+			if(this.verticalScrollBar.Visible || this.verticalScrollBar.needed)
 				this.verticalScrollBar.i = this.ClampLeftColumn(newTop);
 		}
 
@@ -2383,7 +2383,7 @@ namespace C1.Win.List.ListBase
 			{
 				// In right-to-left layout the bar sits left of the header, offset by its own width
 				// when shown.
-				int tempWidth = this.verticalScrollBar.ch_ ? this.verticalScrollBar.Width : 0;
+				int tempWidth = this.verticalScrollBar.needed ? this.verticalScrollBar.Width : 0;
 				this.verticalScrollBar.d = new Point(rCheckBoxInset.Left - tempWidth, rCheckBoxInset.Top + splt);
 			}
 			else
@@ -2419,83 +2419,83 @@ namespace C1.Win.List.ListBase
 			bool changed = false;
 
 			// Store the state
-			oldVbar = this.verticalScrollBar.ch_;
+			oldVbar = this.verticalScrollBar.needed;
 
 			switch(this.verticalScrollBar.Style) 
 			{
 				case ScrollBarStyleEnum.None:
-					if (this.verticalScrollBar.ch_)
-						this.verticalScrollBar.ch_ = false;
+					if (this.verticalScrollBar.needed)
+						this.verticalScrollBar.needed = false;
 					break;
 
 				case ScrollBarStyleEnum.Automatic:
 					// Automatic bars show only if the frame lets this view own one and the content
 					// overflows.
-					if (this.grid.aoj.bh(this))
-						this.verticalScrollBar.ch_ = this.NeedsVertSB();
+					if (this.grid._splitter.IsRowAnchor(this))
+						this.verticalScrollBar.needed = this.NeedsVertSB();
 					else
-						this.verticalScrollBar.ch_ = false;
+						this.verticalScrollBar.needed = false;
 					break;
 
 				case ScrollBarStyleEnum.Always:
-					this.verticalScrollBar.ch_ = true;
+					this.verticalScrollBar.needed = true;
 					break;
 			}
 
 			// did the scroll bar change visible state?
-			if (this.verticalScrollBar.ch_ != oldVbar) 
+			if (this.verticalScrollBar.needed != oldVbar) 
 			{
-				this.verticalScrollBar.c(this.verticalScrollBar.ch_);
+				this.verticalScrollBar.SetVisible(this.verticalScrollBar.needed);
 				changed = true;
 				this.InvalidateGrid();
 			}
 
 			this.UpdateScrollBarLayout();
 
-			if (this.verticalScrollBar.ch_) 
+			if (this.verticalScrollBar.needed) 
 			{
 				this.SetVScrollValue();
 
 				// With both bars, the vertical one is shortened to leave the corner free.
-				if (this.horizontalScrollBar.h) 
+				if (this.horizontalScrollBar.needed) 
 					this.verticalScrollBar.cg_ -= this.horizontalScrollBar.Height;
 			}
 
-			oldVbar = this.horizontalScrollBar.h;
+			oldVbar = this.horizontalScrollBar.needed;
 			switch(this.horizontalScrollBar.Style) 
 			{
 				case ScrollBarStyleEnum.None:
-					if (this.horizontalScrollBar.h)
-						this.horizontalScrollBar.h = false;
+					if (this.horizontalScrollBar.needed)
+						this.horizontalScrollBar.needed = false;
 					break;
 
 				case ScrollBarStyleEnum.Automatic:
-					if (this.grid.aoj.bi(this))
-						this.horizontalScrollBar.h = this.needsHorzSB();
+					if (this.grid._splitter.IsColumnAnchor(this))
+						this.horizontalScrollBar.needed = this.needsHorzSB();
 					else
-						this.horizontalScrollBar.h = false;
+						this.horizontalScrollBar.needed = false;
 					break;
 
 				case ScrollBarStyleEnum.Always:
-					this.horizontalScrollBar.h = true;
+					this.horizontalScrollBar.needed = true;
 					break;
 			}
 
 			// did the scroll bar change visible state?
-			if(this.horizontalScrollBar.h != oldVbar) 
+			if(this.horizontalScrollBar.needed != oldVbar) 
 			{
-				this.horizontalScrollBar.c(this.horizontalScrollBar.h);
+				this.horizontalScrollBar.SetVisible(this.horizontalScrollBar.needed);
 				changed = true;
 				this.InvalidateRect(this.HorizontalSplitBoxRect);
 			}
 
 			this.UpdateHorizontalSplitPosition();
 
-			if (this.horizontalScrollBar.h) 
+			if (this.horizontalScrollBar.needed) 
 			{
 				this.setHBarPages();
 
-				if (this.verticalScrollBar.ch_)
+				if (this.verticalScrollBar.needed)
 				{
 					this.horizontalScrollBar.g -= this.verticalScrollBar.Width;
 
@@ -2763,10 +2763,10 @@ namespace C1.Win.List.ListBase
 			// scrolling within a row.
 			if(oldTopRow != this.GetTopRow()) 
 			{
-				this.grid.dq(new SplitEventArgs(this.grid.aom.IndexOf(this)));
+				this.grid.RaiseTopIndexChange(new SplitEventArgs(this.grid.splits.IndexOf(this)));
 			}
 
-			this.grid.aoj.bl(this.listIndex, this);
+			this.grid._splitter.SetRowLink(this.listIndex, this);
 		}
 
 		// show the vertical scroll tip
@@ -2782,8 +2782,8 @@ namespace C1.Win.List.ListBase
 			if (rtl)
 				pt.X -= (this.verticalScrollBar.Width + 6);
 
-			CellTipWindow tip = this.grid.aqi;
-			tip.b(spt, pt, style.Data, SystemInformation.WorkingArea.Size, 10, rtl);
+			CellTipWindow tip = this.grid.TipWindow;
+			tip.LayoutTip(spt, pt, style.Data, SystemInformation.WorkingArea.Size, 10, rtl);
 			if (!tip.Visible) 
 			{
 				tip.Show();
@@ -2802,7 +2802,7 @@ namespace C1.Win.List.ListBase
 			// A canceled before-scroll event restores the old bar position and leaves the view as
 			// it was.
 			CancelEventArgs e = new CancelEventArgs();
-			this.grid.dd(e);
+			this.grid.RaiseScroll(e);
 			if (e.Cancel) 
 			{
 				se.NewValue = oldTopRow;
@@ -2869,20 +2869,20 @@ namespace C1.Win.List.ListBase
 					}
 
 					// Tip provider support.
-					if (this.grid.aqh)
+					if (this.grid._scrollTips)
 					{
 						// The view is repainted before the tip shows so the tip matches what is on
 						// screen.
 						if (this.ScrollTrack)
 							this.grid.Update();
 
-						int viewIndex = this.grid.aom.IndexOf(this);
+						int viewIndex = this.grid.splits.IndexOf(this);
 						Style styleClone = this.defaultStyle.Clone2();
 						styleClone.BackColor = SystemColors.Info;
 						
 						Point point = this.ScreenToClient(Control.MousePosition);
 						FetchScrollTipsEventArgs tipper = new FetchScrollTipsEventArgs(viewIndex, this.GetFirstColumnIndex(), this.GetRowIndexAt(point), ScrollBarEnum.Vertical, styleClone);
-						this.grid.ec(tipper);
+						this.grid.RaiseFetchScrollTips(tipper);
 
 						if (tipper.ScrollTip != null && tipper.ScrollTip.Length > 0)
 						{
@@ -2896,8 +2896,8 @@ namespace C1.Win.List.ListBase
 					return;
 
 				case ScrollEventType.EndScroll: 
-					if (this.grid.aqh) 
-						this.grid.aqi.Visible = false;
+					if (this.grid._scrollTips) 
+						this.grid.TipWindow.Visible = false;
 
 					break;
 			}
@@ -3008,8 +3008,8 @@ namespace C1.Win.List.ListBase
 				// so the view width follows the shown columns.
 				if (this.leftColumnOffset == this.GetColumnOffset(this.GetFirstColumnIndex()))
 				{
-					this.grid.aoj.y();
-					this.grid.aoj.ab();
+					this.grid._splitter.DistributeWidths();
+					this.grid._splitter.RefreshLayouts();
 					this.InvalidateGrid();
 				}
 			}
@@ -3070,10 +3070,10 @@ namespace C1.Win.List.ListBase
 			{
 				// The left-column-changed event fires here only without fixed columns.
 				if (this.fixedColumns.Count == 0)
-					this.grid.dr(new SplitEventArgs(this.grid.aom.IndexOf(this)));
+					this.grid.OnScrollValueChanged(new SplitEventArgs(this.grid.splits.IndexOf(this)));
 			}
 
-			this.grid.aoj.bm(this.listIndexCopy, this);
+			this.grid._splitter.SetColumnLink(this.listIndexCopy, this);
 		}
 
 		internal void ShowHorizontalScrollTip(string spt, Style style) 
@@ -3083,8 +3083,8 @@ namespace C1.Win.List.ListBase
 			pt.Y = this.horizontalScrollBar.i.Y + this.horizontalScrollBar.Height + Cursors.Default.Size.Height/2;
 			pt = this.ClientToScreen(pt);
 
-			CellTipWindow tip = this.grid.aqi;
-			tip.a(spt, pt, style.Data, SystemInformation.WorkingArea.Size);
+			CellTipWindow tip = this.grid.TipWindow;
+			tip.LayoutScrollTip(spt, pt, style.Data, SystemInformation.WorkingArea.Size);
 			if (!tip.Visible) 
 			{
 				tip.Show();
@@ -3104,7 +3104,7 @@ namespace C1.Win.List.ListBase
 			int oldLeftCol = this.horizontalScrollBar.n;
 
 			CancelEventArgs e = new CancelEventArgs();
-			this.grid.dd(e);
+			this.grid.RaiseScroll(e);
 			if (e.Cancel) 
 			{
 				se.NewValue = oldLeftCol;
@@ -3153,7 +3153,7 @@ namespace C1.Win.List.ListBase
 						// we want to end up exactly at the start of the passed column
 						C1DisplayColumn ec = this.displayColumns[this.firstScrollableColumn-1];
 						if (ec != null) 
-							this.nextColumnOffset += ec.Width + ec.ColumnDivider.e;
+							this.nextColumnOffset += ec.Width + ec.ColumnDivider.Width;
 						
 						this.leftColumnOffset = this.nextColumnOffset;
 						this.scrollOffsetAdjusted = true;
@@ -3196,17 +3196,17 @@ namespace C1.Win.List.ListBase
 					}
 
 					// Tip provider support.
-					if (this.grid.aqh)
+					if (this.grid._scrollTips)
 					{
 						if (this.ScrollTrack)
 							this.grid.Update();
 
-						int viewIndex = this.grid.aom.IndexOf(this);
+						int viewIndex = this.grid.splits.IndexOf(this);
 						Style styleClone = this.defaultStyle.Clone2();
 						styleClone.BackColor = SystemColors.Info;
 
 						FetchScrollTipsEventArgs tipper = new FetchScrollTipsEventArgs(viewIndex, this.GetFirstColumnIndex(), this.GetTopRow(), ScrollBarEnum.Horizontal, styleClone);
-						this.grid.ec(tipper);
+						this.grid.RaiseFetchScrollTips(tipper);
 
 						if (tipper.ScrollTip != null && tipper.ScrollTip.Length > 0)
 						{
@@ -3220,8 +3220,8 @@ namespace C1.Win.List.ListBase
 					return;
 
 				case ScrollEventType.EndScroll:
-					if (this.grid.aqh) 
-						this.grid.aqi.Visible = false;
+					if (this.grid._scrollTips) 
+						this.grid.TipWindow.Visible = false;
 
 					if (this.sizeMode == SizeModeEnum.NumberOfColumns) 
 						((Control)this.horizontalScrollBar.f).Invalidate();
@@ -3251,11 +3251,11 @@ namespace C1.Win.List.ListBase
 
 				if ((dc != null) && dc.Visible) 
 				{ 	
-					Lfixbuf += dc.Width + dc.ColumnDivider.e; 
+					Lfixbuf += dc.Width + dc.ColumnDivider.Width; 
 					if (Lfixbuf - left > 0)
 					{
 						this.firstScrollableColumn = i;
-						this.nextColumnOffset = Lfixbuf - dc.Width - dc.ColumnDivider.e;
+						this.nextColumnOffset = Lfixbuf - dc.Width - dc.ColumnDivider.Width;
 						break;
 					}
 				}
@@ -3578,7 +3578,7 @@ namespace C1.Win.List.ListBase
 
 					// The frame may refuse the row; the add-new row then pins the current row to
 					// the last row.
-					if (this.grid.bh(row))
+					if (this.grid.SetDataPosition(row))
 						this.currentRow = row;
 
 					if (bAfterLast)
@@ -3615,7 +3615,7 @@ namespace C1.Win.List.ListBase
 				}
 
 				RowColChangeEventArgs e = new RowColChangeEventArgs(oldRow, oldCol);
-				this.grid.db(e);
+				this.grid.RaiseRowColChange(e);
 
 			}
 		}
@@ -3630,7 +3630,7 @@ namespace C1.Win.List.ListBase
 		/// Invalidates the header portion of a column.
 		/// </summary>
 		/// <param name="a">The index of the column to invalidate.</param>
-		internal void InvalidateRow(int a)
+		internal void InvalidateColumnHeader(int a)
 		{
 			if (a < 0)
 				return;
@@ -3711,7 +3711,7 @@ namespace C1.Win.List.ListBase
 				if (bd.Top > this.dataRect.Bottom || bd.Left > this.dataRect.Right)
 					break;
 				if (adjust)
-					bd.Width += this.displayColumns[a].ColumnDivider.e;
+					bd.Width += this.displayColumns[a].ColumnDivider.Width;
 				
 				this.InvalidateRect(bd);
 			}
@@ -3762,10 +3762,10 @@ namespace C1.Win.List.ListBase
 		private void InvalidateHeaders() 
 		{
 			for (int i = this.GetFirstColumnIndex(); i <= this.GetLastColumnIndex(); i++)
-				this.InvalidateRow(i);
+				this.InvalidateColumnHeader(i);
 
 			for (int i = 0; i < this.fixedColumns.Count; i++)
-				this.InvalidateRow(i);
+				this.InvalidateColumnHeader(i);
 		}
 
 		// Return whether a column is totally visible
@@ -3811,7 +3811,7 @@ namespace C1.Win.List.ListBase
 				return 0;
 			// Right edge of the column minus the data right edge after scrolling; positive means
 			// cut off on the right.
-			return this.dataRect.Left + dc.OffsetX + dc.Width + dc.ColumnDivider.e - this.leftColumnOffset - this.dataRect.Right; 
+			return this.dataRect.Left + dc.OffsetX + dc.Width + dc.ColumnDivider.Width - this.leftColumnOffset - this.dataRect.Right; 
 		}
 
 		// Scroll horizontally so that the column is totally visible
@@ -3849,7 +3849,7 @@ namespace C1.Win.List.ListBase
 				{
 					// A partly shown last column is scrolled fully into view only when the frame
 					// requires fully visible columns.
-					if(this.grid.aqq == ColumnShowEnum.FullyVisible) 
+					if(this.grid._columnShowMode == ColumnShowEnum.FullyVisible) 
 						this.ScrollColumnIntoView(this.GetLastColumnIndex());
 				}
 				else 
@@ -3963,7 +3963,7 @@ namespace C1.Win.List.ListBase
 		internal virtual void SetDefaultRowHeight(int newh)
 		{
 			// Stored without grid lines; GridLinesHelper adds them back.
-			this.grid.amz = newh - GridLines.e; 
+			this.grid._rowHeight = newh - GridLines.Width; 
 		}
 
 		internal void EndRowResize()
@@ -3984,20 +3984,20 @@ namespace C1.Win.List.ListBase
 
 				case RowSizingEnum.IndividualRows:
 					oldRowHeight = this.rows[this.resizingRow].Height;
-					this.rows[this.resizingRow].Height = newHeight - GridLines.e;
+					this.rows[this.resizingRow].Height = newHeight - GridLines.Width;
 					break;
 			} 
 
 			CancelEventArgs e = new CancelEventArgs();
 			// If the resize event is canceled, the old default or row height is put back.
-			this.grid.dc(e);
+			this.grid.RaiseRowResize(e);
 			if (e.Cancel) 
 			{
 				switch(this.GetRowSizingMode()) 
 				{
 					case RowSizingEnum.AllRows:
 						// restore the original value to grid
-						this.grid.amz = oldRowHeight;
+						this.grid._rowHeight = oldRowHeight;
 						break;
 
 					case RowSizingEnum.IndividualRows:
@@ -4021,7 +4021,7 @@ namespace C1.Win.List.ListBase
 				// Force recalcs of row positions			
 				if (this.GetRowSizingMode() == RowSizingEnum.AllRows) 
 				{
-					this.grid.aoj.ab();
+					this.grid._splitter.RefreshLayouts();
 
 					this.adjustBottomRow();
 				}
@@ -4038,7 +4038,7 @@ namespace C1.Win.List.ListBase
 
 		internal void CreateMoveImage(int rs, System.Drawing.Point ot)
 		{
-			Bitmap tmp = new Bitmap((Bitmap)this.grid.apt[ImageKeys.o]);
+			Bitmap tmp = new Bitmap((Bitmap)this.grid.DefaultImages[ImageKeys.ColumnDropMarker]);
 
 			this.columnDragImage = new InsertionMarker(tmp, ot);
 
@@ -4205,7 +4205,7 @@ namespace C1.Win.List.ListBase
 			}
 
 			ColResizeEventArgs e = new ColResizeEventArgs(this.resizingColumn);
-			this.grid.ct(e);
+			this.grid.RaiseColResize(e);
 			// A canceled resize puts back width and visibility and skips the re-layout.
 			if (e.Cancel) 
 			{
@@ -4256,7 +4256,7 @@ namespace C1.Win.List.ListBase
 				// sizing.
 				if (ind != ci && !dc2.Visible && dc2.AllowSizing && a.Y >= rHdrCol.Top && a.Y <= rHdrCol.Bottom && a.X-rHdrCol.Right>=3 && a.X-rHdrCol.Right<=6)
 				{
-					this.SetCursor((Cursor)Frame.apv[ImageKeys.j]);
+					this.SetCursor((Cursor)Frame.s_cursors[ImageKeys.ColumnResizeCursor]);
 					this.resizingColumn = ind;
 					return true;
 				}
@@ -4275,7 +4275,7 @@ namespace C1.Win.List.ListBase
 				
 				if (!dc.ButtonHeader && this.allowHeaderClick && rIntermediate.Contains(a))
 				{
-					this.SetCursor((Cursor)Frame.apv[ImageKeys.i]);
+					this.SetCursor((Cursor)Frame.s_cursors[ImageKeys.HeaderCursor]);
 					return true;
 				}
 			}
@@ -4325,7 +4325,7 @@ namespace C1.Win.List.ListBase
 								C1DisplayColumn dc = this.displayColumns[ci];
 								if (!dc.Visible && dc.AllowSizing && a.X-rHdrCol.Left>=3 && a.X-rHdrCol.Left<=6)
 								{
-									this.SetCursor((Cursor)Frame.apv[ImageKeys.j]);
+									this.SetCursor((Cursor)Frame.s_cursors[ImageKeys.ColumnResizeCursor]);
 									this.resizingColumn = ci;
 									return;
 								}					
@@ -4490,7 +4490,7 @@ namespace C1.Win.List.ListBase
 
 					this.SaveSelectionState();
 					this.dragState = DragState.h;
-					this.grid.app.a(this, iRow, iCol);
+					this.grid._rangeSelectionTracker.ExtendSelection(this, iRow, iCol);
 
 					// A canceled selection change ends the drag.
 					if (this.RestoreSelectionState()) 
@@ -4522,7 +4522,7 @@ namespace C1.Win.List.ListBase
 			if (this.HitTestAll(a, out iRow, out iCol)) 
 			{
 				this.SaveSelectionState();
-				this.grid.app.a(this, iRow, iCol);
+				this.grid._rangeSelectionTracker.ExtendSelection(this, iRow, iCol);
 				this.RestoreSelectionState();
 			}
 		}
@@ -4565,7 +4565,7 @@ namespace C1.Win.List.ListBase
 			}
 			else 
 			{
-				this.columnDragImage.c(p4d);
+				this.columnDragImage.Show(p4d);
 			}
 		}
 
@@ -4592,22 +4592,22 @@ namespace C1.Win.List.ListBase
 
 		internal void FinishDragCleanup()
 		{
-			this.moveIndicator.a();
+			this.moveIndicator.Hide();
 			if (this.columnDragImage != null) 
-				this.columnDragImage.a();
+				this.columnDragImage.Hide();
 		}
 
 		private void ScrollToColumnAndRedraw(int c)
 		{
 			if (this.columnDragImage != null) 
-				this.columnDragImage.a();
+				this.columnDragImage.Hide();
 
-		    this.moveIndicator.a();
+		    this.moveIndicator.Hide();
 			this.ScrollToColumn(c);
 			this.InvalidateGrid();
 			this.UpdateGrid();
 
-			this.moveIndicator.b();
+			this.moveIndicator.Show();
 		}
 
 		internal void StartInsertion(DragState a)
@@ -4657,7 +4657,7 @@ namespace C1.Win.List.ListBase
 						
 							this.displayInsertionPoint(this.GetFirstColumnIndex(), screen);
 
-							this.moveIndicator.b();
+							this.moveIndicator.Show();
 						}
 						// The timer is restarted each tick because OnAutoScrollTimer stops it
 						// before each call.
@@ -4676,7 +4676,7 @@ namespace C1.Win.List.ListBase
 							this.UpdateGrid();
 						
 							this.displayInsertionPoint(this.GetLastColumnIndex(), screen);
-							this.moveIndicator.b();
+							this.moveIndicator.Show();
 						}
 						this.autoScrollTimer.Start();
 					}
@@ -4689,7 +4689,7 @@ namespace C1.Win.List.ListBase
 						this.HandleHScroll(se);
 
 						this.SaveSelectionState();
-						this.grid.app.c(this, this.GetFirstColumnIndex()); 
+						this.grid._rangeSelectionTracker.ExtendColumnSelection(this, this.GetFirstColumnIndex()); 
 						this.RestoreSelectionState();
 						this.autoScrollTimer.Start();
 					} 
@@ -4699,7 +4699,7 @@ namespace C1.Win.List.ListBase
 						this.HandleHScroll(se);
 
 						this.SaveSelectionState();
-						this.grid.app.c(this, this.GetLastColumnIndex());
+						this.grid._rangeSelectionTracker.ExtendColumnSelection(this, this.GetLastColumnIndex());
 						this.RestoreSelectionState();
 						this.autoScrollTimer.Start();
 					}
@@ -4710,7 +4710,7 @@ namespace C1.Win.List.ListBase
 						this.HandleVScroll(se);
 
 						this.SaveSelectionState();
-						this.grid.app.b(this, this.GetTopRow()); 
+						this.grid._rangeSelectionTracker.ExtendRowSelection(this, this.GetTopRow()); 
 						this.RestoreSelectionState();
 						this.autoScrollTimer.Start();
 					} 
@@ -4720,7 +4720,7 @@ namespace C1.Win.List.ListBase
 						this.HandleVScroll(se);
 
 						this.SaveSelectionState();
-						this.grid.app.b(this, this.GetBottomRow());
+						this.grid._rangeSelectionTracker.ExtendRowSelection(this, this.GetBottomRow());
 						this.RestoreSelectionState();
 						this.autoScrollTimer.Start();
 					}
@@ -4774,7 +4774,7 @@ namespace C1.Win.List.ListBase
 			if (this.HitTestAll(a, out row, out col)) 
 			{
 				this.SaveSelectionState();
-				this.grid.app.a(this, row, col);
+				this.grid._rangeSelectionTracker.ExtendSelection(this, row, col);
 				this.RestoreSelectionState();
 			}
 		}
@@ -4822,7 +4822,7 @@ namespace C1.Win.List.ListBase
 					if (VisibleColumnCount == 1) 
 						this.SetCursor(Cursors.No);
 					else 
-						this.SetCursor((Cursor)Frame.apv[ImageKeys.h]);
+						this.SetCursor((Cursor)Frame.s_cursors[ImageKeys.MoveColumnCursor]);
 
 					this.BeginUpdate();
 					two = true;
@@ -4833,7 +4833,7 @@ namespace C1.Win.List.ListBase
 					if (this.autoScrolling)
 						return false;
 
-					this.moveIndicator.c(this.ClientToScreen(p));
+					this.moveIndicator.Move(this.ClientToScreen(p));
 					
 					int tim = -1;
 
@@ -4851,7 +4851,7 @@ namespace C1.Win.List.ListBase
 
 						this.displayInsertionPoint(tim, p);
 
-						this.moveIndicator.b();
+						this.moveIndicator.Show();
 					}
 					break;
 			}
@@ -4865,11 +4865,11 @@ namespace C1.Win.List.ListBase
 			this.autoScrollTimer.Stop();
 
 			this.EndUpdate();
-			this.moveIndicator.d(this.ClientToScreen(a));
+			this.moveIndicator.ClearAndDestroy(this.ClientToScreen(a));
 
 			if (this.columnDragImage != null) 
 			{
-				this.columnDragImage.e();
+				this.columnDragImage.Close();
 				this.columnDragImage = null;
 			}
 
@@ -4899,7 +4899,7 @@ namespace C1.Win.List.ListBase
 				columnMovedFlag = true;
 
 				ColMoveEventArgs e = new ColMoveEventArgs(moveFromColumn, moveToColumn);
-				this.grid.dx(e);
+				this.grid.FireColumnMove(e);
 
 				if (!e.Cancel) 
 				{
@@ -4922,7 +4922,7 @@ namespace C1.Win.List.ListBase
 					this.InvalidateGrid();
 
 					if (fireLeftCol) 
-						this.grid.dr(new SplitEventArgs(this.grid.aom.IndexOf(this)));
+						this.grid.OnScrollValueChanged(new SplitEventArgs(this.grid.splits.IndexOf(this)));
 				}
 				columnMovedFlag = false;
 			}
@@ -4940,7 +4940,7 @@ namespace C1.Win.List.ListBase
 				switch (this.headerPressState) 
 				{
 					case ResizeTarget.b:
-						this.InvalidateRow(this.cachedRowIndex);
+						this.InvalidateColumnHeader(this.cachedRowIndex);
 						break;
 
 					case ResizeTarget.c:
@@ -4973,15 +4973,15 @@ namespace C1.Win.List.ListBase
 			int maxAutoSizeWid = 0;
 			if (this.showColumnHeaders) 
 			{
-				// The header and each cell are measured with MeasureCellHeight, and the largest
+				// The header and each cell are measured with MeasureCellWidth, and the largest
 				// result becomes the width.
-				maxAutoSizeWid = cs.MeasureCellHeight(g, ar.dataColumn.Caption);
+				maxAutoSizeWid = cs.MeasureCellWidth(g, ar.dataColumn.Caption);
 			}
 
 			for (int pi = 0; pi < numrows; pi++) 
 			{
 				string tmpvalue = this.GetCellText(pi, ar);
-				int wdt = ar.Style.MeasureCellHeight(g, tmpvalue);
+				int wdt = ar.Style.MeasureCellWidth(g, tmpvalue);
 				if (wdt > maxAutoSizeWid) 
 				{
 					maxAutoSizeWid = wdt;
@@ -5020,8 +5020,8 @@ namespace C1.Win.List.ListBase
 			if (this.displayColumns[this.currentColumn].Locked)
 				return false;
 
-			// Editing also needs the frame flag aqa.
-			if (this.grid.aqa)
+			// Editing also needs the frame flag _allowEdit.
+			if (this.grid._allowEdit)
 				return true;
 
 			return false;
@@ -5034,15 +5034,15 @@ namespace C1.Win.List.ListBase
 
 			// Shift with extended multi-select grows the selection; any other case drops to a
 			// single selection.
-			if (this.grid.ano == SelectionModeEnum.MultiExtended && (k & Keys.Shift)!=0) 
+			if (this.grid._selectionMode == SelectionModeEnum.MultiExtended && (k & Keys.Shift)!=0) 
 			{
 				this.SaveSelectionState();
 
 				// add the previous current cell back to the selection set
-				if (this.grid.app.av_)
-					this.grid.app.a(this, this.currentRow, this.currentColumn);
+				if (this.grid._rangeSelectionTracker.IsEmpty)
+					this.grid._rangeSelectionTracker.ExtendSelection(this, this.currentRow, this.currentColumn);
 
-				this.grid.app.a(this, newr, newc);
+				this.grid._rangeSelectionTracker.ExtendSelection(this, newr, newc);
 				this.RestoreSelectionState();
 
 				return true;
@@ -5058,12 +5058,12 @@ namespace C1.Win.List.ListBase
 		{
 			// Despite its name this moves down one row: first it registers the target, then fires
 			// the cancelable event, then moves.
-			this.grid.aqw.b();
+			this.grid._movedWithMouse.Reset();
 		
 			if (this.CancelEdit(true) == true) 
 			{
 				System.ComponentModel.CancelEventArgs e = new System.ComponentModel.CancelEventArgs();
-				this.grid.da(e);
+				this.grid.RaiseBeforeRowColChange(e);
 				if(e.Cancel) 
 				{
 					return;
@@ -5089,7 +5089,7 @@ namespace C1.Win.List.ListBase
 
 			if (eval) 
 			{
-				this.grid.aqw.a(this.grid.aom.IndexOf(this), ttg, this.currentColumn);
+				this.grid._movedWithMouse.SetSplitRowCol(this.grid.splits.IndexOf(this), ttg, this.currentColumn);
 			} 
 			else 
 			{
@@ -5109,12 +5109,12 @@ namespace C1.Win.List.ListBase
 
 		protected virtual void keyUp()
 		{
-			this.grid.aqw.b();
+			this.grid._movedWithMouse.Reset();
 
 			if (this.keyUp(true) == true) 
 			{
 				System.ComponentModel.CancelEventArgs e = new System.ComponentModel.CancelEventArgs();
-				this.grid.da(e);
+				this.grid.RaiseBeforeRowColChange(e);
 				if (e.Cancel) 
 				{
 					return;
@@ -5130,7 +5130,7 @@ namespace C1.Win.List.ListBase
 			{
  				if (eval) 
 				{
-					this.grid.aqw.a(this.grid.aom.IndexOf(this), this.currentRow-1, this.currentColumn);
+					this.grid._movedWithMouse.SetSplitRowCol(this.grid.splits.IndexOf(this), this.currentRow-1, this.currentColumn);
 				} 
 				else 
 				{
@@ -5146,11 +5146,11 @@ namespace C1.Win.List.ListBase
 
 		protected virtual void keyLeft()
 		{
-			this.grid.aqw.b();
+			this.grid._movedWithMouse.Reset();
 			if (this.keyLeft('\0', true))
 			{
 				System.ComponentModel.CancelEventArgs e = new System.ComponentModel.CancelEventArgs();
-				this.grid.da(e);
+				this.grid.RaiseBeforeRowColChange(e);
 				if (e.Cancel) 
 				{
 					return;
@@ -5173,28 +5173,28 @@ namespace C1.Win.List.ListBase
 			if( leftCol < 0)	
 			{
 				if (eval) 
-					this.grid.aqw.e = this.currentRow;
+					this.grid._movedWithMouse.Row = this.currentRow;
 
-				View left = this.grid.aoj.bb(this);
+				View left = this.grid._splitter.GetLeftNeighbor(this);
 				if (left == null) 
 				{
 					// At row 0 there is nothing to wrap into.
-					if (!this.grid.aqt || this.currentRow == 0)
+					if (!this.grid._wrapCellPointer || this.currentRow == 0)
 						return false;
 				}
 
 				if (left == null) 
 				{
-					left = this.grid.aoj.bd();
+					left = this.grid._splitter.GetLastFocusableView();
 					if (left == null) 
 						return false;
 					if (eval) 
 					{
-						this.grid.aqw.e = this.currentRow - 1;
+						this.grid._movedWithMouse.Row = this.currentRow - 1;
 					} 
 					else 
 					{
-						this.grid.bh(this.currentRow-1);
+						this.grid.SetDataPosition(this.currentRow-1);
 					}
 				}
 
@@ -5202,12 +5202,12 @@ namespace C1.Win.List.ListBase
 				{
 					if (eval) 
 					{
-						this.grid.aqw.d = this.grid.aom.IndexOf(left);
-						this.grid.aqw.f = left.GetLastVisibleCol(left.ColumnCount - 1);
+						this.grid._movedWithMouse.Split = this.grid.splits.IndexOf(left);
+						this.grid._movedWithMouse.Col = left.GetLastVisibleCol(left.ColumnCount - 1);
 					} 
 					else 
 					{
-						this.grid.aoj.bg(left);
+						this.grid._splitter.TrySetActiveView(left);
 						this.invalidateCurrentCell();
 						left.SetCurrentColumn(left.GetLastVisibleCol(left.ColumnCount - 1));
 						left.invalidateCurrentCell();
@@ -5220,7 +5220,7 @@ namespace C1.Win.List.ListBase
 			{
 				if (eval) 
 				{
-					this.grid.aqw.a(this.grid.aom.IndexOf(this), this.currentRow, leftCol);
+					this.grid._movedWithMouse.SetSplitRowCol(this.grid.splits.IndexOf(this), this.currentRow, leftCol);
 				} 
 				else 
 				{
@@ -5238,12 +5238,12 @@ namespace C1.Win.List.ListBase
 
 		protected virtual void keyRight()
 		{
-			this.grid.aqw.b();
+			this.grid._movedWithMouse.Reset();
 
 			if (this.keyRight(true)) 
 			{
 				System.ComponentModel.CancelEventArgs e = new System.ComponentModel.CancelEventArgs();
-				this.grid.da(e);
+				this.grid.RaiseBeforeRowColChange(e);
 				if (e.Cancel) 
 				{
 					return;
@@ -5274,26 +5274,26 @@ namespace C1.Win.List.ListBase
 			{
 				// there are no columns available to the right, so try moving down
 				if (eval) 
-					this.grid.aqw.e = this.currentRow;
+					this.grid._movedWithMouse.Row = this.currentRow;
 
-				View right = this.grid.aoj.ba(this);
+				View right = this.grid._splitter.GetRightNeighbor(this);
 				if (right == null) 
 				{
 					// At the last row there is nothing to wrap into.
-					if (!this.grid.aqt || this.currentRow == this.RowCount-1)
+					if (!this.grid._wrapCellPointer || this.currentRow == this.RowCount-1)
 						return false;
 				}
 
 				if (right == null) 
 				{
-					right = this.grid.aoj.bc();
+					right = this.grid._splitter.GetFirstFocusableView();
 					if (right == null) 
 						return false;
 					if (eval) 
-						this.grid.aqw.e = this.currentRow+1;
+						this.grid._movedWithMouse.Row = this.currentRow+1;
                     else 
 					{
-						this.grid.bh(this.currentRow+1);
+						this.grid.SetDataPosition(this.currentRow+1);
 					}
 				}
 
@@ -5301,12 +5301,12 @@ namespace C1.Win.List.ListBase
 				{
 					if (eval) 
 					{
-						this.grid.aqw.d = this.grid.aom.IndexOf(right);
-						this.grid.aqw.f = right.GetFirstVisibleCol(0);
+						this.grid._movedWithMouse.Split = this.grid.splits.IndexOf(right);
+						this.grid._movedWithMouse.Col = right.GetFirstVisibleCol(0);
 					} 
 					else 
 					{
-						this.grid.aoj.bg(right);
+						this.grid._splitter.TrySetActiveView(right);
 						this.invalidateCurrentCell();
 						right.SetCurrentColumn(right.GetFirstVisibleCol(0));
 						right.invalidateCurrentCell();
@@ -5319,7 +5319,7 @@ namespace C1.Win.List.ListBase
 			{
 				if (eval) 
 				{
-					this.grid.aqw.a(this.grid.aom.IndexOf(this), this.currentRow, rightCol);
+					this.grid._movedWithMouse.SetSplitRowCol(this.grid.splits.IndexOf(this), this.currentRow, rightCol);
 				} 
 				else 
 				{
@@ -5335,12 +5335,12 @@ namespace C1.Win.List.ListBase
 
 		protected virtual void keyPgDown()
 		{
-			this.grid.aqw.b();
+			this.grid._movedWithMouse.Reset();
 
 			if (this.keyPgDown(true) == true)
 			{
 				System.ComponentModel.CancelEventArgs e = new System.ComponentModel.CancelEventArgs();
-				this.grid.da(e);
+				this.grid.RaiseBeforeRowColChange(e);
 				if (e.Cancel) 
 				{
 					return;
@@ -5382,7 +5382,7 @@ namespace C1.Win.List.ListBase
 			// set the current row to the bottom row
 			if (eval) 
 			{
-				this.grid.aqw.a(this.grid.aom.IndexOf(this), bottomRow, this.currentColumn);
+				this.grid._movedWithMouse.SetSplitRowCol(this.grid.splits.IndexOf(this), bottomRow, this.currentColumn);
 			} 
 			else 
 			{
@@ -5396,12 +5396,12 @@ namespace C1.Win.List.ListBase
 
 		protected virtual void keyPgUp()
 		{
-			this.grid.aqw.b();
+			this.grid._movedWithMouse.Reset();
 
 			if (this.keyPgUp(true) == true) 
 			{
 				System.ComponentModel.CancelEventArgs e = new System.ComponentModel.CancelEventArgs();
-				this.grid.da(e);
+				this.grid.RaiseBeforeRowColChange(e);
 				if (e.Cancel) 
 				{
 					return;
@@ -5434,7 +5434,7 @@ namespace C1.Win.List.ListBase
 
 			if (eval) 
 			{
-				this.grid.aqw.a(this.grid.aom.IndexOf(this), splitRow, this.currentColumn);
+				this.grid._movedWithMouse.SetSplitRowCol(this.grid.splits.IndexOf(this), splitRow, this.currentColumn);
 			} 
 			else 
 			{
@@ -5448,12 +5448,12 @@ namespace C1.Win.List.ListBase
 
 		protected virtual void keyHome()
 		{
-			this.grid.aqw.b();
+			this.grid._movedWithMouse.Reset();
 
 			if (this.keyHome(true) == true)
 			{
 				System.ComponentModel.CancelEventArgs e = new System.ComponentModel.CancelEventArgs();
-				this.grid.da(e);
+				this.grid.RaiseBeforeRowColChange(e);
 				if (e.Cancel) 
 				{
 					return;
@@ -5470,7 +5470,7 @@ namespace C1.Win.List.ListBase
 			{
 				if (eval) 
 				{
-					this.grid.aqw.a(this.grid.aom.IndexOf(this), this.currentRow, para);
+					this.grid._movedWithMouse.SetSplitRowCol(this.grid.splits.IndexOf(this), this.currentRow, para);
 				} 
 				else 
 				{
@@ -5485,12 +5485,12 @@ namespace C1.Win.List.ListBase
 
 		protected virtual void keyEnd()
 		{
-			this.grid.aqw.b();
+			this.grid._movedWithMouse.Reset();
 
 			if (this.keyEnd(true) == true) 
 			{
 				System.ComponentModel.CancelEventArgs e = new System.ComponentModel.CancelEventArgs();
-				this.grid.da(e);
+				this.grid.RaiseBeforeRowColChange(e);
 				if (e.Cancel) 
 				{
 					return;
@@ -5507,7 +5507,7 @@ namespace C1.Win.List.ListBase
 			{
 				if (eval) 
 				{
-					this.grid.aqw.a(this.grid.aom.IndexOf(this), this.currentRow, para);
+					this.grid._movedWithMouse.SetSplitRowCol(this.grid.splits.IndexOf(this), this.currentRow, para);
 				} 
 				else 
 				{
@@ -5557,7 +5557,7 @@ namespace C1.Win.List.ListBase
 					C1DisplayColumn cp = this.CreateDisplayColumn(coldef);
 					cp.Visible = true;
 
-					this.displayColumns.a(cp);
+					this.displayColumns.Add(cp);
 				}
 			}
 
@@ -5575,10 +5575,10 @@ namespace C1.Win.List.ListBase
 
 			// The first row inserted while rows are selected resets the selection and raises a
 			// change.
-			if (this.rows.Count == 1 && this.grid.apo.Count > 0) 
+			if (this.rows.Count == 1 && this.grid.selectedIndices.Count > 0) 
 			{
-				this.grid.aoj.ax(0);
-				this.grid.dj(EventArgs.Empty);
+				this.grid._splitter.SetViewsCurrentRow(0);
+				this.grid.OnSelectionChanged(EventArgs.Empty);
 			}
 
 			this.RecalcLayout();
@@ -5654,12 +5654,12 @@ namespace C1.Win.List.ListBase
 		/// </summary>
 		internal virtual string GetCellText(int row, C1DisplayColumn dc) 
 		{
-			return this.grid.fc(row, dc.dataColumn);
+			return this.grid.GetFormattedText(row, dc.dataColumn);
 		}
 
 		internal virtual string GetCellText(int[] rows, C1DisplayColumn dc) 
 		{
-			return this.grid.fc(rows, dc.dataColumn);
+			return this.grid.GetFormattedRecordText(rows, dc.dataColumn);
 		}
 
 		/// <summary>
@@ -5668,12 +5668,12 @@ namespace C1.Win.List.ListBase
 		/// <returns>True if text was set false if no action was performed.</returns>
 		internal virtual bool ValidateCell(int row, C1DisplayColumn dc, string newval) 
 		{
-			return this.grid.fd(dc.dataColumn, newval);
+			return this.grid.WriteCurrentRowText(dc.dataColumn, newval);
 		}
 
 		internal virtual bool ValidateCell(int[] rows, C1DisplayColumn dc, string newval) 
 		{
-			return this.grid.fd(rows, dc.dataColumn, newval);
+			return this.grid.WriteRecordText(rows, dc.dataColumn, newval);
 		}
 		#endregion
 
@@ -5687,7 +5687,7 @@ namespace C1.Win.List.ListBase
 			if (oldCol < 0) 
 				return;
 
-			this.InvalidateRow(oldCol);
+			this.InvalidateColumnHeader(oldCol);
 			this.InvalidateColumn(oldCol);
 		}
 
@@ -5802,7 +5802,7 @@ namespace C1.Win.List.ListBase
 			{
 				// In right-to-left layout the vertical bar is on the left and the data area starts
 				// after it.
-				this.dataRect.X += this.verticalScrollBar.ch_ ? this.verticalScrollBar.Width : 0;
+				this.dataRect.X += this.verticalScrollBar.needed ? this.verticalScrollBar.Width : 0;
 				this.dataRect.Width -= 1;
 			}
 		}
@@ -5840,12 +5840,12 @@ namespace C1.Win.List.ListBase
 		/// </summary>
 		internal void ReduceAreasForScrollBars()
 		{
-			if(this.verticalScrollBar != null && this.verticalScrollBar.ch_) 
+			if(this.verticalScrollBar != null && this.verticalScrollBar.needed) 
 			{
 				this.dataRect.Width -= this.verticalScrollBar.Width;
 			}
 
-			if(this.horizontalScrollBar != null && this.horizontalScrollBar.h)
+			if(this.horizontalScrollBar != null && this.horizontalScrollBar.needed)
 			{
 				this.dataRect.Height -= this.horizontalScrollBar.Height;
 			}
@@ -5871,12 +5871,12 @@ namespace C1.Win.List.ListBase
 		#region Scrollbar Related Methods
 		internal virtual void ApplyScrollBarAdjustments()
 		{
-			if(this.verticalScrollBar.ch_) 
+			if(this.verticalScrollBar.needed) 
 			{
 				this.dataRect.Width -= this.verticalScrollBar.Width;
 			}
 
-			if(this.horizontalScrollBar.h) 
+			if(this.horizontalScrollBar.needed) 
 			{
 				this.dataRect.Height -= this.horizontalScrollBar.Height;
 			}
@@ -5980,10 +5980,10 @@ namespace C1.Win.List.ListBase
 				rcSelHdr.Width = this.RecordSelectorWidth;
 			}
 
-			if (grid.amw.Length > 0)
+			if (grid._cellCaptionView.Length > 0)
 			{
 				rcHh = grid.ClientRectangle;
-				rcHh.Height = grid.amx;
+				rcHh.Height = grid._cellCaptionHeight;
 			}						
 
 			if (this.IsInSplitHeader(p))
@@ -6038,7 +6038,7 @@ namespace C1.Win.List.ListBase
 
 			if (fce) 
 			{
-				int rw = this.grid.aom.IndexOf(this);
+				int rw = this.grid.splits.IndexOf(this);
 				string cellVal = String.Empty;
 
 				if (fRet)
@@ -6108,27 +6108,27 @@ namespace C1.Win.List.ListBase
 					g.Dispose();
 					// A wrap width of -1 keeps the cell size; other values use the measured text
 					// size.
-					if (grid.aqn != -1) 
+					if (grid._cellTipWidth != -1) 
 						rcCell.Size = sz;
 				}
 
                 FetchCellTipsEventArgs fctea = new FetchCellTipsEventArgs(rw, tmpCol, tmpRow, cellVal, fit, defStyle);
-                this.grid.dy(fctea);
+                this.grid.RaiseFetchCellTips(fctea);
 
                 if (fctea.CellTip.Length > 0)
                 {
-                    CellTipWindow toolTip = grid.aqi;
+                    CellTipWindow toolTip = grid.TipWindow;
 
                     int iWrapWidth = 0;
-	                if (grid.aqn > 0)
+	                if (grid._cellTipWidth > 0)
                     {
-                        rcCell.Width = grid.aqn;
+                        rcCell.Width = grid._cellTipWidth;
                     }
                     iWrapWidth = rcCell.Width;
 
                     // Anchored tips align to the cell; others appear below the cursor, ¾ of a
                     // cursor height down.
-                    if (grid.aqj == CellTipEnum.Anchored & fRef) 
+                    if (grid._cellTips == CellTipEnum.Anchored & fRef) 
                     {
                         if (grid.RightToLeft == RightToLeft.Yes)
                             p = new Point(cellRect.Right, rcCell.Location.Y);
@@ -6150,7 +6150,7 @@ namespace C1.Win.List.ListBase
 
                     // Set RTL text alignment if column exists
                     if (this.grid.RightToLeft == RightToLeft.Yes && tmpCol > -1)
-                        style.HorizontalAlignment = this.MirrorAlignment(style.HorizontalAlignment, this.displayColumns[tmpCol].dataColumn.w);
+                        style.HorizontalAlignment = this.MirrorAlignment(style.HorizontalAlignment, this.displayColumns[tmpCol].dataColumn.dataType);
 
                     Rectangle vscreen = SystemInformation.VirtualScreen;
                     Graphics g = grid.CreateGraphics();
@@ -6165,7 +6165,7 @@ namespace C1.Win.List.ListBase
                         // screen edge.
                         if (p.X + sz.Width > vscreen.Right)
                         {
-                            if (grid.aqj == CellTipEnum.Anchored)
+                            if (grid._cellTips == CellTipEnum.Anchored)
                             {
                                 if (rcCell.Left - sz.Width > vscreen.Left)
                                 {
@@ -6186,7 +6186,7 @@ namespace C1.Win.List.ListBase
 
                     if (p.Y + sz.Height > vscreen.Bottom)
                     {
-                        if (grid.aqj == CellTipEnum.Anchored)
+                        if (grid._cellTips == CellTipEnum.Anchored)
                         {
                             p.Y = rcCell.Bottom - sz.Height;
                         }
@@ -6196,21 +6196,21 @@ namespace C1.Win.List.ListBase
                         }
                     }
 
-                    toolTip.b(fctea.CellTip, p, style.Data, vscreen.Size, iWrapWidth, grid.RightToLeft == RightToLeft.Yes);
+                    toolTip.LayoutTip(fctea.CellTip, p, style.Data, vscreen.Size, iWrapWidth, grid.RightToLeft == RightToLeft.Yes);
                     toolTip.Show();
 
-                    if (this.grid.g != null)
+                    if (this.grid._focusHost != null)
                     {
                         toolTip.BringToFront();
                         // Focusing the tip would take focus from the host, so it is given back
                         // afterwards.
-                        bool activex = this.grid.g.Focused;
-                        toolTip.cd_ = true;
+                        bool activex = this.grid._focusHost.Focused;
+                        toolTip._takingFocus = true;
                         toolTip.Focus();
-                        toolTip.cd_ = false;
+                        toolTip._takingFocus = false;
                         if (activex)
-                            this.grid.g.Focus();
-                        if (grid.arc && this.grid.Focused) toolTip.Focus();
+                            this.grid._focusHost.Focus();
+                        if (grid._isComboList && this.grid.Focused) toolTip.Focus();
                     }
                 }
             }
@@ -6286,18 +6286,18 @@ namespace C1.Win.List.ListBase
 		private bool FireBeforeEdit()
 		{
 			BeforeColEditEventArgs e = new BeforeColEditEventArgs(this.currentColumn , '\0');
-			this.grid.dm(e);
+			this.grid.RaiseBeforeColEdit(e);
 			if(e.Cancel) 
 			{
 				return false;
 			}
-			this.grid.dn(new ColEventArgs(this.currentColumn));
+			this.grid.RaiseColEdit(new ColEventArgs(this.currentColumn));
 
 			C1DisplayColumn dc = this.displayColumns[this.currentColumn];
 
 			// Before-update gets the data column index and the current text.
-			BeforeColUpdateEventArgs e2 = new BeforeColUpdateEventArgs(this.grid.aow.IndexOf(dc.dataColumn), this.GetCellText(this.currentRow, dc), dc);
-			this.grid.cr(e2);
+			BeforeColUpdateEventArgs e2 = new BeforeColUpdateEventArgs(this.grid.columns.IndexOf(dc.dataColumn), this.GetCellText(this.currentRow, dc), dc);
+			this.grid.RaiseBeforeColUpdate(e2);
 			if(e2.Cancel) 
 			{
 				return false;
@@ -6308,8 +6308,8 @@ namespace C1.Win.List.ListBase
 
 		private bool FireAfterEdit()
 		{
-			this.grid.cp(new ColEventArgs(this.currentColumn));
-			this.grid.dl(new ColEventArgs(this.currentColumn));
+			this.grid.RaiseAfterColUpdate(new ColEventArgs(this.currentColumn));
+			this.grid.RaiseAfterColEdit(new ColEventArgs(this.currentColumn));
 			return true;
 		}
 
@@ -6330,7 +6330,7 @@ namespace C1.Win.List.ListBase
 			if (dcol.ValueItems.CycleOnClick && dcol.ValueItems.Values.Count > 0)
 			{
 				// ValueItems.g looks up the value item for the cell text.
-				ValueItem vi = dcol.ValueItems.g(this.GetCellText(this.currentRow, this.displayColumns[this.currentColumn]));
+				ValueItem vi = dcol.ValueItems.GetNextItem(this.GetCellText(this.currentRow, this.displayColumns[this.currentColumn]));
 				if (vi != null)
 				{
 					if (this.FireBeforeEdit())
@@ -6358,7 +6358,7 @@ namespace C1.Win.List.ListBase
 				using (System.Drawing.Graphics f = this.grid.CreateGraphics())
 				{
 					// Keyboard toggles skip the hit test; mouse toggles need to hit the check box.
-					if (allowkeyboard || dcol.ValueItems.r(r, rcc, f, cls))
+					if (allowkeyboard || dcol.ValueItems.IsOnCheckBox(r, rcc, f, cls))
 					{
 						if (this.CycleValue() == true)
 								return true;
@@ -6367,9 +6367,9 @@ namespace C1.Win.List.ListBase
 						string acm = string.Empty;
 						// Toggling the add-new row first has the frame create it; the value then
 						// starts at false.
-						if (!this.focusPending && !this.grid.bv() && this.IsAddNewRowIndex(this.currentRow))
+						if (!this.focusPending && !this.grid.IsAddNewPending() && this.IsAddNewRowIndex(this.currentRow))
 						{
-							if (!this.grid.cb())
+							if (!this.grid.AddNewRow())
 								return false;
 							coli = false;
 						}
@@ -6379,7 +6379,7 @@ namespace C1.Win.List.ListBase
 							// Without translation or value items, the toggle does nothing.
 							if (dcol.ValueItems.Translate && dcol.ValueItems.Values.Count > 0)
 							{
-								ValueItem vi = dcol.ValueItems.f(acm);
+								ValueItem vi = dcol.ValueItems.FindItem(acm);
 								if (vi != null && vi.DisplayValue != null)
 									acm = vi.DisplayValue.ToString();
 							}							
@@ -6430,7 +6430,7 @@ namespace C1.Win.List.ListBase
 
 				if (dcol.ValueItems.Presentation == PresentationEnum.RadioButton) 
 				{
-					ValueItem vi = dcol.ValueItems.s(r.X, r.Y, rcc, f, style);
+					ValueItem vi = dcol.ValueItems.GetRadioItemAt(r.X, r.Y, rcc, f, style);
 					if (vi != null)
 					{
 						if (this.FireBeforeEdit())
@@ -6456,42 +6456,42 @@ namespace C1.Win.List.ListBase
 		{
 			// Selection is saved only when frame check co allows it, so a canceled change can be
 			// undone.
-			if (this.grid.co())
+			if (this.grid.ShouldSaveSelection())
 			{
-				previousAllowRowSelect = this.grid.apq; 
-				int ss = this.grid.apo.Count;
+				previousAllowRowSelect = this.grid._intersectSelection; 
+				int ss = this.grid.selectedIndices.Count;
 				this.savedSelectedRows.Clear();
 				for (int i = 0; i < ss; i++)
-					this.savedSelectedRows.Add(this.grid.apo[i]);
+					this.savedSelectedRows.Add(this.grid.selectedIndices[i]);
 
-				ss = this.grid.apn.Count;
+				ss = this.grid.selectedColumns.Count;
 				this.savedSelectedColumns.Clear();
 				for (int i = 0; i < ss; i++)
-					this.savedSelectedColumns.Add(this.grid.apn[i]);
+					this.savedSelectedColumns.Add(this.grid.selectedColumns[i]);
 			}
 		}
 
 		internal bool RestoreSelectionState()
 		{
 			bool aeo = false;
-			if (this.grid.co())
+			if (this.grid.ShouldSaveSelection())
 			{
 				CancelEventArgs e = new CancelEventArgs();
-				this.grid.df(e);
+				this.grid.RaiseSelChange(e);
 				// A canceled change restores the saved rows, columns and row-select flag.
 				if (e.Cancel == true)
 				{
 					aeo = true;
-					this.grid.apq = previousAllowRowSelect; 
+					this.grid._intersectSelection = previousAllowRowSelect; 
 					int s = this.savedSelectedRows.Count;
-					this.grid.apo.Clear();
+					this.grid.selectedIndices.Clear();
 					for (int i = 0; i < s; i++)
-						this.grid.apo.Add((int) this.savedSelectedRows[i]);
+						this.grid.selectedIndices.Add((int) this.savedSelectedRows[i]);
 
 					s = this.savedSelectedColumns.Count;
-					this.grid.apn.Clear();
+					this.grid.selectedColumns.Clear();
 					for (int i = 0; i < s; i++)
-						this.grid.apn.Add((C1DataColumn) this.savedSelectedColumns[i]);
+						this.grid.selectedColumns.Add((C1DataColumn) this.savedSelectedColumns[i]);
 				}
 				this.savedSelectedRows.Clear();
 				this.savedSelectedColumns.Clear();
@@ -6502,10 +6502,10 @@ namespace C1.Win.List.ListBase
 		internal void ClearSelectionState()
 		{
 			this.SaveSelectionState();
-			this.grid.apq = false;
+			this.grid._intersectSelection = false;
 			this.rowSelectTracker.ClearSelection();
 			this.columnSelectTracker.ClearSelection();
-			this.grid.app.d();
+			this.grid._rangeSelectionTracker.Reset();
 			this.RestoreSelectionState();
 		}
 
@@ -6524,12 +6524,12 @@ namespace C1.Win.List.ListBase
 
 		internal Cursor GetArrowCursor()
 		{
-			return (Cursor) Frame.apv[ImageKeys.i];
+			return (Cursor) Frame.s_cursors[ImageKeys.HeaderCursor];
 		}
 
 		internal Cursor GetHandCursor() 
 		{
-			return (Cursor) Frame.apv[ImageKeys.l];
+			return (Cursor) Frame.s_cursors[ImageKeys.HandCursor];
 		}
 
 		/// <summary>
@@ -6538,18 +6538,18 @@ namespace C1.Win.List.ListBase
 		/// <param name="col">Column parameter.</param>
 		internal void ToggleSortDirection(C1DataColumn col)
 		{
-			switch(col.t) 
+			switch(col.sortDir) 
 			{
 				case SortDirEnum.None:
-					col.t = SortDirEnum.ASC;
+					col.sortDir = SortDirEnum.ASC;
 					break;
 				case SortDirEnum.ASC:
-					col.t = SortDirEnum.DESC;
+					col.sortDir = SortDirEnum.DESC;
 					break;
 				case SortDirEnum.DESC:
 					// The order is none, ascending, descending, then back to ascending; a sort is
 					// never cleared by clicking.
-					col.t = SortDirEnum.ASC;
+					col.sortDir = SortDirEnum.ASC;
 					break;
 			}
 		}
@@ -6564,23 +6564,23 @@ namespace C1.Win.List.ListBase
 			for(int i = 0; i < numcols; ++i) 
 			{
 				if(i != col)
-					this.displayColumns[i].dataColumn.t = SortDirEnum.None;
+					this.displayColumns[i].dataColumn.sortDir = SortDirEnum.None;
 			}
 		}
 
 		// sorts by the clicked column
 		internal virtual void ToggleSortOnClick(int a)
 		{
-			if (this.grid.bl() == true && this.grid.apf == true) 
+			if (this.grid.CanSort() == true && this.grid._allowSort == true) 
 			{
 				C1DataColumn col = this.displayColumns[a].dataColumn;
 				if (col != null
-					&& col.aas != null
+					&& col.sortField != null
 					&& col.Level == 0)
 				{
 					this.clearSort(a);
 					this.ToggleSortDirection(this.displayColumns[a].dataColumn);
-					this.grid.bm(this.displayColumns[a].dataColumn);
+					this.grid.SortByColumn(this.displayColumns[a].dataColumn);
 				}
 			}
 		}
@@ -6594,7 +6594,7 @@ namespace C1.Win.List.ListBase
 				return;
 			}
 
-			this.grid.aoj.bg(this);
+			this.grid._splitter.TrySetActiveView(this);
 
 			if (this.ColumnCount == 0)
 				return;
@@ -6609,11 +6609,11 @@ namespace C1.Win.List.ListBase
 				if (this.mouseDownCell.Y != row || this.mouseDownCell.X != col)
 						return;
 
-				this.grid.aqw.b();
-				this.grid.aqw.a(this.grid.aom.IndexOf(this), row, col);
+				this.grid._movedWithMouse.Reset();
+				this.grid._movedWithMouse.SetSplitRowCol(this.grid.splits.IndexOf(this), row, col);
 
 				System.ComponentModel.CancelEventArgs e = new System.ComponentModel.CancelEventArgs();
-				this.grid.da(e);
+				this.grid.RaiseBeforeRowColChange(e);
 				if(e.Cancel) 
 				{
 					return;
@@ -6622,7 +6622,7 @@ namespace C1.Win.List.ListBase
 
 			if (this.HitTestColumnHeader(a, out col)) 
 			{
-				this.grid.cu(new ColEventArgs(col));
+				this.grid.FireHeaderClick(new ColEventArgs(col));
 				this.SortByHeaderClick(col);
 				this.ToggleSortOnClick(col);
                 headerClickedFlag = true;
@@ -6632,7 +6632,7 @@ namespace C1.Win.List.ListBase
 			int cl = this.HitTestColumnFooterIndex(a);
 			if (cl != -1)
 			{
-				this.grid.cv(new ColEventArgs(cl));
+				this.grid.FireFooterClick(new ColEventArgs(cl));
 			}
 		}
 
@@ -6648,7 +6648,7 @@ namespace C1.Win.List.ListBase
 			this.SaveSelectionState();
 
 			this.columnSelectTracker.ClearSelection();
-			this.grid.app.d();
+			this.grid._rangeSelectionTracker.Reset();
 			this.rowSelectTracker.HandleClick(col);
 
 			this.RestoreSelectionState();
@@ -6659,7 +6659,7 @@ namespace C1.Win.List.ListBase
 		/// </summary>
 		internal void UpdateHeaderHover(System.Drawing.Point a)
 		{
-			if (this.grid.aqv == FlatModeEnum.Popup)
+			if (this.grid._flatStyle == FlatModeEnum.Popup)
 			{
 				this.splitHoverTracker.HandleClick(a);
 				return;
@@ -6688,8 +6688,8 @@ namespace C1.Win.List.ListBase
 				{
 					if (hotHeaderColumn != ipri)
 					{
-						this.InvalidateRow(ipri);
-						this.InvalidateRow(hotHeaderColumn);
+						this.InvalidateColumnHeader(ipri);
+						this.InvalidateColumnHeader(hotHeaderColumn);
 						hotHeaderColumn = ipri;
 					}
 					return;
@@ -6697,7 +6697,7 @@ namespace C1.Win.List.ListBase
 
 				if (hotHeaderColumn != -1)
 				{
-					this.InvalidateRow(hotHeaderColumn);
+					this.InvalidateColumnHeader(hotHeaderColumn);
 					hotHeaderColumn = -1;
 				}
 			}
@@ -6849,14 +6849,14 @@ namespace C1.Win.List.ListBase
 				}
 
 			// A sizing cursor left by UpdateCursor starts sizing instead of a click.
-			if (this.CurrentCursor == Cursors.SizeWE || this.CurrentCursor == (Cursor) Frame.apv[ImageKeys.j]) 
+			if (this.CurrentCursor == Cursors.SizeWE || this.CurrentCursor == (Cursor) Frame.s_cursors[ImageKeys.ColumnResizeCursor]) 
 				if (dragState == DragState.a)
 				{
 					this.BeginColumnResize(this.lastMousePoint);
 					return;
 				}
 			
-			if (this.CurrentCursor == Cursors.SizeNS || this.CurrentCursor == (Cursor) Frame.apv[ImageKeys.k]) 
+			if (this.CurrentCursor == Cursors.SizeNS || this.CurrentCursor == (Cursor) Frame.s_cursors[ImageKeys.RowResizeCursor]) 
 				if (dragState == DragState.a)
 				{
 					this.BeginRowResize(this.lastMousePoint);
@@ -6872,13 +6872,13 @@ namespace C1.Win.List.ListBase
 						this.cachedRowIndex = col;
 						this.headerPressState = ResizeTarget.b;
 						this.BeginUpdate();
-						this.InvalidateRow(col);
+						this.InvalidateColumnHeader(col);
 					}
 
 					// A header press marks the hot header and may start a column move.
-					if (ThemeRenderer.ci_)
+					if (ThemeRenderer.IsThemeActive)
 					{
-						this.InvalidateRow(col);
+						this.InvalidateColumnHeader(col);
 						this.hotHeaderColumn = col; 
 					}
 					beginMoveColumn(this.lastMousePoint, col);
@@ -6970,7 +6970,7 @@ namespace C1.Win.List.ListBase
 			}
 			if (hotHeaderColumn != -1)
 			{
-				this.InvalidateRow(hotHeaderColumn);
+				this.InvalidateColumnHeader(hotHeaderColumn);
 				hotHeaderColumn = -1;
 			}
 			if (hotFooterColumn != -1)
@@ -7020,10 +7020,10 @@ namespace C1.Win.List.ListBase
 			int iRowSave = this.hotRow;
 			this.hotRow = a;
 
-			if (this.grid.ans) 
+			if (this.grid._hotTracking) 
 			{
 				// In check-box mode, hover moves the current row along with it.
-				if (this.grid.ano == SelectionModeEnum.CheckBox && this.currentRow != this.hotRow)
+				if (this.grid._selectionMode == SelectionModeEnum.CheckBox && this.currentRow != this.hotRow)
 				{
 					this.InvalidateRowCells(this.currentRow);
 					this.currentRow = this.hotRow;
@@ -7038,7 +7038,7 @@ namespace C1.Win.List.ListBase
 			int iRowSave = this.hotRow;
 			this.hotRow = -1;
 
-			if (this.grid.ans)
+			if (this.grid._hotTracking)
 			{
 				this.InvalidateRowCells(iRowSave);
 			}
@@ -7048,7 +7048,7 @@ namespace C1.Win.List.ListBase
 		{
 			this.ClearHotRow();
 
-			if (this.grid.aqv == FlatModeEnum.Popup)
+			if (this.grid._flatStyle == FlatModeEnum.Popup)
 				this.HideSplitTips();
 			if (IsSystemThemed)
 				this.ResetHoverState();
@@ -7108,7 +7108,7 @@ namespace C1.Win.List.ListBase
 					this.keyEnd();
 					break;
 				case Keys.Delete:
-					this.grid.bz();
+					this.grid.DeleteCurrentRow();
 					break;
 			}
 		}
@@ -7126,7 +7126,7 @@ namespace C1.Win.List.ListBase
 			// ESC reverts the value
 			if(e.KeyChar == 27) 
 			{
-				this.grid.bx(this.displayColumns[this.currentColumn].dataColumn);
+				this.grid.CancelRowEdit(this.displayColumns[this.currentColumn].dataColumn);
 				return;
 			}
 
@@ -7135,12 +7135,12 @@ namespace C1.Win.List.ListBase
 				// Shift+Tab moves backwards
 				if ((Control.ModifierKeys & Keys.Shift)!=0)
 				{
-					this.grid.aqw.b();
+					this.grid._movedWithMouse.Reset();
 				
 					if (this.keyLeft(e.KeyChar, true) == true) 
 					{
 						System.ComponentModel.CancelEventArgs args = new System.ComponentModel.CancelEventArgs();
-						this.grid.da(args);
+						this.grid.RaiseBeforeRowColChange(args);
 						if(args.Cancel) 
 						{
 							return;
@@ -7160,18 +7160,18 @@ namespace C1.Win.List.ListBase
 			if(e.KeyChar == '\r')  // Enter
 			{				
 				// Enter moves in the frame's chosen direction, down by default.
-				if(this.grid.apx != cd.a) 
+				if(this.grid._directionAfterEnter != DirectionAfterEnter.a) 
 				{
 					Keys sk = Keys.Down; 
-					switch(this.grid.apx) 
+					switch(this.grid._directionAfterEnter) 
 					{
-						case cd.d:
+						case DirectionAfterEnter.d:
 							sk = Keys.Left;
 							break; 
-						case cd.b:
+						case DirectionAfterEnter.b:
 							sk = Keys.Right;
 							break; 
-						case cd.e:
+						case DirectionAfterEnter.e:
 							sk = Keys.Up;
 							break; 
 					}
@@ -7198,12 +7198,12 @@ namespace C1.Win.List.ListBase
 
 		internal void SetCursor(Cursor a)
 		{
-			this.grid.ah(a);
+			this.grid.ShowOperationCursor(a);
 		}
 
 		internal void ResetCursor()
 		{
-			this.grid.ai();
+			this.grid.RestoreCursor();
 		}
 
 		internal Point ClientToScreen(Point a)
@@ -7259,13 +7259,13 @@ namespace C1.Win.List.ListBase
 		internal void BeginUpdate()
 		{
 			if (this.grid != null)
-				this.grid.o(this);
+				this.grid.LockView(this);
 		}
 
 		internal void EndUpdate()
 		{
 			if (this.grid != null)
-				this.grid.p();
+				this.grid.UnlockView();
 		}
 
 		internal void RecalcRecordHeight()
@@ -7289,7 +7289,7 @@ namespace C1.Win.List.ListBase
 		internal C1DataColumn GetDataColumn(int a)
 		{
 			if (this.grid != null)
-				return this.grid.bp(a);
+				return this.grid.GetDataColumn(a);
 			return null;
 		}
 
@@ -7378,7 +7378,7 @@ namespace C1.Win.List.ListBase
 			int col = this.displayColumns.IndexOf(a);
 			if (col >= 0)
 			{
-				this.InvalidateRow(col);
+				this.InvalidateColumnHeader(col);
 				this.InvalidateColumnFooter(col);
 			}
 		}
@@ -7395,9 +7395,9 @@ namespace C1.Win.List.ListBase
 			int col = this.displayColumns.IndexOf(a);
 			if (col >= 0)
 			{
-				this.InvalidateRow(col);
+				this.InvalidateColumnHeader(col);
 				col = this.GetFirstVisibleCol(col + 1);
-				this.InvalidateRow(col);
+				this.InvalidateColumnHeader(col);
 			}
 		}
 
@@ -7469,7 +7469,7 @@ namespace C1.Win.List.ListBase
 					{
 						if (i == first)
 							firstOffset = dc.OffsetX;
-						int w = dc.Width + dc.ColumnDivider.e;
+						int w = dc.Width + dc.ColumnDivider.Width;
 						int left = dc.OffsetX - this.leftColumnOffset;
 						if ((i == first && left > 0) || (left <= firstOffset && left + w > firstOffset))
 						{
@@ -7676,7 +7676,7 @@ namespace C1.Win.List.ListBase
 			{
 				if (this.grid == null)
 					return 0;
-				return this.grid.bq();
+				return this.grid.GetRowCount();
 			}
 		}
 
@@ -7693,17 +7693,17 @@ namespace C1.Win.List.ListBase
 		// default row height including grid lines
 		internal virtual int GridLinesHelper
 		{
-			get { return this.grid.amz + this.GridLines.e; }
+			get { return this.grid._rowHeight + this.GridLines.Width; }
 		}
 
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		internal int DefaultRowHeight
 		{
-			get { return this.grid.amz; }
+			get { return this.grid._rowHeight; }
 			set
 			{
 				this.SetDefaultRowHeight(value);
-				this.grid.aoj.ab();
+				this.grid._splitter.RefreshLayouts();
 				this.InvalidateGrid();
 			}
 		}
@@ -7790,7 +7790,7 @@ namespace C1.Win.List.ListBase
 
 		internal C1.Win.List.Util.GridLines GridLines
 		{
-			get { return this.grid.cd(); }
+			get { return this.grid.GetRowDivider(); }
 		}
 
 		private bool ScrollTrack
@@ -7800,12 +7800,12 @@ namespace C1.Win.List.ListBase
 
 		protected virtual bool AllowAddNew
 		{
-			get { return this.grid.aqb; }
+			get { return this.grid._allowAddNew; }
 		}
 
 		internal bool AutoShowColumns
 		{
-			get { return this.grid != null && this.grid.eh(); }
+			get { return this.grid != null && this.grid.AutoShowColumns(); }
 		}
 
 		internal bool IsAddNewRow()
@@ -7860,7 +7860,7 @@ namespace C1.Win.List.ListBase
 		internal void AddDataColumn(C1DataColumn a)
 		{
 			C1DisplayColumn dc = this.CreateDisplayColumn(a);
-			this.displayColumns.a(dc);
+			this.displayColumns.Add(dc);
 			if (this.currentColumn < 0)
 				this.currentColumn = 0;
 			if (this.AutoShowColumns)
@@ -7876,7 +7876,7 @@ namespace C1.Win.List.ListBase
 
 		internal bool IsSystemThemed
 		{
-			get { return this.grid.aqv == FlatModeEnum.System && ThemeRenderer.ci_; }
+			get { return this.grid._flatStyle == FlatModeEnum.System && ThemeRenderer.IsThemeActive; }
 		}
 
 		// returns the row under the point

@@ -120,11 +120,6 @@ namespace C1.Win.List.Util
 			get { return Width; }
 		}
 
-		internal int e
-		{
-			get { return Width; }
-		}
-
 		/// <summary>
 		/// Draws a row divider on the last pixel rows of <paramref name="r"/>.
 		/// </summary>
@@ -140,16 +135,6 @@ namespace C1.Win.List.Util
 		public void Draw(Graphics g, Rectangle r, bool rtl)
 		{
 			DrawLines(g, rtl ? r.Left : r.Right - Width + 1, r.Top, r.Bottom, true);
-		}
-
-		internal void d(Graphics g, Rectangle r)
-		{
-			Draw(g, r);
-		}
-
-		internal void c(Graphics g, Rectangle r, bool rtl)
-		{
-			Draw(g, r, rtl);
 		}
 
 		// draws the Width lines from pos on, each from..to long; a double line leaves its middle

@@ -28,7 +28,7 @@ namespace C1.Win.List.Util
 		/// <summary>
 		/// Shows or hides the bar.
 		/// </summary>
-		internal void c(bool show)
+		internal void SetVisible(bool show)
 		{
 			this.shown = show;
 			this.bar.Visible = show;

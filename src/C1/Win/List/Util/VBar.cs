@@ -11,9 +11,9 @@ namespace C1.Win.List.Util
 	public class VBar : ScrollBarWrapper
 	{
 		/// <summary>
-		/// Whether the split needs the bar; the view shows or hides it through c(bool).
+		/// Whether the split needs the bar; the view shows or hides it through SetVisible(bool).
 		/// </summary>
-		internal bool ch_;
+		internal bool needed;
 
 		/// <summary>
 		/// The scroll bar control itself.
