@@ -3637,8 +3637,7 @@ namespace C1.Win.List.ListBase
 
 			if (this.showColumnHeaders)
 			{
-				Rectangle re09 = this.GetColumnRect(a);
-				this.InvalidateRect(re09);
+				this.InvalidateRect(this.GetColumnRect(a));
 			}
 		}
 
@@ -3650,8 +3649,7 @@ namespace C1.Win.List.ListBase
 		{
 			if (this.showFooter)
 			{
-				Rectangle re09 = this.getColumnFooterRect(a);
-				this.InvalidateRect(re09);
+				this.InvalidateRect(this.getColumnFooterRect(a));
 			}
 		}
 
@@ -5738,8 +5736,7 @@ namespace C1.Win.List.ListBase
 			{
 				if (row == -1 || (row>=this.GetTopRow() && row <= this.GetBottomRow()))
 				{
-					Rectangle re09 = this.getRecordSelectorRect(row);
-					this.InvalidateRect(re09);
+					this.InvalidateRect(this.getRecordSelectorRect(row));
 				}
 			}
 		}
