@@ -74,16 +74,16 @@ class GridPrinter
     }
     private class PositionComparer : IComparer<GridPrinter.ColumnLayout>
     {
-        public int Compare(GridPrinter.ColumnLayout c, GridPrinter.ColumnLayout d)
+        public int Compare(GridPrinter.ColumnLayout x, GridPrinter.ColumnLayout y)
         {
-            return c.EndX - d.EndX;
+            return x.EndX - y.EndX;
         }
     }
     private class IndexComparer : IComparer<GridPrinter.ColumnLayout>
     {
-        public int Compare(GridPrinter.ColumnLayout c, GridPrinter.ColumnLayout d)
+        public int Compare(GridPrinter.ColumnLayout x, GridPrinter.ColumnLayout y)
         {
-            return c.ColumnIndex - d.ColumnIndex;
+            return x.ColumnIndex - y.ColumnIndex;
         }
     }
     private struct CellSpan
@@ -101,11 +101,11 @@ class GridPrinter
     private System.Array cellSpans;
     private int passCount;
     private int currentPass;
-    public GridPrinter(C1.Win.List.C1List c) : this(c, c.PrintInfo) { }
-    private GridPrinter(C1.Win.List.C1List c, C1.Win.List.PrintInfo d)
+    public GridPrinter(C1.Win.List.C1List listControl) : this(listControl, listControl.PrintInfo) { }
+    private GridPrinter(C1.Win.List.C1List listControl, C1.Win.List.PrintInfo printInfo)
     {
-        this.list = c;
-        this.PrintOptions = d;
+        this.list = listControl;
+        this.PrintOptions = printInfo;
         if (this.graphics == null)
         {
             this.graphics = System.Drawing.Graphics.FromHwnd(IntPtr.Zero);
@@ -159,9 +159,9 @@ class GridPrinter
     {
         this.Initialize();
     }
-    public C1.C1PreviewClient.C1PrintDocument BuildDocument(C1.Win.List.C1PrintProgress a, int b = Int32.MaxValue, int c = Int32.MaxValue)
+    public C1.C1PreviewClient.C1PrintDocument BuildDocument(C1.Win.List.C1PrintProgress progressForm, int maxCols = Int32.MaxValue, int maxRows = Int32.MaxValue)
     {
-        this.progress = a;
+        this.progress = progressForm;
         this.Initialize();
         this.pageHeaderHeight = this.HundredthsToDoc(this.PrintOptions.PageHeaderHeight);
         this.pageFooterHeight = this.HundredthsToDoc(this.PrintOptions.PageFooterHeight);
@@ -230,29 +230,29 @@ class GridPrinter
             this.pageYCount = this.pageY;
             this.isFinalPass = true;
         }
-        // Only for exports with limits: extra columns and rows beyond b and c are deleted after
+        // Only for exports with limits: extra columns and rows beyond maxCols and maxRows are deleted after
         // rendering, and the user is warned once. The default of Int32.MaxValue leaves the table
         // untouched.
-        if (table.Cols.Count > b || table.Rows.Count > c)
+        if (table.Cols.Count > maxCols || table.Rows.Count > maxRows)
         {
             string message = "";
-            if (table.Cols.Count > b && table.Rows.Count > c)
+            if (table.Cols.Count > maxCols && table.Rows.Count > maxRows)
             {
                 message = "The document contains more rows and columns than supported in the selected format. \n\nAdditional rows and columns were not saved.";
             }
-            else if (table.Cols.Count > b)
+            else if (table.Cols.Count > maxCols)
             {
                 message = "The document contains more columns than supported in the selected format. \n\nAdditional columns were not saved.";
             }
-            else if (table.Rows.Count > c)
+            else if (table.Rows.Count > maxRows)
             {
                 message = "The document contains more rows than supported in the selected format. \n\nAdditional rows were not saved.";
             }
 
-            if (table.Cols.Count > b)
-                table.Cols.Delete(b, table.Cols.Count - b);
-            if (table.Rows.Count > c)
-                table.Rows.Delete(c, table.Rows.Count - c);
+            if (table.Cols.Count > maxCols)
+                table.Cols.Delete(maxCols, table.Cols.Count - maxCols);
+            if (table.Rows.Count > maxRows)
+                table.Rows.Delete(maxRows, table.Rows.Count - maxRows);
       
             System.Windows.Forms.MessageBox.Show(this.list, message, "Warning",
                 System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
@@ -265,17 +265,17 @@ class GridPrinter
     /// For example, "Page \p of \P" becomes "Page @@@[PageNo]@@@ of @@@[PageCount]@@@". Upper-case
     /// tokens are distinct strings, so \p never matches \P.
     /// </summary>
-    public static string ReplacePageTokens(C1.C1PreviewClient.C1PrintDocument a, string b)
+    public static string ReplacePageTokens(C1.C1PreviewClient.C1PrintDocument printDocument, string text)
     {
-        string renderOpenParen = a.TagOpenParen;
-        string renderCloseParen = a.TagCloseParen;
-        b = b.Replace(GridPrinter.PageNoToken, renderOpenParen + "PageNo" + renderCloseParen);
-        b = b.Replace(GridPrinter.PageCountToken, renderOpenParen + "PageCount" + renderCloseParen);
-        b = b.Replace(GridPrinter.PageXToken, renderOpenParen + "PageX" + renderCloseParen);
-        b = b.Replace(GridPrinter.PageXCountToken, renderOpenParen + "PageXCount" + renderCloseParen);
-        b = b.Replace(GridPrinter.PageYToken, renderOpenParen + "PageY" + renderCloseParen);
-        b = b.Replace(GridPrinter.PageYCountToken, renderOpenParen + "PageYCount" + renderCloseParen);
-        return b;
+        string renderOpenParen = printDocument.TagOpenParen;
+        string renderCloseParen = printDocument.TagCloseParen;
+        text = text.Replace(GridPrinter.PageNoToken, renderOpenParen + "PageNo" + renderCloseParen);
+        text = text.Replace(GridPrinter.PageCountToken, renderOpenParen + "PageCount" + renderCloseParen);
+        text = text.Replace(GridPrinter.PageXToken, renderOpenParen + "PageX" + renderCloseParen);
+        text = text.Replace(GridPrinter.PageXCountToken, renderOpenParen + "PageXCount" + renderCloseParen);
+        text = text.Replace(GridPrinter.PageYToken, renderOpenParen + "PageY" + renderCloseParen);
+        text = text.Replace(GridPrinter.PageYCountToken, renderOpenParen + "PageYCount" + renderCloseParen);
+        return text;
     }
     /// <summary>
     /// Setting this reports progress and pumps window messages so the cancel button works. A cancel
@@ -306,13 +306,13 @@ class GridPrinter
             }
         }
     }
-    private void SetPassCount(int a)
+    private void SetPassCount(int count)
     {
-        this.passCount = a;
+        this.passCount = count;
     }
-    private void SetCurrentPass(int a)
+    private void SetCurrentPass(int pass)
     {
-        this.currentPass = a;
+        this.currentPass = pass;
     }
     private int TotalRows
     {
@@ -321,48 +321,48 @@ class GridPrinter
             return this.rowCount;
         }
     }
-    private void ApplyPageSettings(C1.C1PreviewClient.C1PageSettings a, PageSettings b)
+    private void ApplyPageSettings(C1.C1PreviewClient.C1PageSettings docSettings, PageSettings pageSettings)
     {
         // With a valid printer all settings are copied. Otherwise a custom or unknown paper kind
         // is given explicit sizes, swapped for landscape. A known paper kind keeps its own size,
         // and only its margins are converted.
-        if (b != null && b.PrinterSettings.IsValid)
+        if (pageSettings != null && pageSettings.PrinterSettings.IsValid)
         {
-            a.AssignFrom(b);
+            docSettings.AssignFrom(pageSettings);
         }
         else
         {
-            a.UsePrinterPaperSize = false;
-            PaperSize size = b.PaperSize;
-            Margins margins = b.Margins;
-            bool isLandscape = b.Landscape;
+            docSettings.UsePrinterPaperSize = false;
+            PaperSize size = pageSettings.PaperSize;
+            Margins margins = pageSettings.Margins;
+            bool isLandscape = pageSettings.Landscape;
             if (size.Kind == PaperKind.Custom || C1.C1PreviewClient.C1PageSettings.PaperByKind(size.Kind) == null)
             {
-                a.PaperKind = PaperKind.Custom;
-                a.LeftMargin = new C1.C1PreviewClient.Unit(margins.Left, C1.C1PreviewClient.UnitTypeEnum.InHs);
-                a.TopMargin = new C1.C1PreviewClient.Unit(margins.Top, C1.C1PreviewClient.UnitTypeEnum.InHs);
-                a.RightMargin = new C1.C1PreviewClient.Unit(margins.Right, C1.C1PreviewClient.UnitTypeEnum.InHs);
-                a.BottomMargin = new C1.C1PreviewClient.Unit(margins.Bottom, C1.C1PreviewClient.UnitTypeEnum.InHs);
+                docSettings.PaperKind = PaperKind.Custom;
+                docSettings.LeftMargin = new C1.C1PreviewClient.Unit(margins.Left, C1.C1PreviewClient.UnitTypeEnum.InHs);
+                docSettings.TopMargin = new C1.C1PreviewClient.Unit(margins.Top, C1.C1PreviewClient.UnitTypeEnum.InHs);
+                docSettings.RightMargin = new C1.C1PreviewClient.Unit(margins.Right, C1.C1PreviewClient.UnitTypeEnum.InHs);
+                docSettings.BottomMargin = new C1.C1PreviewClient.Unit(margins.Bottom, C1.C1PreviewClient.UnitTypeEnum.InHs);
                 if (isLandscape)
                 {
-                    a.Height = new C1.C1PreviewClient.Unit(size.Width, C1.C1PreviewClient.UnitTypeEnum.InHs);
-                    a.Width = new C1.C1PreviewClient.Unit(size.Height, C1.C1PreviewClient.UnitTypeEnum.InHs);
+                    docSettings.Height = new C1.C1PreviewClient.Unit(size.Width, C1.C1PreviewClient.UnitTypeEnum.InHs);
+                    docSettings.Width = new C1.C1PreviewClient.Unit(size.Height, C1.C1PreviewClient.UnitTypeEnum.InHs);
                 }
                 else
                 {
-                    a.Width = new C1.C1PreviewClient.Unit(size.Width, C1.C1PreviewClient.UnitTypeEnum.InHs);
-                    a.Height = new C1.C1PreviewClient.Unit(size.Height, C1.C1PreviewClient.UnitTypeEnum.InHs);
+                    docSettings.Width = new C1.C1PreviewClient.Unit(size.Width, C1.C1PreviewClient.UnitTypeEnum.InHs);
+                    docSettings.Height = new C1.C1PreviewClient.Unit(size.Height, C1.C1PreviewClient.UnitTypeEnum.InHs);
                 }
             }
             else
             {
-                a.Landscape = isLandscape;
-                a.PaperKind = size.Kind;
-                C1.C1PreviewClient.UnitTypeEnum defUnits = a.Width.Units;
-                a.LeftMargin = new C1.C1PreviewClient.Unit(StreamHelper.ConvertUnits(margins.Left, C1.C1PreviewClient.UnitTypeEnum.InHs, defUnits, 0, 0), defUnits);
-                a.TopMargin = new C1.C1PreviewClient.Unit(StreamHelper.ConvertUnits(margins.Top, C1.C1PreviewClient.UnitTypeEnum.InHs, defUnits, 0, 0), defUnits);
-                a.RightMargin = new C1.C1PreviewClient.Unit(StreamHelper.ConvertUnits(margins.Right, C1.C1PreviewClient.UnitTypeEnum.InHs, defUnits, 0, 0), defUnits);
-                a.BottomMargin = new C1.C1PreviewClient.Unit(StreamHelper.ConvertUnits(margins.Bottom, C1.C1PreviewClient.UnitTypeEnum.InHs, defUnits, 0, 0), defUnits);
+                docSettings.Landscape = isLandscape;
+                docSettings.PaperKind = size.Kind;
+                C1.C1PreviewClient.UnitTypeEnum defUnits = docSettings.Width.Units;
+                docSettings.LeftMargin = new C1.C1PreviewClient.Unit(StreamHelper.ConvertUnits(margins.Left, C1.C1PreviewClient.UnitTypeEnum.InHs, defUnits, 0, 0), defUnits);
+                docSettings.TopMargin = new C1.C1PreviewClient.Unit(StreamHelper.ConvertUnits(margins.Top, C1.C1PreviewClient.UnitTypeEnum.InHs, defUnits, 0, 0), defUnits);
+                docSettings.RightMargin = new C1.C1PreviewClient.Unit(StreamHelper.ConvertUnits(margins.Right, C1.C1PreviewClient.UnitTypeEnum.InHs, defUnits, 0, 0), defUnits);
+                docSettings.BottomMargin = new C1.C1PreviewClient.Unit(StreamHelper.ConvertUnits(margins.Bottom, C1.C1PreviewClient.UnitTypeEnum.InHs, defUnits, 0, 0), defUnits);
             }
         }
     }
@@ -430,14 +430,14 @@ class GridPrinter
         }
         return null;
     }
-    private bool IsFontDifferent(Font a, C1.C1PreviewClient.Style b)
+    private bool IsFontDifferent(Font gridFont, C1.C1PreviewClient.Style baseStyle)
     {
-        if (a == null)
+        if (gridFont == null)
         {
             return false;
         }
-        var font = b.Font;
-        return (font == null || !font.Equals(a));
+        var font = baseStyle.Font;
+        return (font == null || !font.Equals(gridFont));
     }
     private void SplitPageHeaderFooter()
     {
@@ -449,34 +449,34 @@ class GridPrinter
     /// parts. For example, "A\tB\tC" gives {"A","B","C"} and "A\tB" gives {"A","B",""}. Text
     /// without the token all goes to the left part. A third token stays inside the right part.
     /// </summary>
-    private static string[] SplitSections(string a)
+    private static string[] SplitSections(string text)
     {
         string[] s = new string[] {"","",""};
-        int n = a.IndexOf(GridPrinter.TabToken);
+        int n = text.IndexOf(GridPrinter.TabToken);
         if (n >= 0)
         {
             if (n > 0)
             {
-                s[0] = a.Substring(0, n);
+                s[0] = text.Substring(0, n);
             }
-            a = a.Substring(n + GridPrinter.TabToken.Length);
-            n = a.IndexOf(GridPrinter.TabToken);
+            text = text.Substring(n + GridPrinter.TabToken.Length);
+            n = text.IndexOf(GridPrinter.TabToken);
             if (n >= 0)
             {
                 if (n > 0)
                 {
-                    s[1] = a.Substring(0, n);
+                    s[1] = text.Substring(0, n);
                 }
-                s[2] = a.Substring(n + GridPrinter.TabToken.Length);
+                s[2] = text.Substring(n + GridPrinter.TabToken.Length);
             }
             else
             {
-                s[1] = a;
+                s[1] = text;
             }
         }
         else
         {
-            s[0] = a;
+            s[0] = text;
         }
         return s;
     }
@@ -505,11 +505,11 @@ class GridPrinter
     /// The check and group images are each added to the document dictionary once, keyed by name, so
     /// every cell can reference the shared image.
     /// </summary>
-    private void RegisterImage(string a)
+    private void RegisterImage(string key)
     {
-        if (this.document.Dictionary.c(a) == -1)
+        if (this.document.Dictionary.c(key) == -1)
         {
-            switch (a)
+            switch (key)
             {
                 case GridPrinter.CheckedKey:
                     this.document.Dictionary.a(new C1.C1PreviewClient.DictionaryImage(GridPrinter.CheckedKey, this.checkedImage));
@@ -607,12 +607,12 @@ class GridPrinter
         }
         return h;
     }
-    private int MeasureHeight(string a, Font b, int c)
+    private int MeasureHeight(string text, Font font, int docWidth)
     {
-        SizeF width = new SizeF(this.DocToPixels(c), 0);
+        SizeF width = new SizeF(this.DocToPixels(docWidth), 0);
         // The height is 0 in the layout size, so only the width limits wrapping. Two pixels are
         // added so the last line is not clipped.
-        return (int)this.graphics.MeasureString(a, b, width, this.stringFormat).Height + 2;
+        return (int)this.graphics.MeasureString(text, font, width, this.stringFormat).Height + 2;
     }
     /// <summary>
     /// Maps a raw cell value through the column's value items. Check boxes are reduced to the
@@ -620,33 +620,33 @@ class GridPrinter
     /// picture item replaces the text unless annotation is on. Radio buttons are left raw for
     /// DrawRadioButtons.
     /// </summary>
-    private void ApplyValueItems(C1.Win.List.C1DisplayColumn a, ref string b, ref C1.Win.List.Style c)
+    private void ApplyValueItems(C1.Win.List.C1DisplayColumn column, ref string text, ref C1.Win.List.Style style)
     {
-        PresentationEnum pe = a.DataColumn.ValueItems.Presentation;
+        PresentationEnum pe = column.DataColumn.ValueItems.Presentation;
         object o = null;
-        ValueItem item = a.DataColumn.ValueItems.FindItem(b);
+        ValueItem item = column.DataColumn.ValueItems.FindItem(text);
         if (item != null)
         {
             o = item.DisplayValue;
         }
         else
         {
-            o = b;
+            o = text;
         }
         if (pe == PresentationEnum.CheckBox)
         {
             if (o is string)
-                b = ((string)o).ToLower();
+                text = ((string)o).ToLower();
             else
-                b = b.ToLower();
+                text = text.ToLower();
 
-            if (b == "false" || b == "0" || b == "" || b == "no")
+            if (text == "false" || text == "0" || text == "" || text == "no")
             {
-                b = GridPrinter.UncheckedKey;
+                text = GridPrinter.UncheckedKey;
             }
             else
             {
-                b = GridPrinter.CheckedKey;
+                text = GridPrinter.CheckedKey;
             }
         }
         else if (pe == PresentationEnum.RadioButton)
@@ -654,16 +654,16 @@ class GridPrinter
         }
         else if (o is Image)
         {
-            c.ForegroundImage = (Image)o;
-            if (!a.DataColumn.ValueItems.AnnotatePicture)
+            style.ForegroundImage = (Image)o;
+            if (!column.DataColumn.ValueItems.AnnotatePicture)
             {
-                b = "";
-                c.ForeGroundPicturePosition = ForeGroundPicturePositionEnum.PictureOnly;
+                text = "";
+                style.ForeGroundPicturePosition = ForeGroundPicturePositionEnum.PictureOnly;
             }
         }
         else if (o is string)
         {
-            b = (string)o;
+            text = (string)o;
         }
     }
     /// <summary>
@@ -671,13 +671,13 @@ class GridPrinter
     /// current counters. The page number and count tokens are left for the document to fill. The
     /// result carries a "#p$" prefix so that CreateCellObject knows to expand them.
     /// </summary>
-    private string PreparePageText(string a)
+    private string PreparePageText(string text)
     {
-        if (a.Length == 0)
+        if (text.Length == 0)
         {
-            return a;
+            return text;
         }
-        string r = a;
+        string r = text;
 
         // In the multiple-lines view there is only one horizontal page, so the horizontal tokens
         // become 1 and the vertical tokens fall back to the plain page number and count.
@@ -697,45 +697,45 @@ class GridPrinter
         }
         return "#p$" + r;
     }
-    private void ApplyBorders(C1.C1PreviewClient.IStyleOwner a, C1.Win.List.Style b)
+    private void ApplyBorders(C1.C1PreviewClient.IStyleOwner owner, C1.Win.List.Style style)
     {
         Color borderColor = Color.Black;
         // Borders of 1 pixel or less are left to the table's grid lines. Thicker borders replace
         // all four sides and are converted from screen pixels to points.
-        if (b.Borders.Top > 1 || b.Borders.Right > 1 || b.Borders.Bottom > 1 || b.Borders.Left > 1)
+        if (style.Borders.Top > 1 || style.Borders.Right > 1 || style.Borders.Bottom > 1 || style.Borders.Left > 1)
         {
-            if (!(b.Borders.Color.IsEmpty))
+            if (!(style.Borders.Color.IsEmpty))
             {
-                borderColor = b.Borders.Color;
+                borderColor = style.Borders.Color;
             }
             string s;
             // A fixed "." decimal separator keeps the unit string parseable under any culture, for
             // example "1.50pt".
             NumberFormatInfo nfi = new NumberFormatInfo();
             nfi.NumberDecimalSeparator = ".";
-            a.Style.Borders.All = C1.C1PreviewClient.LineDef.Empty;
-            if (b.Borders.Top > 1)
+            owner.Style.Borders.All = C1.C1PreviewClient.LineDef.Empty;
+            if (style.Borders.Top > 1)
             {
-                double cnvt = StreamHelper.ConvertUnits(b.Borders.Top, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Point, this.screenDpi, 0);
+                double cnvt = StreamHelper.ConvertUnits(style.Borders.Top, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Point, this.screenDpi, 0);
                 s = cnvt.ToString("f", nfi) + "pt";
-                a.Style.Borders.Top = new C1.C1PreviewClient.LineDef(s, borderColor);
+                owner.Style.Borders.Top = new C1.C1PreviewClient.LineDef(s, borderColor);
             }
-            if (b.Borders.Right > 1)
+            if (style.Borders.Right > 1)
             {
-                double cnvt = StreamHelper.ConvertUnits(b.Borders.Right, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Point, this.screenDpi, 0);
+                double cnvt = StreamHelper.ConvertUnits(style.Borders.Right, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Point, this.screenDpi, 0);
                 s = cnvt.ToString("f", nfi) + "pt";
-                a.Style.Borders.Right = new C1.C1PreviewClient.LineDef(s, borderColor);
+                owner.Style.Borders.Right = new C1.C1PreviewClient.LineDef(s, borderColor);
             }
-            if (b.Borders.Bottom > 1)
+            if (style.Borders.Bottom > 1)
             {
-                double cnvt = StreamHelper.ConvertUnits(b.Borders.Bottom, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Point, this.screenDpi, 0);
+                double cnvt = StreamHelper.ConvertUnits(style.Borders.Bottom, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Point, this.screenDpi, 0);
                 s = cnvt.ToString("f", nfi) + "pt";
-                a.Style.Borders.Bottom = new C1.C1PreviewClient.LineDef(s, borderColor);
+                owner.Style.Borders.Bottom = new C1.C1PreviewClient.LineDef(s, borderColor);
             }
-            if (b.Borders.Left > 1)
+            if (style.Borders.Left > 1)
             {
-                s = (StreamHelper.ConvertUnits(b.Borders.Left, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Point, this.screenDpi, 0)).ToString("f", nfi) + "pt";
-                a.Style.Borders.Left = new C1.C1PreviewClient.LineDef(s, borderColor);
+                s = (StreamHelper.ConvertUnits(style.Borders.Left, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Point, this.screenDpi, 0)).ToString("f", nfi) + "pt";
+                owner.Style.Borders.Left = new C1.C1PreviewClient.LineDef(s, borderColor);
             }
         }
     }
@@ -777,95 +777,95 @@ class GridPrinter
         }
         return r;
     }
-    private void ApplyStyle(C1.C1PreviewClient.IStyleOwner a, C1.Win.List.Style b, C1.C1PreviewClient.Style c)
+    private void ApplyStyle(C1.C1PreviewClient.IStyleOwner owner, C1.Win.List.Style style, C1.C1PreviewClient.Style baseStyle)
     {
         if (this.PrintOptions.UseGridColors)
         {
-            if (c.TextColor != b.ForeColor)
-                a.Style.TextColor = b.ForeColor;
-            if (c.BackColor != b.BackColor)
-                a.Style.BackColor = b.BackColor;
+            if (baseStyle.TextColor != style.ForeColor)
+                owner.Style.TextColor = style.ForeColor;
+            if (baseStyle.BackColor != style.BackColor)
+                owner.Style.BackColor = style.BackColor;
         }
         // This writes the point-based font back into the caller's style object, so the conversion
         // persists on that style.
-        b.Font = this.GetFont(b.Font);
-        if (this.IsFontDifferent(b.Font, c))
-            a.Style.Font = b.Font;
-        if (b.BackgroundImage != null)
+        style.Font = this.GetFont(style.Font);
+        if (this.IsFontDifferent(style.Font, baseStyle))
+            owner.Style.Font = style.Font;
+        if (style.BackgroundImage != null)
         {
-            a.Style.BackgroundImage = b.BackgroundImage;
-            switch (b.BackgroundPictureDrawMode)
+            owner.Style.BackgroundImage = style.BackgroundImage;
+            switch (style.BackgroundPictureDrawMode)
             {
                 case BackgroundPictureDrawModeEnum.Center:
-                    a.Style.BackgroundImageAlign.AlignHorz = C1.C1PreviewClient.ImageAlignHorzEnum.Center;
-                    a.Style.BackgroundImageAlign.AlignVert = C1.C1PreviewClient.ImageAlignVertEnum.Center;
-                    a.Style.BackgroundImageAlign.BestFit = false;
-                    a.Style.BackgroundImageAlign.KeepAspectRatio = true;
-                    a.Style.BackgroundImageAlign.StretchHorz = false;
-                    a.Style.BackgroundImageAlign.StretchVert = false;
-                    a.Style.BackgroundImageAlign.TileHorz = false;
-                    a.Style.BackgroundImageAlign.TileVert = false;
+                    owner.Style.BackgroundImageAlign.AlignHorz = C1.C1PreviewClient.ImageAlignHorzEnum.Center;
+                    owner.Style.BackgroundImageAlign.AlignVert = C1.C1PreviewClient.ImageAlignVertEnum.Center;
+                    owner.Style.BackgroundImageAlign.BestFit = false;
+                    owner.Style.BackgroundImageAlign.KeepAspectRatio = true;
+                    owner.Style.BackgroundImageAlign.StretchHorz = false;
+                    owner.Style.BackgroundImageAlign.StretchVert = false;
+                    owner.Style.BackgroundImageAlign.TileHorz = false;
+                    owner.Style.BackgroundImageAlign.TileVert = false;
                     break;
                 case BackgroundPictureDrawModeEnum.Stretch:
-                    a.Style.BackgroundImageAlign.AlignHorz = C1.C1PreviewClient.ImageAlignHorzEnum.Left;
-                    a.Style.BackgroundImageAlign.AlignVert = C1.C1PreviewClient.ImageAlignVertEnum.Top;
-                    a.Style.BackgroundImageAlign.BestFit = false;
-                    a.Style.BackgroundImageAlign.KeepAspectRatio = false;
-                    a.Style.BackgroundImageAlign.StretchHorz = true;
-                    a.Style.BackgroundImageAlign.StretchVert = true;
-                    a.Style.BackgroundImageAlign.TileHorz = false;
-                    a.Style.BackgroundImageAlign.TileVert = false;
+                    owner.Style.BackgroundImageAlign.AlignHorz = C1.C1PreviewClient.ImageAlignHorzEnum.Left;
+                    owner.Style.BackgroundImageAlign.AlignVert = C1.C1PreviewClient.ImageAlignVertEnum.Top;
+                    owner.Style.BackgroundImageAlign.BestFit = false;
+                    owner.Style.BackgroundImageAlign.KeepAspectRatio = false;
+                    owner.Style.BackgroundImageAlign.StretchHorz = true;
+                    owner.Style.BackgroundImageAlign.StretchVert = true;
+                    owner.Style.BackgroundImageAlign.TileHorz = false;
+                    owner.Style.BackgroundImageAlign.TileVert = false;
                     break;
                 case BackgroundPictureDrawModeEnum.Tile:
-                    a.Style.BackgroundImageAlign.AlignHorz = C1.C1PreviewClient.ImageAlignHorzEnum.Left;
-                    a.Style.BackgroundImageAlign.AlignVert = C1.C1PreviewClient.ImageAlignVertEnum.Top;
-                    a.Style.BackgroundImageAlign.BestFit = false;
-                    a.Style.BackgroundImageAlign.KeepAspectRatio = true;
-                    a.Style.BackgroundImageAlign.StretchHorz = false;
-                    a.Style.BackgroundImageAlign.StretchVert = false;
-                    a.Style.BackgroundImageAlign.TileHorz = true;
-                    a.Style.BackgroundImageAlign.TileVert = true;
+                    owner.Style.BackgroundImageAlign.AlignHorz = C1.C1PreviewClient.ImageAlignHorzEnum.Left;
+                    owner.Style.BackgroundImageAlign.AlignVert = C1.C1PreviewClient.ImageAlignVertEnum.Top;
+                    owner.Style.BackgroundImageAlign.BestFit = false;
+                    owner.Style.BackgroundImageAlign.KeepAspectRatio = true;
+                    owner.Style.BackgroundImageAlign.StretchHorz = false;
+                    owner.Style.BackgroundImageAlign.StretchVert = false;
+                    owner.Style.BackgroundImageAlign.TileHorz = true;
+                    owner.Style.BackgroundImageAlign.TileVert = true;
                     break;
             }
         }
-        this.ApplyBorders(a, b);
-        C1.C1PreviewClient.Style s = a is C1.C1PreviewClient.TableCell ? ((C1.C1PreviewClient.TableCell)a).CellStyle : a.Style;
-        if (b.Padding.Left != 0)
+        this.ApplyBorders(owner, style);
+        C1.C1PreviewClient.Style s = owner is C1.C1PreviewClient.TableCell ? ((C1.C1PreviewClient.TableCell)owner).CellStyle : owner.Style;
+        if (style.Padding.Left != 0)
         {
-            s.Padding.Left = this.PixelsToUnit(b.Padding.Left);
+            s.Padding.Left = this.PixelsToUnit(style.Padding.Left);
         }
-        if (b.Padding.Right != 0)
+        if (style.Padding.Right != 0)
         {
-            s.Padding.Right = this.PixelsToUnit(b.Padding.Right);
+            s.Padding.Right = this.PixelsToUnit(style.Padding.Right);
         }
-        if (b.Padding.Top != 0)
+        if (style.Padding.Top != 0)
         {
-            s.Padding.Top = this.PixelsToUnit(b.Padding.Top);
+            s.Padding.Top = this.PixelsToUnit(style.Padding.Top);
         }
-        if (b.Padding.Bottom != 0)
+        if (style.Padding.Bottom != 0)
         {
-            s.Padding.Bottom = this.PixelsToUnit(b.Padding.Bottom);
+            s.Padding.Bottom = this.PixelsToUnit(style.Padding.Bottom);
         }
     }
-    private C1.C1PreviewClient.Unit PixelsToUnit(int a)
+    private C1.C1PreviewClient.Unit PixelsToUnit(int pixels)
     {
-        double inDocUnit = StreamHelper.ConvertUnits(a, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Document, this.screenDpi, 0);
+        double inDocUnit = StreamHelper.ConvertUnits(pixels, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Document, this.screenDpi, 0);
         return new C1.C1PreviewClient.Unit(inDocUnit, C1.C1PreviewClient.UnitTypeEnum.Document);
     }
-    private int PixelsToDoc(int a)
+    private int PixelsToDoc(int pixels)
     {
-        double d = StreamHelper.ConvertUnits(a, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Document, this.screenDpi, 0);
+        double d = StreamHelper.ConvertUnits(pixels, C1.C1PreviewClient.UnitTypeEnum.Pixel, C1.C1PreviewClient.UnitTypeEnum.Document, this.screenDpi, 0);
         return (int)Math.Round(d);
     }
-    private int HundredthsToDoc(int a)
+    private int HundredthsToDoc(int hundredths)
     {
-        double inDocUnit = StreamHelper.ConvertUnits(a, C1.C1PreviewClient.UnitTypeEnum.InHs, C1.C1PreviewClient.UnitTypeEnum.Document, 0, 0);
+        double inDocUnit = StreamHelper.ConvertUnits(hundredths, C1.C1PreviewClient.UnitTypeEnum.InHs, C1.C1PreviewClient.UnitTypeEnum.Document, 0, 0);
         return (int)Math.Round(inDocUnit);
     }
 
-    private int DocToPixels(int a)
+    private int DocToPixels(int docUnits)
     {
-        double inDocUnit = StreamHelper.ConvertUnits(a, C1.C1PreviewClient.UnitTypeEnum.Document, C1.C1PreviewClient.UnitTypeEnum.Pixel, 0, this.screenDpi);
+        double inDocUnit = StreamHelper.ConvertUnits(docUnits, C1.C1PreviewClient.UnitTypeEnum.Document, C1.C1PreviewClient.UnitTypeEnum.Pixel, 0, this.screenDpi);
         return (int)Math.Round(inDocUnit);
     }
 
@@ -881,43 +881,43 @@ class GridPrinter
     /// <summary>
     /// Builds plain text when there is no picture and no image key. Otherwise the text and image
     /// are placed in one area, laid out by the picture position. The check image keys always print
-    /// as a picture only. The c value is a width in percent of the parent and is applied only when
-    /// d is not a table cell.
+    /// as a picture only. The widthPercent value is a width in percent of the parent and is
+    /// applied only when owner is not a table cell.
     /// </summary>
-    private C1.C1PreviewClient.RenderObject CreateCellObject(C1.Win.List.Style a, String b, double c, C1.C1PreviewClient.IStyleOwner d, String e)
+    private C1.C1PreviewClient.RenderObject CreateCellObject(C1.Win.List.Style style, String cellText, double widthPercent, C1.C1PreviewClient.IStyleOwner owner, String imageKey)
     {
         Image imageCell = null;
         ForeGroundPicturePositionEnum imagePlace;
-        if (b == GridPrinter.CheckedKey || b == GridPrinter.UncheckedKey)
+        if (cellText == GridPrinter.CheckedKey || cellText == GridPrinter.UncheckedKey)
         {
-            e = b;
+            imageKey = cellText;
             imagePlace = ForeGroundPicturePositionEnum.PictureOnly;
         }
         else
         {
-            imageCell = a.ForegroundImage;
-            imagePlace = a.ForeGroundPicturePosition;
+            imageCell = style.ForegroundImage;
+            imagePlace = style.ForeGroundPicturePosition;
         }
         C1.C1PreviewClient.RenderText text = new C1.C1PreviewClient.RenderText(this.document);
         // The prefix is checked on length greater than 3, so text that is exactly "#p$" keeps the
         // marker as literal text.
-        if (b.Length > 3 && b.Substring(0, 3) == "#p$")
+        if (cellText.Length > 3 && cellText.Substring(0, 3) == "#p$")
         {
-            b = GridPrinter.ReplacePageTokens(this.document, b);
-            b = b.Substring(3);
+            cellText = GridPrinter.ReplacePageTokens(this.document, cellText);
+            cellText = cellText.Substring(3);
         }
-        text.Text = b;
+        text.Text = cellText;
         text.Name = this.NextName();
         text.bu = C1.C1PreviewClient.SplitBehaviorEnum.Never;
         C1.C1PreviewClient.ImageAlign imageAlign = new C1.C1PreviewClient.ImageAlign();
         imageAlign.BestFit = false;
         imageAlign.KeepAspectRatio = true;
-        AlignHorzEnum horizontalAlignment = a.HorizontalAlignment;
+        AlignHorzEnum horizontalAlignment = style.HorizontalAlignment;
         if (horizontalAlignment == AlignHorzEnum.General)
         {
             // General alignment is resolved from the content here: text that passes the check is
             // right-aligned, and everything else is left-aligned.
-            horizontalAlignment = TextChecks.IsNumber(b) ? AlignHorzEnum.Far : AlignHorzEnum.Near;
+            horizontalAlignment = TextChecks.IsNumber(cellText) ? AlignHorzEnum.Far : AlignHorzEnum.Near;
         }
         AlignHorzEnum e_horizontalAlignment;
         switch (horizontalAlignment)
@@ -938,7 +938,7 @@ class GridPrinter
                 imageAlign.AlignHorz = C1.C1PreviewClient.ImageAlignHorzEnum.Center;
                 break;
         }
-        switch (a.VerticalAlignment)
+        switch (style.VerticalAlignment)
         {
             case AlignVertEnum.Top:
             default:
@@ -955,28 +955,28 @@ class GridPrinter
         }
         if (this.PrintOptions.WrapText == PrintInfo.WrapTextEnum.LikeColumn)
         {
-            text.cg.WordWrap = a.WrapText;
+            text.cg.WordWrap = style.WrapText;
         }
         // For a table cell the style goes on the cell itself rather than on the object inside it.
-        if (imageCell == null && string.IsNullOrEmpty(e))
+        if (imageCell == null && string.IsNullOrEmpty(imageKey))
         {
-            if (d == null)
+            if (owner == null)
             {
-                this.ApplyStyle(text, a, this.document.Style);
+                this.ApplyStyle(text, style, this.document.Style);
             }
             else
             {
-                if (d is C1.C1PreviewClient.TableCell)
+                if (owner is C1.C1PreviewClient.TableCell)
                 {
-                    this.ApplyStyle(d, a, d.Style);
+                    this.ApplyStyle(owner, style, owner.Style);
                 }
                 else
                 {
-                    if (c > 0)
+                    if (widthPercent > 0)
                     {
-                        text.ca = String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}%parent.width", c);
+                        text.ca = String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}%parent.width", widthPercent);
                     }
-                    this.ApplyStyle(text, a, d.Style);
+                    this.ApplyStyle(text, style, owner.Style);
                 }
             }
             return text;
@@ -985,35 +985,35 @@ class GridPrinter
         {
             C1.C1PreviewClient.RenderImage image = new C1.C1PreviewClient.RenderImage(this.document);
             image.Name = this.NextName();
-            if (string.IsNullOrEmpty(e))
+            if (string.IsNullOrEmpty(imageKey))
             {
                 image.c = imageCell;
             }
             else
             {
-                this.RegisterImage(e);
-                image.d = e;
+                this.RegisterImage(imageKey);
+                image.d = imageKey;
             }
             image.cg.ImageAlign = imageAlign;
             C1.C1PreviewClient.RenderArea area = new C1.C1PreviewClient.RenderArea();
             area.Name = this.NextName();
-            if (d == null)
+            if (owner == null)
             {
-                this.ApplyStyle(area, a, this.document.Style);
+                this.ApplyStyle(area, style, this.document.Style);
             }
             else
             {
-                if (d is C1.C1PreviewClient.TableCell)
+                if (owner is C1.C1PreviewClient.TableCell)
                 {
-                    this.ApplyStyle(d, a, d.Style);
+                    this.ApplyStyle(owner, style, owner.Style);
                 }
                 else
                 {
-                    if (c > 0)
+                    if (widthPercent > 0)
                     {
-                        area.ca =  String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}%parent.width", c);
+                        area.ca =  String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}%parent.width", widthPercent);
                     }
-                    this.ApplyStyle(area, a, d.Style);
+                    this.ApplyStyle(area, style, owner.Style);
                 }
             }
             area.br.c(text);
@@ -1099,21 +1099,21 @@ class GridPrinter
     /// Emitted once, in the final pass, as a single row spanning all columns. In the normal view it
     /// is copied onto each horizontal page.
     /// </summary>
-    private void RenderCaption(C1.C1PreviewClient.RenderTable a)   //with Caption
+    private void RenderCaption(C1.C1PreviewClient.RenderTable table)   //with Caption
     {
         if (this.list.Caption.Trim() != "" && this.isFinalPass)
         {
             C1.Win.List.Style s = this.list.CaptionStyle;
-            a.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(this.PixelsToDoc(this.list.CaptionHeight), C1.C1PreviewClient.UnitTypeEnum.Document);
-            a.Cells[this.rowIndex, 0].RenderObject = this.CreateCellObject(s, this.list.Caption, 100, null, "");
+            table.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(this.PixelsToDoc(this.list.CaptionHeight), C1.C1PreviewClient.UnitTypeEnum.Document);
+            table.Cells[this.rowIndex, 0].RenderObject = this.CreateCellObject(s, this.list.Caption, 100, null, "");
             switch (this.list.DataView)
             {
                 case DataViewEnum.Normal:
-                    a.Cells[this.rowIndex, 0].SpanCols = this.columns.Count;
-                    a.Cells[this.rowIndex, 0].HorzSplitBehavior = C1.C1PreviewClient.CellSplitBehaviorEnum.Copy;
+                    table.Cells[this.rowIndex, 0].SpanCols = this.columns.Count;
+                    table.Cells[this.rowIndex, 0].HorzSplitBehavior = C1.C1PreviewClient.CellSplitBehaviorEnum.Copy;
                     break;
                 case DataViewEnum.MultipleLines:
-                    a.Cells[this.rowIndex, 0].SpanCols = a.Cols.Count;
+                    table.Cells[this.rowIndex, 0].SpanCols = table.Cols.Count;
                     break;
             }
             this.hasCaption = true;
@@ -1124,11 +1124,11 @@ class GridPrinter
     /// Consecutive columns that belong to the same split share one header cell. Its width is the
     /// sum of their percentages.
     /// </summary>
-    private void RenderSplitHeaders(C1.C1PreviewClient.RenderTable a)   //with headers of splits
+    private void RenderSplitHeaders(C1.C1PreviewClient.RenderTable table)   //with headers of splits
     {
         if (this.list._splitter.ActiveView.splitHeaderText.Trim() != "" && this.isFinalPass)
         {
-            a.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(this.PixelsToDoc(this.list._splitter.ActiveView.columnFooterHeight), C1.C1PreviewClient.UnitTypeEnum.Document);
+            table.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(this.PixelsToDoc(this.list._splitter.ActiveView.columnFooterHeight), C1.C1PreviewClient.UnitTypeEnum.Document);
             for (int i = 0; i < this.columns.Count; )
             {
                 int s = this.columns[i].SplitIndex;
@@ -1142,7 +1142,7 @@ class GridPrinter
                     ++i;
                     ++m;
                 }
-                this.currentCell = a.Cells[this.rowIndex, i - m];
+                this.currentCell = table.Cells[this.rowIndex, i - m];
                 this.currentCell.RenderObject = this.CreateCellObject(c, a1, w, this.currentCell, "");
                 this.currentCell.SpanCols = m;
             }
@@ -1150,7 +1150,7 @@ class GridPrinter
             this.rowIndex++;
         }
     }
-    private void RenderColumnHeaders(C1.C1PreviewClient.RenderTable a) //with ColumnHeaders
+    private void RenderColumnHeaders(C1.C1PreviewClient.RenderTable table) //with ColumnHeaders
     {
         if (this.list.ColumnHeaders)
         {
@@ -1171,16 +1171,16 @@ class GridPrinter
             {
                 if (this.PrintOptions.VarRowHeight != PrintInfo.RowHeightEnum.LikeGrid)
                 {
-                    a.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(height, C1.C1PreviewClient.UnitTypeEnum.Document);
+                    table.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(height, C1.C1PreviewClient.UnitTypeEnum.Document);
                 }
                 else
                 {
-                    a.Rows[this.rowIndex].Height = C1.C1PreviewClient.Unit.Auto;
+                    table.Rows[this.rowIndex].Height = C1.C1PreviewClient.Unit.Auto;
                 }
                 for (int i = 0; i < this.columns.Count; ++i)
                 {
                     ColumnLayout col = this.columns[i];
-                    this.currentCell = a.Cells[this.rowIndex, i];
+                    this.currentCell = table.Cells[this.rowIndex, i];
                     this.currentCell.RenderObject = this.CreateCellObject(col.CellStyle, col.DisplayText, col.WidthPercent, this.currentCell, "");
                 }
                 this.hasColumnHeaders = true;
@@ -1191,24 +1191,24 @@ class GridPrinter
     /// <summary>
     /// With RepeatColumnFooters the footer row prints at the bottom of every page.
     /// </summary>
-    private void RenderColumnFooters(C1.C1PreviewClient.RenderTable a)   //with Footers
+    private void RenderColumnFooters(C1.C1PreviewClient.RenderTable table)   //with Footers
     {
         if (!this.isFinalPass)
             return;
         if (this.list.ColumnFooters)
         {
-            a.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(this.PixelsToDoc(this.list._splitter.ActiveView.footerRowHeight), C1.C1PreviewClient.UnitTypeEnum.Document);
+            table.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(this.PixelsToDoc(this.list._splitter.ActiveView.footerRowHeight), C1.C1PreviewClient.UnitTypeEnum.Document);
             for (int i = 0; i < this.columns.Count; ++i)
             {
                 ColumnLayout c = this.columns[i];
                 C1.Win.List.Style s = this.list.Splits[c.SplitIndex].DisplayColumns[c.ColumnIndex].FooterStyle;
                 string footer = this.list.Splits[c.SplitIndex].DisplayColumns[c.ColumnIndex].DataColumn.FooterText;
-                this.currentCell = a.Cells[this.rowIndex, i];
+                this.currentCell = table.Cells[this.rowIndex, i];
                 this.currentCell.RenderObject = this.CreateCellObject(s, footer, c.WidthPercent, this.currentCell, "");
             }
             if (this.PrintOptions.RepeatColumnFooters)
             {
-                a.RowGroups[this.rowIndex, 1].PageFooter = true;
+                table.RowGroups[this.rowIndex, 1].PageFooter = true;
             }
             this.rowIndex++;
         }
@@ -1217,10 +1217,10 @@ class GridPrinter
     /// In three-part headers and footers the parts overlap at the same origin, so white backgrounds
     /// are made transparent to keep later parts from covering earlier ones.
     /// </summary>
-    private void ClearWhiteBackground(C1.C1PreviewClient.Style a)
+    private void ClearWhiteBackground(C1.C1PreviewClient.Style style)
     {
-        if (a.BackColor.ToArgb() == Color.White.ToArgb())
-            a.BackColor = Color.Transparent;
+        if (style.BackColor.ToArgb() == Color.White.ToArgb())
+            style.BackColor = Color.Transparent;
     }
     private C1.C1PreviewClient.RenderObject CreatePageHeader()
     {
@@ -1387,7 +1387,7 @@ class GridPrinter
     /// column header rows each drop out of the repeated group when their repeat option is off.
     /// headSplitY counts from rowIndex, which at this point is the number of header rows.
     /// </summary>
-    private void SetPageHeaderRows(C1.C1PreviewClient.RenderTable a)
+    private void SetPageHeaderRows(C1.C1PreviewClient.RenderTable table)
     {
         int gridY = 0;
         int headSplitY = this.rowIndex;
@@ -1418,11 +1418,11 @@ class GridPrinter
         // Nothing repeats when no header row is left in the range.
         if (headSplitY > 0)
         {
-            a.RowGroups[gridY, headSplitY].PageHeader = true;
+            table.RowGroups[gridY, headSplitY].PageHeader = true;
         }
         return;
     }
-    private void RenderMultipleLines(C1.C1PreviewClient.RenderTable a)
+    private void RenderMultipleLines(C1.C1PreviewClient.RenderTable table)
     {
         int sc = this.list._splitter.ActiveView.ColumnCount;
         C1.Win.List.Split vw = (C1.Win.List.Split)this.list._splitter.ActiveView;
@@ -1483,7 +1483,7 @@ class GridPrinter
             if (i2.IndexOf(this.columns[i].EndX) < 0)
                 i2.Add(this.columns[i].EndX);
         }
-        a.Cols.Count = i2.Count;
+        table.Cols.Count = i2.Count;
         int wid2 = 0;
         double w = 0;
         double tot = 0;
@@ -1494,11 +1494,11 @@ class GridPrinter
             // up to exactly 100%.
             if (i == i2.Count - 1)
             {
-                a.Cols[i].Width = new C1.C1PreviewClient.Unit(100 - tot, C1.C1PreviewClient.ReferenceEnum.Self, C1.C1PreviewClient.DimensionEnum.Width);
+                table.Cols[i].Width = new C1.C1PreviewClient.Unit(100 - tot, C1.C1PreviewClient.ReferenceEnum.Self, C1.C1PreviewClient.DimensionEnum.Width);
             }
             else
             {
-                a.Cols[i].Width = new C1.C1PreviewClient.Unit(w, C1.C1PreviewClient.ReferenceEnum.Self, C1.C1PreviewClient.DimensionEnum.Width);
+                table.Cols[i].Width = new C1.C1PreviewClient.Unit(w, C1.C1PreviewClient.ReferenceEnum.Self, C1.C1PreviewClient.DimensionEnum.Width);
             }
             wid2 = i2[i];
             tot += w;
@@ -1530,21 +1530,21 @@ class GridPrinter
             }
             this.columns[i] = col;
         }
-        this.RenderCaption(a);
+        this.RenderCaption(table);
         // oldLevel now holds the last sub-line index, so oldLevel + 1 is the number of sub-lines
         // per record.
-        this.RenderMultiLineHeaders(a, oldLevel + 1, vw);
-        this.SetPageHeaderRows(a);
+        this.RenderMultiLineHeaders(table, oldLevel + 1, vw);
+        this.SetPageHeaderRows(table);
         for (int row = 0; row < this.rowCount; ++row)
         {
-            this.RenderMultiLineRow(a, oldLevel + 1, vw, row);
+            this.RenderMultiLineRow(table, oldLevel + 1, vw, row);
             this.CurrentRow = row;
         }
         return;
     }
-    private void RenderMultiLineHeaders(C1.C1PreviewClient.RenderTable a, int b, C1.Win.List.Split c)
+    private void RenderMultiLineHeaders(C1.C1PreviewClient.RenderTable table, int subLineCount, C1.Win.List.Split split)
     {
-        if (!c.ColumnHeaders)
+        if (!split.ColumnHeaders)
         {
             return;
         }
@@ -1554,24 +1554,24 @@ class GridPrinter
         int h = 0;
         // Each time the loop reaches a column of the next sub-line, it closes the current table
         // row, sets its height to the last cell's height, and restarts the cell index at 0.
-        for (int l = 0; l < b; l++)
+        for (int l = 0; l < subLineCount; l++)
         {
             for (int m = i; m < this.columns.Count; m++)
             {
                 GridPrinter.ColumnLayout col = this.columns[m];
                 if (j < col.SplitIndex)
                 {
-                    a.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(h, C1.C1PreviewClient.UnitTypeEnum.Document);
+                    table.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(h, C1.C1PreviewClient.UnitTypeEnum.Document);
                     ++this.rowIndex;
                     j = col.SplitIndex;
                     i = m;
                     k = 0;
                     break;
                 }
-                h = this.PixelsToDoc(c.GetColumnRect(col.ColumnIndex).Height);
-                C1.Win.List.Style s = c.DisplayColumns[col.ColumnIndex].HeadingStyle;
-                string text = c.DisplayColumns[col.ColumnIndex].DataColumn.Caption;
-                this.currentCell = a.Cells[this.rowIndex, k];
+                h = this.PixelsToDoc(split.GetColumnRect(col.ColumnIndex).Height);
+                C1.Win.List.Style s = split.DisplayColumns[col.ColumnIndex].HeadingStyle;
+                string text = split.DisplayColumns[col.ColumnIndex].DataColumn.Caption;
+                this.currentCell = table.Cells[this.rowIndex, k];
                 this.currentCell.RenderObject = this.CreateCellObject(s, text, 100d, this.currentCell, "");
                 if (col.SpanCount > 0)
                 {
@@ -1581,16 +1581,16 @@ class GridPrinter
             }
         }
         // Closes the final sub-line row, which the inner loop never reaches.
-        a.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(h, C1.C1PreviewClient.UnitTypeEnum.Document);
+        table.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(h, C1.C1PreviewClient.UnitTypeEnum.Document);
         ++this.rowIndex;
     }
-    private void RenderMultiLineRow(C1.C1PreviewClient.RenderTable a, int b, C1.Win.List.Split c, int d)
+    private void RenderMultiLineRow(C1.C1PreviewClient.RenderTable table, int subLineCount, C1.Win.List.Split split, int row)
     {
         int i = 0;
         int j = 0;
         int k = 0;
         int h = 0;
-        for (int l = 0; l < b; l++)
+        for (int l = 0; l < subLineCount; l++)
         {
             for (int q = i; q < this.columns.Count; q++)
             {
@@ -1600,18 +1600,18 @@ class GridPrinter
                     j = col.SplitIndex;
                     i = q;
                     k = 0;
-                    a.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(h, C1.C1PreviewClient.UnitTypeEnum.Document);
+                    table.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(h, C1.C1PreviewClient.UnitTypeEnum.Document);
                     ++this.rowIndex;
                     break;
                 }
-                C1.Win.List.C1DisplayColumn vc = c.DisplayColumns[col.ColumnIndex];
-                C1.Win.List.Style s = c.GetCellStyleFor(d, vc, !this.PrintOptions.ShowSelection);
-                string cellContent = c.GetCellText(d, vc).ToString();
+                C1.Win.List.C1DisplayColumn vc = split.DisplayColumns[col.ColumnIndex];
+                C1.Win.List.Style s = split.GetCellStyleFor(row, vc, !this.PrintOptions.ShowSelection);
+                string cellContent = split.GetCellText(row, vc).ToString();
 
                 this.ApplyValueItems(vc, ref cellContent, ref s);
 
-                h = this.PixelsToDoc(c.GetCellBounds(d, col.ColumnIndex).Height);
-                this.currentCell = a.Cells[this.rowIndex, k];
+                h = this.PixelsToDoc(split.GetCellBounds(row, col.ColumnIndex).Height);
+                this.currentCell = table.Cells[this.rowIndex, k];
                 this.currentCell.RenderObject = this.CreateCellObject(s, cellContent, 100d, this.currentCell, "");
                 if (col.SpanCount > 0)
                 {
@@ -1620,29 +1620,29 @@ class GridPrinter
                 k += col.SpanCount;
             }
         }
-        a.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(h, C1.C1PreviewClient.UnitTypeEnum.Document);
+        table.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(h, C1.C1PreviewClient.UnitTypeEnum.Document);
         ++this.rowIndex;
     }
-    private void RenderData(C1.C1PreviewClient.RenderTable a)
+    private void RenderData(C1.C1PreviewClient.RenderTable table)
     {
         if (this.list.DataView == DataViewEnum.Normal)
         {
-            this.RenderNormal(a);
+            this.RenderNormal(table);
         }
     }
-    private void OnRowRendering(C1.C1PreviewClient.RenderTable a)
+    private void OnRowRendering(C1.C1PreviewClient.RenderTable table)
     {
     }
-    private void RenderNormal(C1.C1PreviewClient.RenderTable a)
+    private void RenderNormal(C1.C1PreviewClient.RenderTable table)
     {
         C1.Win.List.ListBase.View lb = this.list._splitter.ActiveView;
-        this.RenderCaption(a);
-        this.RenderSplitHeaders(a);
-        this.RenderColumnHeaders(a);
-        this.SetPageHeaderRows(a);
+        this.RenderCaption(table);
+        this.RenderSplitHeaders(table);
+        this.RenderColumnHeaders(table);
+        this.SetPageHeaderRows(table);
         for (int r = 0; r < this.rowCount; ++r)
         {
-            this.OnRowRendering(a);
+            this.OnRowRendering(table);
             int height = this.PixelsToDoc(lb.GetRowHeight(r));
             int maxHeight = this.MeasureRowHeight(r);
             // Rows only grow to fit content when maxRowHeight is not negative, and are then capped
@@ -1660,15 +1660,15 @@ class GridPrinter
             }
             if (this.isFinalPass)
             {
-                a.Rows[this.rowIndex].SplitBehavior = this.PrintOptions.RowCanSplit ? C1.C1PreviewClient.SplitBehaviorEnum.SplitIfNeeded :
+                table.Rows[this.rowIndex].SplitBehavior = this.PrintOptions.RowCanSplit ? C1.C1PreviewClient.SplitBehaviorEnum.SplitIfNeeded :
                     C1.C1PreviewClient.SplitBehaviorEnum.Never;
                 if (this.PrintOptions.VarRowHeight != PrintInfo.RowHeightEnum.LikeGrid)
                 {
-                    a.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(height, C1.C1PreviewClient.UnitTypeEnum.Document);
+                    table.Rows[this.rowIndex].Height = new C1.C1PreviewClient.Unit(height, C1.C1PreviewClient.UnitTypeEnum.Document);
                 }
                 else
                 {
-                    a.Rows[this.rowIndex].Height = C1.C1PreviewClient.Unit.Auto;
+                    table.Rows[this.rowIndex].Height = C1.C1PreviewClient.Unit.Auto;
                 }
                 for (int j = 0; j < this.columns.Count; ++j)
                 {
@@ -1707,7 +1707,7 @@ class GridPrinter
                                 text = "";
                             }
                         }
-                        this.currentCell = a.Cells[this.rowIndex, j];
+                        this.currentCell = table.Cells[this.rowIndex, j];
                         if (this.PrintOptions.GridLines == C1.Win.List.PrintInfo.GridLinesEnum.None)
                         {
                             this.currentCell.Style.GridLines.All = C1.C1PreviewClient.LineDef.Empty;
@@ -1755,8 +1755,8 @@ class GridPrinter
                         // when the span crosses a page break.
                         if (mergeInfo.Span > 1)
                         {
-                            a.Cells[this.rowIndex, j].SpanRows = mergeInfo.Span;
-                            a.Cells[this.rowIndex, j].VertSplitBehavior = C1.C1PreviewClient.CellSplitBehaviorEnum.Copy;
+                            table.Cells[this.rowIndex, j].SpanRows = mergeInfo.Span;
+                            table.Cells[this.rowIndex, j].VertSplitBehavior = C1.C1PreviewClient.CellSplitBehaviorEnum.Copy;
                         }
                     }
                 }
@@ -1764,8 +1764,8 @@ class GridPrinter
             this.CurrentRow = r;
             ++this.rowIndex;
         }
-        this.OnRowRendering(a);
-        this.RenderColumnFooters(a);
+        this.OnRowRendering(table);
+        this.RenderColumnFooters(table);
     }
     /// <summary>
     /// Replays the owner-draw event into an EMF+ metafile held in memory, then reloads it from the
@@ -1818,17 +1818,17 @@ class GridPrinter
     /// Draws the radio-button choices for the cell's value into an EMF metafile of the cell's pixel
     /// size. Null is returned on failure so the text is used instead.
     /// </summary>
-    private System.Drawing.Image DrawRadioButtons(int a, int b, String c, C1.Win.List.Style d, C1.Win.List.C1DisplayColumn e)
+    private System.Drawing.Image DrawRadioButtons(int width, int height, String value, C1.Win.List.Style style, C1.Win.List.C1DisplayColumn column)
     {
         Graphics g = Graphics.FromHwnd(System.IntPtr.Zero);
         IntPtr hdc = g.GetHdc();
         Image result;
         try
         {
-            Metafile m = new Metafile(hdc, new Rectangle(0, 0, a, b), MetafileFrameUnit.Pixel, EmfType.EmfOnly);
+            Metafile m = new Metafile(hdc, new Rectangle(0, 0, width, height), MetafileFrameUnit.Pixel, EmfType.EmfOnly);
             using (Graphics m1 = Graphics.FromImage(m)) 
             {
-                e.DataColumn.ValueItems.PrintRadioButtons(m1, c, new Rectangle(0, 0, a, b), d);
+                column.DataColumn.ValueItems.PrintRadioButtons(m1, value, new Rectangle(0, 0, width, height), style);
             }
             result = m;
             return result;
@@ -1844,7 +1844,7 @@ class GridPrinter
         }
         return result;
     }
-    private void LayoutColumns(C1.C1PreviewClient.RenderTable a)
+    private void LayoutColumns(C1.C1PreviewClient.RenderTable table)
     {
         int startCol = 0;
         if (this.list.DataView == DataViewEnum.Normal)
@@ -1920,17 +1920,17 @@ class GridPrinter
             }
             // An auto-width table, used when pages break, gets absolute widths. Otherwise widths
             // are a percentage of the table.
-            if (a.ca.IsAuto)
+            if (table.ca.IsAuto)
             {
-                a.Cols[i].Width = col.EndX.ToString() + "doc";
+                table.Cols[i].Width = col.EndX.ToString() + "doc";
             }
             else
-                a.Cols[i].Width = new C1.C1PreviewClient.Unit(col.WidthPercent, C1.C1PreviewClient.ReferenceEnum.Self, C1.C1PreviewClient.DimensionEnum.Width);
+                table.Cols[i].Width = new C1.C1PreviewClient.Unit(col.WidthPercent, C1.C1PreviewClient.ReferenceEnum.Self, C1.C1PreviewClient.DimensionEnum.Width);
             // With OnSplit, the first column of each split is preferred as the place to start a
             // new horizontal page.
             if (oldlev != col.SplitIndex && this.PrintOptions.PageBreak == PrintInfo.PageBreaksEnum.OnSplit)
             {
-                a.Cols[i].PageBreakBehavior = C1.C1PreviewClient.PageBreakBehaviorEnum.PreferredBreak;
+                table.Cols[i].PageBreakBehavior = C1.C1PreviewClient.PageBreakBehaviorEnum.PreferredBreak;
             }
             oldlev = col.SplitIndex;
             this.columns[i] = col;
@@ -1950,7 +1950,7 @@ class GridPrinter
             }
         }
     }
-    private int MeasureRowHeight(int a)
+    private int MeasureRowHeight(int row)
     {
         int h = 0;
         bool isOleNeeded = true;
@@ -1958,12 +1958,12 @@ class GridPrinter
         {
             GridPrinter.ColumnLayout col = this.columns[i];
             C1.Win.List.C1DisplayColumn vc = this.list.Splits[col.SplitIndex].DisplayColumns[col.ColumnIndex];
-            col.CellStyle = this.list.Splits[col.SplitIndex].GetCellStyleFor(a, vc, !this.PrintOptions.ShowSelection);
+            col.CellStyle = this.list.Splits[col.SplitIndex].GetCellStyleFor(row, vc, !this.PrintOptions.ShowSelection);
             col.CellStyle.Font = GetFont(col.CellStyle.Font);
             // This is the text left from the previous row, or from the header measurement before
             // row 0. It is compared below to detect a repeated value.
             string founder = col.DisplayText;
-            col.DisplayText = this.list.Splits[col.SplitIndex].GetCellText(a, vc).ToString();
+            col.DisplayText = this.list.Splits[col.SplitIndex].GetCellText(row, vc).ToString();
             // This is set to false just before the test below, so it never blocks merging there.
             isOleNeeded = false;
             if (col.ColumnIndex == 0)
@@ -1981,9 +1981,9 @@ class GridPrinter
             // emitted.
             if (col.CanSplit && founder == col.DisplayText && !this.isFinalPass && !isOleNeeded)
             {
-                GridPrinter.CellSpan mergeInfo = (GridPrinter.CellSpan)this.cellSpans.GetValue(a, i);
+                GridPrinter.CellSpan mergeInfo = (GridPrinter.CellSpan)this.cellSpans.GetValue(row, i);
                 mergeInfo.Span = 0;
-                this.cellSpans.SetValue(mergeInfo, a, i);
+                this.cellSpans.SetValue(mergeInfo, row, i);
             }
             else
             {
@@ -2037,14 +2037,14 @@ class GridPrinter
     /// below it, so markers 1,0,0,1 become spans 3,0,0,1. A Span 0 cell is then skipped by
     /// RenderNormal because the cell above covers it.
     /// </summary>
-    private void ComputeCellSpans(int a, int b)
+    private void ComputeCellSpans(int firstRow, int lastRow)
     {
         for (int col = 0; col < this.columns.Count; ++col)
         {
             int rowpl = 0;
             // The walk must run bottom-up so that rowpl holds the number of merged rows directly
             // below the row that heads the run.
-            for (int row = b; row >= a; row--)
+            for (int row = lastRow; row >= firstRow; row--)
             {
                 GridPrinter.CellSpan mergeInfo = (GridPrinter.CellSpan)this.cellSpans.GetValue(row, col);
                 if (mergeInfo.Span == 1)

@@ -34,7 +34,7 @@ internal static class ImageHelper
     /// </summary>
     public static MemoryStream SaveToStream(Image image, ImageFormat format)
     {
-        if (Array.Find(ImageCodecInfo.GetImageEncoders(), c => c.FormatID == format.Guid) == null)
+        if (Array.Find(ImageCodecInfo.GetImageEncoders(), codec => codec.FormatID == format.Guid) == null)
             return null;
         MemoryStream stream = new MemoryStream();
         try

@@ -31,9 +31,9 @@ internal class Style2
 	/// <summary>
 	/// Used by Clone; it skips the name check, so the copy has no name.
 	/// </summary>
-	private Style2(StyleContext c, Style2 p)
+	private Style2(StyleContext styleContext, Style2 p)
 	{
-		context = c;
+		context = styleContext;
 		parent = p;
 		attributes = new Hashtable();
 	}
@@ -41,20 +41,20 @@ internal class Style2
 	/// <summary>
 	/// Creates a new style.
 	/// </summary>
-	/// <param name="c">The style context.</param>
+	/// <param name="styleContext">The style context.</param>
 	/// <param name="name">The name of the new style.</param>
 	/// <param name="p">The parent style.</param>
-	internal Style2(StyleContext c, string name, Style2 p)
+	internal Style2(StyleContext styleContext, string name, Style2 p)
 	{
 		// The parent must belong to the same context, so attribute lookups never cross contexts.
-		if (c == null)
+		if (styleContext == null)
 			throw new ArgumentException("Invalid context");
 		if (name == null || name.Length == 0)
 			throw new ArgumentException("Invalid name");
-		if (p != null && (object)p.Context != (object)c)
+		if (p != null && (object)p.Context != (object)styleContext)
 			throw new ArgumentException("Invalid parent style");
 
-		context = c;
+		context = styleContext;
 		parent = p;
 		attributes = new Hashtable();
 		this.name = name;

@@ -538,11 +538,11 @@ internal class SubLineColumnSplit : Split
 	/// <summary>
 	/// Calculate the vertical offset for each column according to its SubLine
 	/// </summary>
-	/// <param name="c"></param>
+	/// <param name="column"></param>
 	/// <returns></returns>
-	internal override int GetColumnDisplayOffset(C1DisplayColumn c)
+	internal override int GetColumnDisplayOffset(C1DisplayColumn column)
 	{
-		return this.columnHeaderHeight * c.SubLine;
+		return this.columnHeaderHeight * column.SubLine;
 	}
 
 	/// <summary>
@@ -786,15 +786,15 @@ internal class SubLineColumnSplit : Split
 	/// </summary>
 	/// <param name="e">The graphic object</param>
 	/// <param name="rect">The rectangle of the cell that needs a border</param>
-	/// <param name="c">The DisplayColumn which holds the information for the cell</param>
-	protected override void drawCellLines(PaintEventArgs e, Rectangle rect, C1DisplayColumn c)
+	/// <param name="column">The DisplayColumn which holds the information for the cell</param>
+	protected override void drawCellLines(PaintEventArgs e, Rectangle rect, C1DisplayColumn column)
 	{
 		rect.Height--;
 		rect.Width--;
 
 		// Only the last subline draws the row divider, which marks the record boundary. Inner
 		// sublines use the subline divider.
-		if (c.SubLine == (this.SubLineCount-1))
+		if (column.SubLine == (this.SubLineCount-1))
 		{
 			GridLines.Draw(e.Graphics, rect);
 		}
@@ -804,7 +804,7 @@ internal class SubLineColumnSplit : Split
 		}
 
 		bool rtl = (this.grid.RightToLeft == RightToLeft.Yes);
-		c.ColumnDivider.Draw(e.Graphics, rect, rtl);
+		column.ColumnDivider.Draw(e.Graphics, rect, rtl);
 	}
 	#endregion
 

@@ -236,7 +236,7 @@ namespace C1.C1PreviewClient
 
             private double Eval(int i, Unit unit, DimensionEnum axis)
             {
-                return unit.AsUnit.Evaluate(new Context(engine.document, (r, d) => Reference(i, r, d)), axis);
+                return unit.AsUnit.Evaluate(new Context(engine.document, (r, dimension) => Reference(i, r, dimension)), axis);
             }
 
             private double Compute(int i, int what)
@@ -616,9 +616,9 @@ namespace C1.C1PreviewClient
             double[] widths = new double[n];
             bool auto = table.ca.IsAuto;
             double tableWidth = auto ? double.NaN : table.ca.IsEmpty ? available
-                : table.ca.AsUnit.Evaluate(new Context(document, (r, d) => r == ReferenceEnum.Parent && d == DimensionEnum.Width ? available : double.NaN), DimensionEnum.Width);
+                : table.ca.AsUnit.Evaluate(new Context(document, (r, dimension) => r == ReferenceEnum.Parent && dimension == DimensionEnum.Width ? available : double.NaN), DimensionEnum.Width);
             // Percentages of a column refer to the table's width.
-            Context context = new Context(document, (r, d) => d != DimensionEnum.Width ? double.NaN
+            Context context = new Context(document, (r, dimension) => dimension != DimensionEnum.Width ? double.NaN
                 : r == ReferenceEnum.Self ? tableWidth : r == ReferenceEnum.Parent ? available : double.NaN);
             double set = 0;
             int unset = 0;

@@ -284,10 +284,10 @@ namespace C1.C1PreviewClient
                     pos++;
             }
 
-            private bool Take(char c)
+            private bool Take(char symbol)
             {
                 SkipSpaces();
-                if (pos < text.Length && text[pos] == c)
+                if (pos < text.Length && text[pos] == symbol)
                 {
                     pos++;
                     return true;

@@ -252,13 +252,13 @@ namespace C1.Win.List
         /// through the rows starting with it; a longer Extended text keeps the selected row while
         /// that row still matches.
         /// </summary>
-        private int FindTyped(char c)
+        private int FindTyped(char keyChar)
         {
             DateTime now = DateTime.Now;
             if (_matchEntry == MatchEntryEnum.Standard || (now - _lastTypedKey).TotalMilliseconds > _matchEntryTimeout)
                 _typedText = string.Empty;
             _lastTypedKey = now;
-            _typedText += c;
+            _typedText += keyChar;
             int start = _typedText.Length == 1 ? SelectedIndex : Math.Max(SelectedIndex - 1, -1);
             return FindRow(_typedText, start, MatchColumn(), _matchCompare == MatchCompareEnum.Equal, true);
         }

@@ -41,7 +41,7 @@ namespace C1.Win.List
 			set
 			{
 				if (Current.Type != value)
-					Change(b => b.Type = value);
+					Change(border => border.Type = value);
 			}
 		}
 
@@ -54,7 +54,7 @@ namespace C1.Win.List
 			set
 			{
 				if (Current.Color != value)
-					Change(b => b.Color = value);
+					Change(border => border.Color = value);
 			}
 		}
 
@@ -67,7 +67,7 @@ namespace C1.Win.List
 			set
 			{
 				if (Current.Left != value)
-					Change(b => b.Left = value);
+					Change(border => border.Left = value);
 			}
 		}
 
@@ -80,7 +80,7 @@ namespace C1.Win.List
 			set
 			{
 				if (Current.Top != value)
-					Change(b => b.Top = value);
+					Change(border => border.Top = value);
 			}
 		}
 
@@ -93,7 +93,7 @@ namespace C1.Win.List
 			set
 			{
 				if (Current.Right != value)
-					Change(b => b.Right = value);
+					Change(border => border.Right = value);
 			}
 		}
 
@@ -106,7 +106,7 @@ namespace C1.Win.List
 			set
 			{
 				if (Current.Bottom != value)
-					Change(b => b.Bottom = value);
+					Change(border => border.Bottom = value);
 			}
 		}
 

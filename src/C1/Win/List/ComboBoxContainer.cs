@@ -1906,19 +1906,19 @@ namespace C1.Win.List
 		/// Paints the drop-down button with the state images.
 		/// </summary>
 		/// <param name="graphics">The graphics to draw on.</param>
-		/// <param name="b">The button state.</param>
-		private void OnPaintDropDownButtonWithSkin(System.Drawing.Graphics graphics, ButtonStateEnum b)
+		/// <param name="state">The button state.</param>
+		private void OnPaintDropDownButtonWithSkin(System.Drawing.Graphics graphics, ButtonStateEnum state)
 		{
 			Rectangle rect = buttonRect;
 			AppearanceState type = AppearanceState.a;
 
-			if ((b & ButtonStateEnum.Inactive) > 0)
+			if ((state & ButtonStateEnum.Inactive) > 0)
 				type = AppearanceState.d;
 			else
 			{
-				if ((b & ButtonStateEnum.Hover) > 0)
+				if ((state & ButtonStateEnum.Hover) > 0)
 					type = AppearanceState.b;
-				if ((b & ButtonStateEnum.Pushed) > 0)
+				if ((state & ButtonStateEnum.Pushed) > 0)
 					type = AppearanceState.c;
 			}
 

@@ -79,37 +79,37 @@ namespace C1.Win.List
 		/// </summary>
 		private Style m_cellStyle;
 
-		internal OwnerDrawCellEventArgs(Graphics g, Rectangle rect, int spl, int r, int c, string s)
+		internal OwnerDrawCellEventArgs(Graphics g, Rectangle rect, int spl, int r, int col, string s)
 		{
 			this.m_g = g;
 			this.m_rect = rect;
-			// The constructor parameters are stored crosswise: spl goes to m_columnIndex and c to
+			// The constructor parameters are stored crosswise: spl goes to m_columnIndex and col to
 			// m_split, and the Split and Col getters read them back crosswise too, so Split
-			// returns spl and Col returns c.
+			// returns spl and Col returns col.
 			this.m_columnIndex = spl;
 			this.m_row = r;
-			this.m_split = c;
+			this.m_split = col;
 			this.m_text = s;
 		}
 
-		internal OwnerDrawCellEventArgs(Graphics g, Rectangle rect, int spl, int r, int c, string s, Style style)
+		internal OwnerDrawCellEventArgs(Graphics g, Rectangle rect, int spl, int r, int col, string s, Style style)
 		{
 			this.m_g = g;
 			this.m_rect = rect;
 			this.m_columnIndex = spl;
 			this.m_row = r;
-			this.m_split = c;
+			this.m_split = col;
 			this.m_text = s;
 			this.m_cellStyle = style;
 		}
 
-		internal OwnerDrawCellEventArgs(Graphics g, Rectangle rect, int spl, int r, int c, string s, Style style, C1DisplayColumn column)
+		internal OwnerDrawCellEventArgs(Graphics g, Rectangle rect, int spl, int r, int col, string s, Style style, C1DisplayColumn column)
 		{
 			this.m_g = g;
 			this.m_rect = rect;
 			this.m_columnIndex = spl;
 			this.m_row = r;
-			this.m_split = c;
+			this.m_split = col;
 			this.m_text = s;
 			this.m_cellStyle = style;
 			this.m_column = column;

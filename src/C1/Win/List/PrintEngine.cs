@@ -52,7 +52,7 @@ namespace C1.Win.List
         /// </summary>
         internal static List<object> GetExportersInfo(string extension)
         {
-            return exporters.FindAll(e => string.Equals((string)Property(e, "DefaultExtension"), extension, StringComparison.OrdinalIgnoreCase));
+            return exporters.FindAll(exporter => string.Equals((string)Property(exporter, "DefaultExtension"), extension, StringComparison.OrdinalIgnoreCase));
         }
 
         private static object Property(object o, string name)

@@ -623,10 +623,10 @@ using C1.Win.List.Localization;
 		/// <summary>
 		/// Invalidates the cell.
 		/// </summary>
-		/// <param name="c"></param>
-		internal void InvalidateFilterCell(int c)
+		/// <param name="col"></param>
+		internal void InvalidateFilterCell(int col)
 		{
-			Rectangle rc = this.getFilterRect(c);
+			Rectangle rc = this.getFilterRect(col);
 			this.InvalidateRect(rc);
 		}
 

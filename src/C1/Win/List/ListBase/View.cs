@@ -407,21 +407,21 @@ namespace C1.Win.List.ListBase
 		/// Rebinds the styles and columns to a new frame before Clone so the new scroll bars and
 		/// trackers are created against that frame.
 		/// </summary>
-		internal virtual void ChangeFrame(Frame a)
+		internal virtual void ChangeFrame(Frame frame)
 		{
-			grid = a;
+			grid = frame;
 
-			defaultStyle.AttachFrame(a);
-			evenRowStyle.AttachFrame(a);
-			footerStyle.AttachFrame(a);
-			oddRowStyle.AttachFrame(a);
-			selectedStyle.AttachFrame(a);
-			currentStyle.AttachFrame(a);
-			alternateEvenStyle.AttachFrame(a);
-			alternateOddStyle.AttachFrame(a);
-			headingStyle.AttachFrame(a);
-			recordSelectorStyle.AttachFrame(a);
-			highlightStyle.AttachFrame(a);
+			defaultStyle.AttachFrame(frame);
+			evenRowStyle.AttachFrame(frame);
+			footerStyle.AttachFrame(frame);
+			oddRowStyle.AttachFrame(frame);
+			selectedStyle.AttachFrame(frame);
+			currentStyle.AttachFrame(frame);
+			alternateEvenStyle.AttachFrame(frame);
+			alternateOddStyle.AttachFrame(frame);
+			headingStyle.AttachFrame(frame);
+			recordSelectorStyle.AttachFrame(frame);
+			highlightStyle.AttachFrame(frame);
 
 			foreach (C1DisplayColumn dc in this.displayColumns)
 			{
@@ -430,9 +430,9 @@ namespace C1.Win.List.ListBase
 
 			this.Clone();
 
-			showColumnHeaders = a._columnHeaders;
-			showFooter = a._columnFooters;
-			showRecordSelectors = a._selectionMode == SelectionModeEnum.CheckBox;
+			showColumnHeaders = frame._columnHeaders;
+			showFooter = frame._columnFooters;
+			showRecordSelectors = frame._selectionMode == SelectionModeEnum.CheckBox;
 
 			// A height of zero means none was restored, so it falls back to the heading font
 			// height plus 4 px, e.g. a 13 px font gives 17 px.
@@ -767,7 +767,7 @@ namespace C1.Win.List.ListBase
 			this.InvalidateGrid();
 		}
 
-		private void DrawSplitHeader(PaintEventArgs a) 
+		private void DrawSplitHeader(PaintEventArgs e) 
 		{
 			if (this.splitHeaderText.Length == 0)
 				return;
@@ -775,10 +775,10 @@ namespace C1.Win.List.ListBase
 			Rectangle rcSpltTitle = this.ClientRect;
 			rcSpltTitle.Height = this.columnFooterHeight;
 
-			if (!a.ClipRectangle.IntersectsWith(rcSpltTitle))
+			if (!e.ClipRectangle.IntersectsWith(rcSpltTitle))
 				return;
 
-			this.headingStyle.DrawText(a.Graphics, rcSpltTitle, this.splitHeaderText);
+			this.headingStyle.DrawText(e.Graphics, rcSpltTitle, this.splitHeaderText);
 		}
 
 		/// <summary>
@@ -818,14 +818,14 @@ namespace C1.Win.List.ListBase
 		}
 
 		// clip the drawing area around the record selectors
-		internal void SetHeaderClip(PaintEventArgs a) 
+		internal void SetHeaderClip(PaintEventArgs e) 
 		{
 			Rectangle rc = this.dataRect;
 			rc.X = this.clientRect.X;
 			rc.Width = this.RecordSelectorWidth;
 			if (this.grid.RightToLeft == RightToLeft.Yes)
 				rc.X = this.clientRect.Right - this.RecordSelectorWidth;
-			a.Graphics.SetClip(rc);
+			e.Graphics.SetClip(rc);
 		}
 
 		private Image GetSelectorImageB() 
@@ -853,7 +853,7 @@ namespace C1.Win.List.ListBase
 		}
 
 		// Stretch the bottom filler graphic across the view window
-		internal void DrawRowFooterArea(PaintEventArgs a) 
+		internal void DrawRowFooterArea(PaintEventArgs e) 
 		{
 			Rectangle r;
 			if (this.rows.Count > 0) 
@@ -880,7 +880,7 @@ namespace C1.Win.List.ListBase
 			while (r.Top < this.dataRect.Bottom) 
 			{
 				Image i = (Image)this.grid._customImages[ImageKeys.RecordSelectorFiller];
-				this.recordSelectorStyle.DrawImage(a.Graphics, r, i);
+				this.recordSelectorStyle.DrawImage(e.Graphics, r, i);
 				r.Offset(0, this.GridLinesHelper);
 			}
 		}
@@ -938,7 +938,7 @@ namespace C1.Win.List.ListBase
 		}
 
 		// draw the row headers
-		internal virtual void PaintRows(PaintEventArgs a) 
+		internal virtual void PaintRows(PaintEventArgs e) 
 		{
 			if (this.RowCount <= 0 || this.VisibleColumnCount <= 0)
 				return;
@@ -951,23 +951,23 @@ namespace C1.Win.List.ListBase
 					if (!this.rows[i].Visible)
 						continue;
 				}
-				this.DrawRecordSelector(a.Graphics, i, a.ClipRectangle);
+				this.DrawRecordSelector(e.Graphics, i, e.ClipRectangle);
 			}
 		}
 
 		// draw the record selector header, footer and rows
-		private void DrawRecordSelectors(PaintEventArgs a) 
+		private void DrawRecordSelectors(PaintEventArgs e) 
 		{
 			int ncols = this.VisibleColumnCount; 
 			if (this.showColumnHeaders && ncols > 0) 
 			{
 				Rectangle r = this.getRecordSelectorRect(-1);
 
-				if (a.ClipRectangle.IntersectsWith(r)) 
+				if (e.ClipRectangle.IntersectsWith(r)) 
 				{
 					if (grid.ShowHeaderCheckBox)
 					{
-						this.DrawRecordSelector(a.Graphics, -1, a.ClipRectangle);
+						this.DrawRecordSelector(e.Graphics, -1, e.ClipRectangle);
 					}
 					else
 					{
@@ -979,13 +979,13 @@ namespace C1.Win.List.ListBase
 							int nView = this.grid.splits.IndexOf(this);
 					
 							// render border only
-							grid.DrawCellWithRenderer(a.Graphics, r, nView, -1, -1, "", recordSelectorStyle, GridRenderer.CellType.TopLeft);
+							grid.DrawCellWithRenderer(e.Graphics, r, nView, -1, -1, "", recordSelectorStyle, GridRenderer.CellType.TopLeft);
 					
 							// render RecordSelector header image 
-							recordSelectorStyle.DrawImage(a.Graphics, r, tc, DrawCellFlags.Content);
+							recordSelectorStyle.DrawImage(e.Graphics, r, tc, DrawCellFlags.Content);
 						}
 						else
-						recordSelectorStyle.DrawImage(a.Graphics, r, tc);
+						recordSelectorStyle.DrawImage(e.Graphics, r, tc);
 					}
 				}
 			}
@@ -996,7 +996,7 @@ namespace C1.Win.List.ListBase
 				Rectangle r = this.getRecordSelectorRect(-2);
 
 				// Check for clipping
-				if (a.ClipRectangle.IntersectsWith(r)) 
+				if (e.ClipRectangle.IntersectsWith(r)) 
 				{
 					Image tc = (Image)this.grid._customImages[ImageKeys.BottomLeftCorner];
 					
@@ -1006,30 +1006,30 @@ namespace C1.Win.List.ListBase
 						int nView = this.grid.splits.IndexOf(this);
 						
 						// render border only
-						grid.DrawCellWithRenderer(a.Graphics, r, nView, -2, -1, "", recordSelectorStyle, GridRenderer.CellType.BottomLeft);
+						grid.DrawCellWithRenderer(e.Graphics, r, nView, -2, -1, "", recordSelectorStyle, GridRenderer.CellType.BottomLeft);
 						
-						recordSelectorStyle.DrawImage(a.Graphics, r, tc, DrawCellFlags.Content);
+						recordSelectorStyle.DrawImage(e.Graphics, r, tc, DrawCellFlags.Content);
 					} 
 					else
 					{
 						Pen p = new Pen(SystemColors.ControlDark);
-						a.Graphics.DrawLine(p, r.Left, r.Top, r.Right, r.Top);
+						e.Graphics.DrawLine(p, r.Left, r.Top, r.Right, r.Top);
 						++r.Y;
 						--r.Height;
-						recordSelectorStyle.DrawImage(a.Graphics, r, tc);
-						a.Graphics.DrawLine(p, r.Left, r.Bottom-1, r.Right, r.Bottom-1);
+						recordSelectorStyle.DrawImage(e.Graphics, r, tc);
+						e.Graphics.DrawLine(p, r.Left, r.Bottom-1, r.Right, r.Bottom-1);
 						p.Dispose();
 					}
 				}
 			}
 
-			SetHeaderClip(a);
-			this.PaintRows(a);
+			SetHeaderClip(e);
+			this.PaintRows(e);
 
 			// The frame setting aqu turns on the filler below the last row.
 			if(this.grid._emptyRows && ncols > 0)
 			{
-				this.DrawRowFooterArea(a);
+				this.DrawRowFooterArea(e);
 			}
 		}
 
@@ -1155,7 +1155,7 @@ namespace C1.Win.List.ListBase
 		}
 
 		// draws the borders around the grid
-		private void DrawBorders(PaintEventArgs a) 
+		private void DrawBorders(PaintEventArgs e) 
 		{
 			// No border sides or no frame means nothing to draw.
 			if (this.borderSides == (Border3DSide)0 || this.grid == null)
@@ -1196,15 +1196,15 @@ namespace C1.Win.List.ListBase
 				r.Height += 2;
 			}
 
-			ControlPaint.DrawBorder3D(a.Graphics, r, style3D, this.BorderSide);
+			ControlPaint.DrawBorder3D(e.Graphics, r, style3D, this.BorderSide);
 		}
 
 		/// <summary>
 		/// Gets the style used to display the column caption.
 		/// </summary>
-		internal Style GetHeadingStyle(C1DisplayColumn a)
+		internal Style GetHeadingStyle(C1DisplayColumn column)
 		{			
-			return a.HeadingStyle.Clone2();
+			return column.HeadingStyle.Clone2();
 		}
 
 		// mirrors near/far alignment for right-to-left display of non-string data
@@ -1294,7 +1294,7 @@ namespace C1.Win.List.ListBase
 			style.DrawText(g, r, dc.dataColumn.Caption, hot, pressed, this.headerRect);
 		}
 
-		internal void DrawColumnHeaders(PaintEventArgs a)
+		internal void DrawColumnHeaders(PaintEventArgs e)
 		{
 			if (!this.showColumnHeaders)
 				return;
@@ -1302,23 +1302,23 @@ namespace C1.Win.List.ListBase
 			// Scrolled headers are painted first, then fixed ones on top, so fixed headers cover
 			// scrolled-under columns.
 			for (int i = this.GetFirstColumnIndex(); i <= this.GetLastColumnIndex(); i++)
-				this.DrawColumnHeader(a.Graphics, i, a.ClipRectangle);
+				this.DrawColumnHeader(e.Graphics, i, e.ClipRectangle);
 
 			if (this.fixedColumns.Count != 0)
 			{
 				for (int i = 0; i < this.fixedColumns.Count; i++)
-					this.DrawColumnHeader(a.Graphics, i, a.ClipRectangle);
+					this.DrawColumnHeader(e.Graphics, i, e.ClipRectangle);
 			}
 		}
 
-		internal void DrawColumnFooter(PaintEventArgs a, int col, Pen pen)
+		internal void DrawColumnFooter(PaintEventArgs e, int col, Pen pen)
 		{
 			C1DisplayColumn dc = this.displayColumns[col];
 			if (dc == null || !dc.Visible)
 				return;
 
 			Rectangle r = this.getColumnFooterRect(col);
-			if (!a.ClipRectangle.IntersectsWith(r))
+			if (!e.ClipRectangle.IntersectsWith(r))
 				return;
 
 			Style style = dc.FooterStyle.Clone2();
@@ -1335,22 +1335,22 @@ namespace C1.Win.List.ListBase
 			if (this.grid.RightToLeft == RightToLeft.Yes)
 				style.HorizontalAlignment = this.MirrorAlignment(style.HorizontalAlignment, dc.dataColumn.dataType);
 
-			style.DrawText(a.Graphics, r, dc.dataColumn.FooterText);
-			a.Graphics.DrawLine(pen, r.Left, r.Top, r.Right, r.Top);
-			a.Graphics.DrawLine(pen, r.Left, r.Bottom - 1, r.Right, r.Bottom - 1);
+			style.DrawText(e.Graphics, r, dc.dataColumn.FooterText);
+			e.Graphics.DrawLine(pen, r.Left, r.Top, r.Right, r.Top);
+			e.Graphics.DrawLine(pen, r.Left, r.Bottom - 1, r.Right, r.Bottom - 1);
 		}
 
-		internal void DrawColumnFooters(PaintEventArgs a)
+		internal void DrawColumnFooters(PaintEventArgs e)
 		{
 			if (!this.showFooter)
 				return;
 
 			Pen p = new Pen(SystemColors.ControlDark);
 			for (int i = this.GetFirstColumnIndex(); i <= this.GetLastColumnIndex(); i++)
-				this.DrawColumnFooter(a, i, p);
+				this.DrawColumnFooter(e, i, p);
 			// Fixed footers are painted last for the same reason as fixed headers.
 			for (int i = 0; i < this.fixedColumns.Count; i++)
-				this.DrawColumnFooter(a, i, p);
+				this.DrawColumnFooter(e, i, p);
 			p.Dispose();
 		}
 
@@ -1500,10 +1500,10 @@ namespace C1.Win.List.ListBase
 		/// <summary>
 		/// Build the input rectangle to be used near a cell coordinate position.
 		/// </summary>
-		internal System.Drawing.Rectangle GetCellTextRect(int r, int c)
+		internal System.Drawing.Rectangle GetCellTextRect(int r, int col)
 		{
-			System.Drawing.Rectangle rcCell = this.GetCellRect(r, c);
-			Style getCellInsets = this.GetCellStyle(r, displayColumns[c]);
+			System.Drawing.Rectangle rcCell = this.GetCellRect(r, col);
+			Style getCellInsets = this.GetCellStyle(r, displayColumns[col]);
 			return getCellInsets.GetInnerBounds(rcCell);
 		}
 
@@ -1576,7 +1576,7 @@ namespace C1.Win.List.ListBase
 		}
 
 		// draws the corner between the scroll bars and the split boxes
-		private void DrawSplitBoxes(PaintEventArgs a)
+		private void DrawSplitBoxes(PaintEventArgs e)
 		{
 			if (this.horizontalScrollBar.Visible && this.verticalScrollBar.Visible)
 			{
@@ -1592,29 +1592,29 @@ namespace C1.Win.List.ListBase
 				Brush br = SystemBrushes.ScrollBar;
 				if (IsSystemThemed)
 					br = SystemBrushes.Control;
-				a.Graphics.FillRectangle(br, rc);
+				e.Graphics.FillRectangle(br, rc);
 			}
 
 			if (this.AllowVerticalSplit && this.verticalScrollBar.Visible)
 			{
-				a.Graphics.FillRectangle(SystemBrushes.Control, this.VerticalSplitBoxRect);
-				ControlPaint.DrawBorder3D(a.Graphics, this.VerticalSplitBoxRect, Border3DStyle.Raised);
+				e.Graphics.FillRectangle(SystemBrushes.Control, this.VerticalSplitBoxRect);
+				ControlPaint.DrawBorder3D(e.Graphics, this.VerticalSplitBoxRect, Border3DStyle.Raised);
 			}
 
 			if (this.AllowHorizontalSplit && this.horizontalScrollBar.Visible)
 			{
-				a.Graphics.FillRectangle(SystemBrushes.Control, this.HorizontalSplitBoxRect);
-				ControlPaint.DrawBorder3D(a.Graphics, this.HorizontalSplitBoxRect, Border3DStyle.Raised);
+				e.Graphics.FillRectangle(SystemBrushes.Control, this.HorizontalSplitBoxRect);
+				ControlPaint.DrawBorder3D(e.Graphics, this.HorizontalSplitBoxRect, Border3DStyle.Raised);
 			}
 		}
 
-		protected virtual void drawCellLines(PaintEventArgs e, Rectangle r, C1DisplayColumn c)
+		protected virtual void drawCellLines(PaintEventArgs e, Rectangle r, C1DisplayColumn column)
 		{
 			// Lines are drawn on the last pixel row and column of the cell.
 			r.Height--;
 			r.Width--;
 			GridLines.Draw(e.Graphics, r);
-			c.ColumnDivider.Draw(e.Graphics, r, this.grid.RightToLeft == RightToLeft.Yes);
+			column.ColumnDivider.Draw(e.Graphics, r, this.grid.RightToLeft == RightToLeft.Yes);
 		}
 
 		internal Style GetCellStyle(int row, C1DisplayColumn col)
@@ -1979,22 +1979,22 @@ namespace C1.Win.List.ListBase
 		/// Determines if the cell is the current cell.
 		/// </summary>
 		/// <param name="r">row to check</param>
-		/// <param name="c">Column to check</param>
+		/// <param name="col">Column to check</param>
 		/// <returns>True if this is the current cell.</returns>
-		internal virtual bool IsCurrentCell(int r, int c) 
+		internal virtual bool IsCurrentCell(int r, int col) 
 		{
-			return (this.currentRow == r && this.currentColumn == c);
+			return (this.currentRow == r && this.currentColumn == col);
 		}
 
 		/// <summary>
 		/// Determines if the cell is highlighted.
 		/// </summary>
 		/// <param name="r">row to check</param>
-		/// <param name="c">Column to check</param>
+		/// <param name="col">Column to check</param>
 		/// <returns>True if this cell is highlighted.</returns>
-		internal virtual bool IsHighlighted(int r, int c) 
+		internal virtual bool IsHighlighted(int r, int col) 
 		{
-			C1DisplayColumn dc = this.displayColumns[c];
+			C1DisplayColumn dc = this.displayColumns[col];
 
 			bool isHighlight = false;
 			bool selrows = false;
@@ -2021,10 +2021,10 @@ namespace C1.Win.List.ListBase
 		/// <summary>
 		/// Draws a specific cell in the Cell Area.
 		/// </summary>
-		/// <param name="a">An object containing information about the event.</param>
+		/// <param name="e">An object containing information about the event.</param>
 		/// <param name="row">Index of the row to paint.</param>
 		/// <param name="col">Index of the column to paint.</param>
-		internal virtual void DrawCellContent(PaintEventArgs a, int row, int col) 
+		internal virtual void DrawCellContent(PaintEventArgs e, int row, int col) 
 		{
 			C1DisplayColumn c = this.displayColumns[col];
 
@@ -2040,7 +2040,7 @@ namespace C1.Win.List.ListBase
 			// style work.
 			if (r.Width <= 0 || r.Height <= 0)
 				return;
-			if (!a.ClipRectangle.IntersectsWith(r))
+			if (!e.ClipRectangle.IntersectsWith(r))
 				return;
 
 			r = this.GetEditBounds(row, col);
@@ -2053,19 +2053,19 @@ namespace C1.Win.List.ListBase
 			if (c.OwnerDraw)
 			{
 				int vwid = this.grid.splits.IndexOf(this);
-				OwnerDrawCellEventArgs ee = new OwnerDrawCellEventArgs(a.Graphics, r, vwid, row, col, val, icell, c);
+				OwnerDrawCellEventArgs ee = new OwnerDrawCellEventArgs(e.Graphics, r, vwid, row, col, val, icell, c);
 				// An owner-draw handler that sets Handled replaces all drawing except the grid
 				// lines.
 				grid.RaiseOwnerDrawCell(ee);
 				if (ee.Handled)
 				{
-					this.drawCellLines(a, r, c);
+					this.drawCellLines(e, r, c);
 					return;
 				}
 			}
 
-			this.DrawCell(a.Graphics, icell, vr, row, col, val);
-			this.drawCellLines(a, r, c);
+			this.DrawCell(e.Graphics, icell, vr, row, col, val);
+			this.drawCellLines(e, r, c);
 
 			// Drawing the current column or a row-mode current row turns the marquee on for the
 			// later marquee paint.
@@ -2084,7 +2084,7 @@ namespace C1.Win.List.ListBase
 			return true;
 		}
 
-		internal virtual void DrawEmptyCell(PaintEventArgs a, int bottomRow, int rowIndex, int colIndex, Rectangle crClip) 
+		internal virtual void DrawEmptyCell(PaintEventArgs e, int bottomRow, int rowIndex, int colIndex, Rectangle crClip) 
 		{
 			C1DisplayColumn c = this.displayColumns[colIndex];
 
@@ -2107,12 +2107,12 @@ namespace C1.Win.List.ListBase
 
 			icell.CopyInheritedAttributes(this.displayColumns[colIndex].Style, true);
 
-			icell.DrawText(a.Graphics, r, "");
+			icell.DrawText(e.Graphics, r, "");
 
-			this.drawCellLines(a, r, this.displayColumns[colIndex]);
+			this.drawCellLines(e, r, this.displayColumns[colIndex]);
 		}
 
-		internal void DrawEmptyRows(PaintEventArgs a) 
+		internal void DrawEmptyRows(PaintEventArgs e) 
 		{
 			// calculate the top position of the filler row rectangle
 			int newrh = this.RowCount;
@@ -2134,11 +2134,11 @@ namespace C1.Win.List.ListBase
 				{
 					for (int i = this.GetFirstColumnIndex(); i <= this.GetLastColumnIndex(); i++) 
 					{
-						this.DrawEmptyCell(a, lastVisibleRow, rowIndex, i, r);
+						this.DrawEmptyCell(e, lastVisibleRow, rowIndex, i, r);
           			}
 					for (int i = 0; i < this.fixedColumns.Count; i++) 
 					{
-						this.DrawEmptyCell(a, lastVisibleRow, rowIndex, i, r);
+						this.DrawEmptyCell(e, lastVisibleRow, rowIndex, i, r);
 					}
 					r.Offset(0, this.GridLinesHelper);
 					rowIndex++;
@@ -2590,9 +2590,9 @@ namespace C1.Win.List.ListBase
 			}
 		}
 
-		internal void SetCurrentRow(int a)
+		internal void SetCurrentRow(int row)
 		{
-			this.SetCurrentRowIndex(a);
+			this.SetCurrentRowIndex(row);
 		}
 
 		internal virtual void SetCurrentRowIndex(int row) 
@@ -3335,13 +3335,13 @@ namespace C1.Win.List.ListBase
 			return -1;
 		}
 
-		internal virtual bool HitTestCellFromPoint(Point a, out int para)
+		internal virtual bool HitTestCellFromPoint(Point point, out int para)
 		{
 			para = -1;
 			for (int i = 0; i < this.fixedColumns.Count; i++)
 			{
 				// Fixed columns are tested first because they sit over scrolled columns.
-				if (this.IsColumnAt(i, a, this.dataRect.Left))
+				if (this.IsColumnAt(i, point, this.dataRect.Left))
 				{
 					para = i;
 					return true;
@@ -3352,7 +3352,7 @@ namespace C1.Win.List.ListBase
 			{
 				// Scrolled columns are clipped to the right of the fixed block so covered parts
 				// cannot be hit.
-				if (this.IsColumnAt(j, a, this.dataRect.Left + this.visibleColumnsWidth)) 
+				if (this.IsColumnAt(j, point, this.dataRect.Left + this.visibleColumnsWidth)) 
 				{
 					para = j;
 					return true;
@@ -3620,36 +3620,36 @@ namespace C1.Win.List.ListBase
 			}
 		}
 
-		internal void SetColumnAllowEdit(C1DataColumn a, bool b)
+		internal void SetColumnAllowEdit(C1DataColumn dataColumn, bool value)
 		{
 			// Uses the column indexer with a data column.
-			this.displayColumns[a].Grouped = b;
+			this.displayColumns[dataColumn].Grouped = value;
 		}
 
 		/// <summary>
 		/// Invalidates the header portion of a column.
 		/// </summary>
-		/// <param name="a">The index of the column to invalidate.</param>
-		internal void InvalidateColumnHeader(int a)
+		/// <param name="col">The index of the column to invalidate.</param>
+		internal void InvalidateColumnHeader(int col)
 		{
-			if (a < 0)
+			if (col < 0)
 				return;
 
 			if (this.showColumnHeaders)
 			{
-				this.InvalidateRect(this.GetColumnRect(a));
+				this.InvalidateRect(this.GetColumnRect(col));
 			}
 		}
 
 		/// <summary>
 		/// Invalidates the footer of a column.
 		/// </summary>
-		/// <param name="a">The index of the column to invalidate.</param>
-		internal void InvalidateColumnFooter(int a)
+		/// <param name="col">The index of the column to invalidate.</param>
+		internal void InvalidateColumnFooter(int col)
 		{
 			if (this.showFooter)
 			{
-				this.InvalidateRect(this.getColumnFooterRect(a));
+				this.InvalidateRect(this.getColumnFooterRect(col));
 			}
 		}
 
@@ -3685,14 +3685,14 @@ namespace C1.Win.List.ListBase
 		/// <summary>
 		/// Invalidate the data cells of a column.
 		/// </summary>
-		/// <param name="a">The column to invalidate.</param>
-		internal void InvalidateColumn(int a) 
+		/// <param name="col">The column to invalidate.</param>
+		internal void InvalidateColumn(int col) 
 		{
-			if (a < this.fixedColumns.Count || (a >= this.GetFirstColumnIndex() && a <= this.GetLastColumnIndex())) 
+			if (col < this.fixedColumns.Count || (col >= this.GetFirstColumnIndex() && col <= this.GetLastColumnIndex())) 
 			{
 				for (int i = this.GetTopRow(); i <= this.GetBottomRow(); i++) 
 				{
-					Rectangle bd = this.GetCellBounds(i, a);
+					Rectangle bd = this.GetCellBounds(i, col);
 					this.InvalidateRect(bd);
 				}
 			}
@@ -3701,15 +3701,15 @@ namespace C1.Win.List.ListBase
 		/// <summary>
 		/// Invalidate the data cells of a fixed column.
 		/// </summary>
-		private void InvalidateFixedColumn(int a, bool adjust)
+		private void InvalidateFixedColumn(int col, bool adjust)
 		{
 			for (int i = this.GetTopRow(); i <= this.GetBottomRow(); i++) 
 			{
-				Rectangle bd = this.GetCellBounds(i, a);
+				Rectangle bd = this.GetCellBounds(i, col);
 				if (bd.Top > this.dataRect.Bottom || bd.Left > this.dataRect.Right)
 					break;
 				if (adjust)
-					bd.Width += this.displayColumns[a].ColumnDivider.Width;
+					bd.Width += this.displayColumns[col].ColumnDivider.Width;
 				
 				this.InvalidateRect(bd);
 			}
@@ -3718,12 +3718,12 @@ namespace C1.Win.List.ListBase
 		/// <summary>
 		/// Invalidates the record selector of a row.
 		/// </summary>
-		internal void InvalidateRecordSelector(int a) 
+		internal void InvalidateRecordSelector(int row) 
 		{
 			if (this.RowCount < 1)
 				return;
 
-			Rectangle ru = this.getRecordSelectorRect(a);
+			Rectangle ru = this.getRecordSelectorRect(row);
 			this.InvalidateRect(ru);	
 		}
 
@@ -3879,12 +3879,12 @@ namespace C1.Win.List.ListBase
 		/// <summary>
 		/// Returns a value indicating if the point is located over the current cell.
 		/// </summary>
-		private bool IsOverCurrentCell(Point a)
+		private bool IsOverCurrentCell(Point point)
 		{
 			int row;
 			int col;
 
-			if (this.HitTestAll(a, out row, out col)) 
+			if (this.HitTestAll(point, out row, out col)) 
 			{
 				if (row == this.currentRow && col == this.currentColumn)
 					return true;
@@ -3931,14 +3931,14 @@ namespace C1.Win.List.ListBase
 			Cursor.Clip = cliprc;
 		}
 
-		private void BeginRowResize(Point a)
+		private void BeginRowResize(Point point)
 		{
 			if (this.GetRowSizingMode() == RowSizingEnum.None) 
 				return;
 
 			this.savedCursorClip = Cursor.Clip;
 
-			this.dragStartPoint = a;
+			this.dragStartPoint = point;
 			this.dragState = DragState.d;
 			
 			this.ClipCursorToRowRange();
@@ -3946,11 +3946,11 @@ namespace C1.Win.List.ListBase
 			this.DrawColumnMoveLine(this.dragStartPoint);
 		}
 
-		internal  void UpdateRowResize(Point a)
+		internal  void UpdateRowResize(Point point)
 		{
 			// Erase the old line, then draw at the new point.
 			this.DrawColumnMoveLine(this.dragStartPoint);
-			this.DrawColumnMoveLine(a);
+			this.DrawColumnMoveLine(point);
 		}
 
 		internal virtual RowSizingEnum GetRowSizingMode() 
@@ -4088,34 +4088,34 @@ namespace C1.Win.List.ListBase
 			Cursor.Clip = cliprc;
 		}
 
-		private void BeginColumnResize(System.Drawing.Point a)
+		private void BeginColumnResize(System.Drawing.Point point)
 		{
 			this.dragState = DragState.b;
-			this.dragStartPoint = a;
+			this.dragStartPoint = point;
 
 			this.BeginUpdate();
 			resizeStarted = true;
 		}
 
-		private void UpdateColumnResize(System.Drawing.Point a)
+		private void UpdateColumnResize(System.Drawing.Point point)
 		{
 			if (this.dragState == DragState.c) 
 			{
 				// draw the column sizing line and return
 				this.DrawRowMoveLine(this.dragStartPoint);
-				this.DrawRowMoveLine(a);
+				this.DrawRowMoveLine(point);
 				return;
 			}
 			
 			// Moves of 3 px or less do not start sizing, so a simple click does not resize.
-			if (System.Math.Abs(a.X -this.dragStartPoint.X) <= 3 && 
-				System.Math.Abs(a.Y - this.dragStartPoint.Y) <= 3)
+			if (System.Math.Abs(point.X -this.dragStartPoint.X) <= 3 && 
+				System.Math.Abs(point.Y - this.dragStartPoint.Y) <= 3)
 				return;
 
 			this.dragState = DragState.c;
 			this.savedCursorClip = Cursor.Clip;
 
-			this.dragStartPoint = a;
+			this.dragStartPoint = point;
 
 			this.dragState = DragState.c;
 
@@ -4223,8 +4223,8 @@ namespace C1.Win.List.ListBase
 		/// Determine if the point is located in one of the resize cursor areas.
 		/// </summary>
 		/// <param name="ci">The column being checked.</param>
-		/// <param name="a">The point being checked.</param>
-		internal bool IsOnColumnResizeEdge(int ci, System.Drawing.Point a)
+		/// <param name="point">The point being checked.</param>
+		internal bool IsOnColumnResizeEdge(int ci, System.Drawing.Point point)
 		{
 			C1DisplayColumn dc = this.displayColumns[ci];
 			if (dc != null && dc.Visible)
@@ -4232,7 +4232,7 @@ namespace C1.Win.List.ListBase
 				Rectangle rIntermediate = this.GetColumnRect(ci);
 				Rectangle rc = this.getRecordSelectorRect(-1);
 				// The header check-box area has no resize or click cursor.
-				if (this.grid.ShowHeaderCheckBox && !dc.ButtonHeader && rc.Contains(a) && rIntermediate.Contains(a)) 
+				if (this.grid.ShowHeaderCheckBox && !dc.ButtonHeader && rc.Contains(point) && rIntermediate.Contains(point)) 
 				{
 					return false;
 				}
@@ -4252,18 +4252,18 @@ namespace C1.Win.List.ListBase
 				C1DisplayColumn dc2 = this.displayColumns[ind];
 				// A 3–6 px band right of the edge revives a hidden neighbour column that allows
 				// sizing.
-				if (ind != ci && !dc2.Visible && dc2.AllowSizing && a.Y >= rHdrCol.Top && a.Y <= rHdrCol.Bottom && a.X-rHdrCol.Right>=3 && a.X-rHdrCol.Right<=6)
+				if (ind != ci && !dc2.Visible && dc2.AllowSizing && point.Y >= rHdrCol.Top && point.Y <= rHdrCol.Bottom && point.X-rHdrCol.Right>=3 && point.X-rHdrCol.Right<=6)
 				{
 					this.SetCursor((Cursor)Frame.s_cursors[ImageKeys.ColumnResizeCursor]);
 					this.resizingColumn = ind;
 					return true;
 				}
 				
-				else if (dc.AllowSizing && a.Y >= rIntermediate.Top && a.Y <= rIntermediate.Bottom) 
+				else if (dc.AllowSizing && point.Y >= rIntermediate.Top && point.Y <= rIntermediate.Bottom) 
 				{
 					// Within 3 px of the column's right edge (left edge in right-to-left layout)
 					// gives the sizing cursor.
-					if (this.grid.RightToLeft == RightToLeft.Yes ? Math.Abs(a.X-rIntermediate.Left)<3 : Math.Abs(a.X-rIntermediate.Right)<3) 
+					if (this.grid.RightToLeft == RightToLeft.Yes ? Math.Abs(point.X-rIntermediate.Left)<3 : Math.Abs(point.X-rIntermediate.Right)<3) 
 					{
 						this.SetCursor(Cursors.SizeWE);
 						this.resizingColumn = ci;
@@ -4271,7 +4271,7 @@ namespace C1.Win.List.ListBase
 					}
 				}
 				
-				if (!dc.ButtonHeader && this.allowHeaderClick && rIntermediate.Contains(a))
+				if (!dc.ButtonHeader && this.allowHeaderClick && rIntermediate.Contains(point))
 				{
 					this.SetCursor((Cursor)Frame.s_cursors[ImageKeys.HeaderCursor]);
 					return true;
@@ -4283,8 +4283,8 @@ namespace C1.Win.List.ListBase
 		/// <summary>
 		/// Performs checks in all cursor resizing areas.
 		/// </summary>
-		/// <param name="a">The point being checked</param>
-		internal void UpdateCursor(System.Drawing.Point a)
+		/// <param name="point">The point being checked</param>
+		internal void UpdateCursor(System.Drawing.Point point)
 		{
 			int gi = this.VisibleColumnCount;
 			if (showColumnHeaders) 
@@ -4296,7 +4296,7 @@ namespace C1.Win.List.ListBase
 					{
 						for (int i = 0; i < this.fixedColumns.Count; i++)
 						{
-							if (this.IsOnColumnResizeEdge(i, a))
+							if (this.IsOnColumnResizeEdge(i, point))
 								return;
 						}
 					}
@@ -4304,7 +4304,7 @@ namespace C1.Win.List.ListBase
 					// Check left to right in columns
 					for (int i=this.GetFirstColumnIndex(); i<=this.GetLastColumnIndex(); i++) 
 					{
-						if (this.IsOnColumnResizeEdge(i, a))
+						if (this.IsOnColumnResizeEdge(i, point))
 							return;
 					}
 				}
@@ -4314,14 +4314,14 @@ namespace C1.Win.List.ListBase
 					if (cnt > 0) 
 					{
 						Rectangle rHdrCol = headerRect;
-						if (a.Y >= rHdrCol.Top && a.Y <= rHdrCol.Bottom) 
+						if (point.Y >= rHdrCol.Top && point.Y <= rHdrCol.Bottom) 
 						{
 							// With no visible columns, the band at the header's left edge revives
 							// the last hidden column that allows sizing.
 							for (int ci=cnt - 1; ci>=0; ci--)
 							{
 								C1DisplayColumn dc = this.displayColumns[ci];
-								if (!dc.Visible && dc.AllowSizing && a.X-rHdrCol.Left>=3 && a.X-rHdrCol.Left<=6)
+								if (!dc.Visible && dc.AllowSizing && point.X-rHdrCol.Left>=3 && point.X-rHdrCol.Left<=6)
 								{
 									this.SetCursor((Cursor)Frame.s_cursors[ImageKeys.ColumnResizeCursor]);
 									this.resizingColumn = ci;
@@ -4340,14 +4340,14 @@ namespace C1.Win.List.ListBase
 					Rectangle rSele = this.getRecordSelectorRect(i);
 					// Within 3 px of a selector's bottom gives the row sizing cursor, unless row
 					// sizing is off.
-					if (this.GetRowSizingMode() != RowSizingEnum.None && a.X >= rSele.Left && a.X <= rSele.Right && Math.Abs(a.Y-rSele.Bottom)<3) 
+					if (this.GetRowSizingMode() != RowSizingEnum.None && point.X >= rSele.Left && point.X <= rSele.Right && Math.Abs(point.Y-rSele.Bottom)<3) 
 					{
 						this.SetCursor(Cursors.SizeNS);
 						this.resizingRow = i;
 						return;
 					}
 					
-					if (this.allowRowSelectClick && rSele.Contains(a))
+					if (this.allowRowSelectClick && rSele.Contains(point))
 					{
 						this.SetCursor(Cursors.Default);
 						return;
@@ -4365,16 +4365,16 @@ namespace C1.Win.List.ListBase
 		/// <summary>
 		/// Returns the column whose header contains the point.
 		/// </summary>
-		/// <param name="a">Hit point</param>
+		/// <param name="point">Hit point</param>
 		/// <returns>The column index</returns>
-		internal int HitTestColumnHeaderIndex(System.Drawing.Point a) 
+		internal int HitTestColumnHeaderIndex(System.Drawing.Point point) 
 		{
 			if (this.showColumnHeaders) 
 			{
 				if (grid.ShowHeaderCheckBox)
 				{
 					Rectangle rc = this.getRecordSelectorRect(-1);
-					if (rc.Contains(a))
+					if (rc.Contains(point))
 						return -1;
 				}
 				// Check left to right in fixed visible columns
@@ -4384,7 +4384,7 @@ namespace C1.Win.List.ListBase
 					if (dc != null && dc.Visible)
 					{
 						Rectangle rHdrCol = this.GetColumnRect(i);
-						if (rHdrCol.Contains(a))
+						if (rHdrCol.Contains(point))
 							return i;
 					}
 				}
@@ -4396,7 +4396,7 @@ namespace C1.Win.List.ListBase
 					if (dc != null && dc.Visible)
 					{
 						Rectangle rHdrCol = this.GetColumnRect(i);
-						if (rHdrCol.Contains(a))
+						if (rHdrCol.Contains(point))
 							return i;
 					}
 				}
@@ -4408,9 +4408,9 @@ namespace C1.Win.List.ListBase
 		/// <summary>
 		/// Returns the column whose footer contains the point.
 		/// </summary>
-		/// <param name="a">Hit point</param>
+		/// <param name="point">Hit point</param>
 		/// <returns>The column index</returns>
-		internal int HitTestColumnFooterIndex(System.Drawing.Point a) 
+		internal int HitTestColumnFooterIndex(System.Drawing.Point point) 
 		{
 			if (this.showFooter) 
 			{
@@ -4421,7 +4421,7 @@ namespace C1.Win.List.ListBase
 					if (dc != null && dc.Visible)
 					{					
 						Rectangle rFotrCol = this.getColumnFooterRect(i);
-						if (rFotrCol.Contains(a))
+						if (rFotrCol.Contains(point))
 							return i;
 					}
 				}
@@ -4433,7 +4433,7 @@ namespace C1.Win.List.ListBase
 					if (dc != null && dc.Visible)
 					{
 						Rectangle rFooterCol = this.getColumnFooterRect(i);
-						if (rFooterCol.Contains(a))
+						if (rFooterCol.Contains(point))
 							return i;
 					}
 				}
@@ -4462,19 +4462,19 @@ namespace C1.Win.List.ListBase
 			this.moveDragRect.Inflate(1, 1);
 		}
 
-		private void OnCellMouseDown(System.Drawing.Point a, int b, int c)
+		private void OnCellMouseDown(System.Drawing.Point point, int row, int col)
 		{
 			// A press on a cell that shows its value items as a check box or radio buttons, or
 			// cycles them, makes the cell current and edits it.
-			ValueItems items = this.displayColumns[c].dataColumn.ValueItems;
+			ValueItems items = this.displayColumns[col].dataColumn.ValueItems;
 			if (items.Presentation == PresentationEnum.None && !items.CycleOnClick)
 				return;
-			this.setCurrentCell(b, c);
-			this.HandleValueItemClick(a);
+			this.setCurrentCell(row, col);
+			this.HandleValueItemClick(point);
 		}
 
 		// extends the selection to the cell under the point while dragging
-		private void ContinueSelection(System.Drawing.Point a) 
+		private void ContinueSelection(System.Drawing.Point point) 
 		{
 			int	iRow;
 			int	iCol;
@@ -4483,7 +4483,7 @@ namespace C1.Win.List.ListBase
 			{
 				case DragState.g:
 					// A drag selection starts only once the pointer leaves that area over a cell.
-					if (this.moveDragRect.Contains(a) || !this.HitTestAll(a, out iRow, out iCol)) 
+					if (this.moveDragRect.Contains(point) || !this.HitTestAll(point, out iRow, out iCol)) 
 						return;
 
 					this.SaveSelectionState();
@@ -4510,14 +4510,14 @@ namespace C1.Win.List.ListBase
 
 			// Outside the client area the timer scrolls; inside, the selection extends to the cell
 			// under the pointer.
-			if (!ClientRect.Contains(a))
+			if (!ClientRect.Contains(point))
 			{
 				this.autoScrollTimer.Start();
 				return;
 			}
 
 			this.autoScrollTimer.Stop();
-			if (this.HitTestAll(a, out iRow, out iCol)) 
+			if (this.HitTestAll(point, out iRow, out iCol)) 
 			{
 				this.SaveSelectionState();
 				this.grid._rangeSelectionTracker.ExtendSelection(this, iRow, iCol);
@@ -4595,22 +4595,22 @@ namespace C1.Win.List.ListBase
 				this.columnDragImage.Hide();
 		}
 
-		private void ScrollToColumnAndRedraw(int c)
+		private void ScrollToColumnAndRedraw(int col)
 		{
 			if (this.columnDragImage != null) 
 				this.columnDragImage.Hide();
 
 		    this.moveIndicator.Hide();
-			this.ScrollToColumn(c);
+			this.ScrollToColumn(col);
 			this.InvalidateGrid();
 			this.UpdateGrid();
 
 			this.moveIndicator.Show();
 		}
 
-		internal void StartInsertion(DragState a)
+		internal void StartInsertion(DragState state)
 		{
-			this.dragState = a;
+			this.dragState = state;
 			if (this.autoScrollTimer != null)
 				this.autoScrollTimer.Start();
 		}
@@ -4745,7 +4745,7 @@ namespace C1.Win.List.ListBase
 			this.autoScrolling = false;
 		}
 
-		private void OnAutoScrollTimer(object a, System.Timers.ElapsedEventArgs b) 
+		private void OnAutoScrollTimer(object sender, System.Timers.ElapsedEventArgs e) 
 		{
 			if (this.autoScrollTimer == null)
 				return;
@@ -4764,12 +4764,12 @@ namespace C1.Win.List.ListBase
 				this.AutoScroll();
 		}
 
-		private void ExtendSelectionTo(System.Drawing.Point a)
+		private void ExtendSelectionTo(System.Drawing.Point point)
 		{
 			int	row;
 			int	col;
 
-			if (this.HitTestAll(a, out row, out col)) 
+			if (this.HitTestAll(point, out row, out col)) 
 			{
 				this.SaveSelectionState();
 				this.grid._rangeSelectionTracker.ExtendSelection(this, row, col);
@@ -4858,12 +4858,12 @@ namespace C1.Win.List.ListBase
 		}
 
 		// finish up a column drag operation
-		private void FinishColumnMove(System.Drawing.Point a)
+		private void FinishColumnMove(System.Drawing.Point point)
 		{
 			this.autoScrollTimer.Stop();
 
 			this.EndUpdate();
-			this.moveIndicator.ClearAndDestroy(this.ClientToScreen(a));
+			this.moveIndicator.ClearAndDestroy(this.ClientToScreen(point));
 
 			if (this.columnDragImage != null) 
 			{
@@ -5000,8 +5000,8 @@ namespace C1.Win.List.ListBase
 		/// <summary>
 		/// Fires when the column collection has been cleared.
 		/// </summary>
-		/// <param name="c">C1DisplayColumnCollection that has been cleared.</param>
-		protected internal virtual void displayCollectionClearedComplete(C1DisplayColumnCollection c)
+		/// <param name="collection">C1DisplayColumnCollection that has been cleared.</param>
+		protected internal virtual void displayCollectionClearedComplete(C1DisplayColumnCollection collection)
 		{
 			this.OnColumnsCleared();
 			this.InvalidateGrid();
@@ -5522,16 +5522,16 @@ namespace C1.Win.List.ListBase
 		/// Creates a new display column for a data column and returns a reference to it.
 		/// </summary>
 		/// <returns>A new C1DisplayColumn</returns>
-		internal C1DisplayColumn CreateDisplayColumn(C1DataColumn c)
+		internal C1DisplayColumn CreateDisplayColumn(C1DataColumn dataColumn)
 		{
-			return (new C1DisplayColumn(this, c));
+			return (new C1DisplayColumn(this, dataColumn));
 		}
 
 		/// <summary>
 		/// Recreate columns from a list of supplied columns
 		/// </summary>
-		/// <param name="a"><see cref="C1DataColumnCollection"/> to load.</param>
-		internal virtual void RebuildColumns(C1DataColumnCollection a)
+		/// <param name="columns"><see cref="C1DataColumnCollection"/> to load.</param>
+		internal virtual void RebuildColumns(C1DataColumnCollection columns)
 		{
 			this.clearingColumns = true;
 
@@ -5542,11 +5542,11 @@ namespace C1.Win.List.ListBase
 
 			this.displayColumns.Clear();
 
-			if (a != null)
+			if (columns != null)
 			{
-				for (int i = 0; i < a.Count; i++) 
+				for (int i = 0; i < columns.Count; i++) 
 				{
-					C1DataColumn coldef = a[i];
+					C1DataColumn coldef = columns[i];
 					
 					// Only level-0 data columns get display columns.
 					if (coldef.Level != 0) 
@@ -5607,16 +5607,16 @@ namespace C1.Win.List.ListBase
 			this.InvalidateGrid();
 		}
 
-		internal virtual void ResetRows(int a)
+		internal virtual void ResetRows(int rowCount)
 		{
 			if (this.rows != null)
 				this.rows.Clear();
 
 			// The add-new row always comes last, after the data rows.
-			if (a > 0) 
+			if (rowCount > 0) 
 			{
 				this.rows = new SplitStateCollection();
-				for (int i = 0; i < a; i++) 
+				for (int i = 0; i < rowCount; i++) 
 				{
 					SplitState dr = new SplitState();
 					this.rows.Add(dr);
@@ -5679,9 +5679,9 @@ namespace C1.Win.List.ListBase
 		/// <summary>
 		/// Invalidates the header and data cells of a data column.
 		/// </summary>
-		internal void InvalidateColumnByData(C1DataColumn a) 
+		internal void InvalidateColumnByData(C1DataColumn dataColumn) 
 		{
-			int oldCol = this.displayColumns.IndexOf(a);
+			int oldCol = this.displayColumns.IndexOf(dataColumn);
 			if (oldCol < 0) 
 				return;
 
@@ -5752,9 +5752,9 @@ namespace C1.Win.List.ListBase
 		///<summary>
 		///Invalidates a data column for the current row.
 		///</summary>
-		internal void InvalidateDataColumn(C1DataColumn a)
+		internal void InvalidateDataColumn(C1DataColumn dataColumn)
 		{
-			this.InvalidateCellInColumn(this.currentRow, a);
+			this.InvalidateCellInColumn(this.currentRow, dataColumn);
 		}
 
 		///<summary>
@@ -5763,12 +5763,12 @@ namespace C1.Win.List.ListBase
 		///<remarks>
 		/// <para>If the column is not visible, nothing is redrawn.</para>
 		///</remarks>
-		internal void InvalidateCellInColumn(int row, C1DataColumn a) 
+		internal void InvalidateCellInColumn(int row, C1DataColumn dataColumn) 
 		{
 			if ((row >= this.GetTopRow()) && row <= this.GetBottomRow()) 
 			{
 				// Off-screen rows or columns are skipped; fixed columns are always painted.
-				int n = this.displayColumns.IndexOf(a);
+				int n = this.displayColumns.IndexOf(dataColumn);
 				if ((n >= this.GetFirstColumnIndex()) && (n <= this.GetLastColumnIndex()) || (n < this.fixedColumns.Count))
 					this.InvalidateCell(row, n);
 			}
@@ -6223,11 +6223,11 @@ namespace C1.Win.List.ListBase
 		}
 
 		// clip the header area, excluding the fixed columns
-		private void SetHeaderScrollClip(PaintEventArgs a)
+		private void SetHeaderScrollClip(PaintEventArgs e)
 		{
 			if (this.fixedColumns.Count == 0)
 			{
-				a.Graphics.SetClip(this.headerRect);
+				e.Graphics.SetClip(this.headerRect);
 				return;
 			}
 
@@ -6235,7 +6235,7 @@ namespace C1.Win.List.ListBase
 			// Fixed headers are excluded from the clip so scrolled headers do not draw over them.
 			rc.Location = new Point(this.ComputeRowsWidth(), rc.Top);
 			rc.Width = this.headerRect.Width - this.ComputeRowsWidth();
-			a.Graphics.SetClip(rc);
+			e.Graphics.SetClip(rc);
 		}
 
 		internal virtual void OnPaintView(PaintEventArgs e) 
@@ -6566,24 +6566,24 @@ namespace C1.Win.List.ListBase
 		}
 
 		// sorts by the clicked column
-		internal virtual void ToggleSortOnClick(int a)
+		internal virtual void ToggleSortOnClick(int colIndex)
 		{
 			if (this.grid.CanSort() == true && this.grid._allowSort == true) 
 			{
-				C1DataColumn col = this.displayColumns[a].dataColumn;
+				C1DataColumn col = this.displayColumns[colIndex].dataColumn;
 				if (col != null
 					&& col.sortField != null
 					&& col.Level == 0)
 				{
-					this.clearSort(a);
-					this.ToggleSortDirection(this.displayColumns[a].dataColumn);
-					this.grid.SortByColumn(this.displayColumns[a].dataColumn);
+					this.clearSort(colIndex);
+					this.ToggleSortDirection(this.displayColumns[colIndex].dataColumn);
+					this.grid.SortByColumn(this.displayColumns[colIndex].dataColumn);
 				}
 			}
 		}
 
 		// handles a click on a cell, header or footer
-		internal virtual void OnMouseDownHeader(System.Drawing.Point a) 
+		internal virtual void OnMouseDownHeader(System.Drawing.Point point) 
 		{
 			if (this.dragState == DragState.h || this.dragState == DragState.b) 
 			{
@@ -6600,7 +6600,7 @@ namespace C1.Win.List.ListBase
 			int col;
 
 			// determine if we've hit a cell
-			if (this.HitTestAll(a, out row, out col)) 
+			if (this.HitTestAll(point, out row, out col)) 
 			{
 				// the click must end on the cell where the mouse went down
 				if (this.mouseDownCell.Y != row || this.mouseDownCell.X != col)
@@ -6617,7 +6617,7 @@ namespace C1.Win.List.ListBase
 				}
 			}
 
-			if (this.HitTestColumnHeader(a, out col)) 
+			if (this.HitTestColumnHeader(point, out col)) 
 			{
 				this.grid.FireHeaderClick(new ColEventArgs(col));
 				this.SortByHeaderClick(col);
@@ -6626,7 +6626,7 @@ namespace C1.Win.List.ListBase
 				return;
 			}
 
-			int cl = this.HitTestColumnFooterIndex(a);
+			int cl = this.HitTestColumnFooterIndex(point);
 			if (cl != -1)
 			{
 				this.grid.FireFooterClick(new ColEventArgs(cl));
@@ -6654,18 +6654,18 @@ namespace C1.Win.List.ListBase
 		/// <summary>
 		/// Updates the hover highlighting of cells and headers.
 		/// </summary>
-		internal void UpdateHeaderHover(System.Drawing.Point a)
+		internal void UpdateHeaderHover(System.Drawing.Point point)
 		{
 			if (this.grid._flatStyle == FlatModeEnum.Popup)
 			{
-				this.splitHoverTracker.HandleClick(a);
+				this.splitHoverTracker.HandleClick(point);
 				return;
 			}
 
 			if (IsSystemThemed)
 			{
 				int prvr = -1, prvc = -1;
-				if (this.HitTestAll(a, out prvr, out prvc))
+				if (this.HitTestAll(point, out prvr, out prvc))
 				{
 					if (hoverRow != prvr || hoverColumn != prvc)
 					{
@@ -6680,7 +6680,7 @@ namespace C1.Win.List.ListBase
 					}
 				}
 
-				int ipri = this.HitTestColumnHeaderIndex(a);
+				int ipri = this.HitTestColumnHeaderIndex(point);
 				if (ipri >= 0) 
 				{
 					if (hotHeaderColumn != ipri)
@@ -6724,22 +6724,22 @@ namespace C1.Win.List.ListBase
 			return true;
 		}
 
-		internal void OnMouseHover(System.Drawing.Point a)
+		internal void OnMouseHover(System.Drawing.Point point)
 		{
 
 		}
 
 		// handle mouse wheel events
-		internal void HandleMouseWheel(System.Windows.Forms.MouseEventArgs a) 
+		internal void HandleMouseWheel(System.Windows.Forms.MouseEventArgs e) 
 		{
 			if (this.verticalScrollBar.Visible) 
 			{
 				ScrollEventType newtype;
 				// Each 120 units of wheel delta is one line; a single line becomes a small step,
 				// more lines jump to a row position.
-				int lines = System.Math.Abs(a.Delta/120);
+				int lines = System.Math.Abs(e.Delta/120);
 
-				if (a.Delta < 0) 
+				if (e.Delta < 0) 
 				{
 					if (lines == 1) 
 					{
@@ -6792,7 +6792,7 @@ namespace C1.Win.List.ListBase
 			}
 		}
 
-		internal virtual void HandleMouseDown(System.Windows.Forms.MouseEventArgs a) 
+		internal virtual void HandleMouseDown(System.Windows.Forms.MouseEventArgs e) 
 		{
 			this.mouseDownCell = Point.Empty;
 
@@ -6801,30 +6801,30 @@ namespace C1.Win.List.ListBase
 
 			// A non-left button during a column drag ends it.
 			if (this.dragState == DragState.e || this.dragState == DragState.f) 
-				if ((a.Button & System.Windows.Forms.MouseButtons.Left) == 0) 
+				if ((e.Button & System.Windows.Forms.MouseButtons.Left) == 0) 
 				{
-					this.FinishColumnMove(new Point(a.X, a.Y));
+					this.FinishColumnMove(new Point(e.X, e.Y));
 					return;
 				}
 			
-			if (this.dragState == DragState.c && (a.Button & System.Windows.Forms.MouseButtons.Left) == 0) 
+			if (this.dragState == DragState.c && (e.Button & System.Windows.Forms.MouseButtons.Left) == 0) 
 			{
 				this.EndDragOperation();
 				return;
 			}
 
-			if (this.dragState == DragState.d && (a.Button & System.Windows.Forms.MouseButtons.Left) == 0) 
+			if (this.dragState == DragState.d && (e.Button & System.Windows.Forms.MouseButtons.Left) == 0) 
 			{
 				this.EndDragOperation();
 				return;
 			}
 
-			lastMousePoint = new Point(a.X, a.Y);
+			lastMousePoint = new Point(e.X, e.Y);
 
 			int row = -1, col = -1;
 			bool fRet = this.HitTestAll(lastMousePoint, out row, out col);
 
-			if ((a.Button & System.Windows.Forms.MouseButtons.Left) == 0 && !fRet)
+			if ((e.Button & System.Windows.Forms.MouseButtons.Left) == 0 && !fRet)
 				return;
 
 			if (fRet)
@@ -6906,9 +6906,9 @@ namespace C1.Win.List.ListBase
 			}
 		}
 
-		internal virtual void HandleMouseUp(System.Windows.Forms.MouseEventArgs a) 
+		internal virtual void HandleMouseUp(System.Windows.Forms.MouseEventArgs e) 
 		{
-			Point pt = new Point(a.X, a.Y);
+			Point pt = new Point(e.X, e.Y);
 			if (this.dragState == DragState.c) 
 			{ 
 				this.endHorizontalResizing();
@@ -7011,11 +7011,11 @@ namespace C1.Win.List.ListBase
 		/// <summary>
 		/// Highlights the specified row.
 		/// </summary>
-		/// <param name="a">Row index.</param>
-		internal void SetHotRow(int a)
+		/// <param name="row">Row index.</param>
+		internal void SetHotRow(int row)
 		{
 			int iRowSave = this.hotRow;
-			this.hotRow = a;
+			this.hotRow = row;
 
 			if (this.grid._hotTracking) 
 			{
@@ -7026,7 +7026,7 @@ namespace C1.Win.List.ListBase
 					this.currentRow = this.hotRow;
 				}
 				this.InvalidateRowCells(iRowSave);
-				this.InvalidateRowCells(a);
+				this.InvalidateRowCells(row);
 			}
 		}
 
@@ -7054,7 +7054,7 @@ namespace C1.Win.List.ListBase
 		///<summary>
 		/// Auto-sizes the column being resized.
 		///</summary>	
-		internal void OnMouseUpHeader(System.Drawing.Point e)
+		internal void OnMouseUpHeader(System.Drawing.Point point)
 		{
 			if (this.dragState == DragState.b)
 			{
@@ -7193,9 +7193,9 @@ namespace C1.Win.List.ListBase
 			return this.grid.Focused || this.hasFocusOverride || this.focusPending;
 		}
 
-		internal void SetCursor(Cursor a)
+		internal void SetCursor(Cursor cursor)
 		{
-			this.grid.ShowOperationCursor(a);
+			this.grid.ShowOperationCursor(cursor);
 		}
 
 		internal void ResetCursor()
@@ -7203,24 +7203,24 @@ namespace C1.Win.List.ListBase
 			this.grid.RestoreCursor();
 		}
 
-		internal Point ClientToScreen(Point a)
+		internal Point ClientToScreen(Point point)
 		{
-			return this.grid.PointToScreen(a);
+			return this.grid.PointToScreen(point);
 		}
 
-		internal Point ScreenToClient(Point a)
+		internal Point ScreenToClient(Point point)
 		{
-			return this.grid.PointToClient(a);
+			return this.grid.PointToClient(point);
 		}
 
-		internal Rectangle RectToScreen(Rectangle a)
+		internal Rectangle RectToScreen(Rectangle rect)
 		{
-			return this.grid.RectangleToScreen(a);
+			return this.grid.RectangleToScreen(rect);
 		}
 
-		internal Rectangle RectToClient(Rectangle a)
+		internal Rectangle RectToClient(Rectangle rect)
 		{
-			return this.grid.RectangleToClient(a);
+			return this.grid.RectangleToClient(rect);
 		}
 
 		internal void InvalidateGrid()
@@ -7235,16 +7235,16 @@ namespace C1.Win.List.ListBase
 				this.grid.Invalidate(this.clientRect);
 		}
 
-		internal void InvalidateRect(Rectangle a)
+		internal void InvalidateRect(Rectangle rect)
 		{
 			if (this.grid != null)
-				this.grid.Invalidate(a);
+				this.grid.Invalidate(rect);
 		}
 
-		internal void InvalidateRegion(Region a)
+		internal void InvalidateRegion(Region region)
 		{
 			if (this.grid != null)
-				this.grid.Invalidate(a);
+				this.grid.Invalidate(region);
 		}
 
 		internal void UpdateGrid()
@@ -7283,10 +7283,10 @@ namespace C1.Win.List.ListBase
 			get { return this.grid != null && this.grid.Focused; }
 		}
 
-		internal C1DataColumn GetDataColumn(int a)
+		internal C1DataColumn GetDataColumn(int index)
 		{
 			if (this.grid != null)
-				return this.grid.GetDataColumn(a);
+				return this.grid.GetDataColumn(index);
 			return null;
 		}
 
@@ -7339,40 +7339,40 @@ namespace C1.Win.List.ListBase
 			return PointAtEnum.AtDataArea;
 		}
 
-		internal void OnStyleFontChanged(object a, AttributeFlagsEventArgs b)
+		internal void OnStyleFontChanged(object sender, AttributeFlagsEventArgs e)
 		{
-			if (b.Flags == C1.Win.List.Styles.AttributeFlags.Font)
+			if (e.Flags == C1.Win.List.Styles.AttributeFlags.Font)
 				this.RecalcRecordHeight();
 			this.InvalidateGrid();
 		}
 
-		internal void OnFooterStyleFontChanged(object a, AttributeFlagsEventArgs b)
+		internal void OnFooterStyleFontChanged(object sender, AttributeFlagsEventArgs e)
 		{
-			if (b.Flags == C1.Win.List.Styles.AttributeFlags.Font)
+			if (e.Flags == C1.Win.List.Styles.AttributeFlags.Font)
 				this.RecalcFooterHeight();
 			this.InvalidateGrid();
 		}
 
-		internal void OnStyleChanged(object a, AttributeFlagsEventArgs b)
+		internal void OnStyleChanged(object sender, AttributeFlagsEventArgs e)
 		{
 			this.RecalcLayout();
 			this.InvalidateGrid();
 		}
 
-		private void OnDefaultStyleChanged(object a, AttributeFlagsEventArgs b)
+		private void OnDefaultStyleChanged(object sender, AttributeFlagsEventArgs e)
 		{
 			this.InvalidateRect(this.clientRect);
 		}
 
-		private void OnRecordSelectorStyleChanged(object a, AttributeFlagsEventArgs b)
+		private void OnRecordSelectorStyleChanged(object sender, AttributeFlagsEventArgs e)
 		{
 			if (this.showRecordSelectors)
 				this.InvalidateRecordSelectors();
 		}
 
-		internal void RefreshColumnHeader(C1DisplayColumn a)
+		internal void RefreshColumnHeader(C1DisplayColumn column)
 		{
-			int col = this.displayColumns.IndexOf(a);
+			int col = this.displayColumns.IndexOf(column);
 			if (col >= 0)
 			{
 				this.InvalidateColumnHeader(col);
@@ -7380,16 +7380,16 @@ namespace C1.Win.List.ListBase
 			}
 		}
 
-		internal void RefreshColumnData(C1DisplayColumn a)
+		internal void RefreshColumnData(C1DisplayColumn column)
 		{
-			int col = this.displayColumns.IndexOf(a);
+			int col = this.displayColumns.IndexOf(column);
 			if (col >= 0)
 				this.InvalidateColumn(col);
 		}
 
-		internal void RefreshAdjacentColumn(C1DisplayColumn a)
+		internal void RefreshAdjacentColumn(C1DisplayColumn column)
 		{
-			int col = this.displayColumns.IndexOf(a);
+			int col = this.displayColumns.IndexOf(column);
 			if (col >= 0)
 			{
 				this.InvalidateColumnHeader(col);
@@ -7398,9 +7398,9 @@ namespace C1.Win.List.ListBase
 			}
 		}
 
-		internal void RefreshColumnLayout(C1DisplayColumn a)
+		internal void RefreshColumnLayout(C1DisplayColumn column)
 		{
-			int col = this.displayColumns.IndexOf(a);
+			int col = this.displayColumns.IndexOf(column);
 			if (col >= this.GetFirstColumnIndex() && col <= this.GetLastColumnIndex() || col < this.fixedColumns.Count)
 			{
 				this.LayoutColumns();
@@ -7408,7 +7408,7 @@ namespace C1.Win.List.ListBase
 			}
 		}
 
-		private void OnVScrollLocationChanged(object a, EventArgs b)
+		private void OnVScrollLocationChanged(object sender, EventArgs e)
 		{
 			if (this.grid != null)
 			{
@@ -7417,7 +7417,7 @@ namespace C1.Win.List.ListBase
 			}
 		}
 
-		private void OnHScrollLocationChanged(object a, EventArgs b)
+		private void OnHScrollLocationChanged(object sender, EventArgs e)
 		{
 			if (this.grid != null)
 			{
@@ -7833,11 +7833,11 @@ namespace C1.Win.List.ListBase
 			this.RecalcLayout();
 		}
 
-		internal void RemoveDataColumn(C1DataColumn a)
+		internal void RemoveDataColumn(C1DataColumn dataColumn)
 		{
 			try
 			{
-				int col = this.displayColumns.IndexOf(a);
+				int col = this.displayColumns.IndexOf(dataColumn);
 				if (col != -1)
 				{
 					C1DisplayColumn dc = this.displayColumns[col];
@@ -7854,9 +7854,9 @@ namespace C1.Win.List.ListBase
 			}
 		}
 
-		internal void AddDataColumn(C1DataColumn a)
+		internal void AddDataColumn(C1DataColumn dataColumn)
 		{
-			C1DisplayColumn dc = this.CreateDisplayColumn(a);
+			C1DisplayColumn dc = this.CreateDisplayColumn(dataColumn);
 			this.displayColumns.Add(dc);
 			if (this.currentColumn < 0)
 				this.currentColumn = 0;
@@ -7877,11 +7877,11 @@ namespace C1.Win.List.ListBase
 		}
 
 		// returns the row under the point
-		internal int GetRowIndexAt(Point a)
+		internal int GetRowIndexAt(Point point)
 		{
 			// Converts the point into content Y, below the header, plus the scroll offset; points
 			// below all rows map to the last row.
-			int y = a.Y - this.headerRect.Y - this.headerRect.Height + this.topRowOffset;
+			int y = point.Y - this.headerRect.Y - this.headerRect.Height + this.topRowOffset;
 			for (int i = 0; i < this.rows.Count; i++)
 			{
 				if (y >= this.rows[i].Y && y < this.rows[i].Y + this.GetRowHeight(i))
