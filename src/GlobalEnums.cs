@@ -1,18 +1,16 @@
-global using eh = DropDownMode;
-
-/// <summary>Visual state of a button or cell; the short names stand for the same states.</summary>
+/// <summary>Visual state of a button or cell; Highlight and Selected stand for Hot and Pressed.</summary>
 internal enum AppearanceState
 {
-	Normal, a = Normal,
-	Hot, b = Hot, Highlight = Hot,
-	Pressed, c = Pressed, Selected = Pressed,
-	Inactive, d = Inactive
+	Normal,
+	Hot, Highlight = Hot,
+	Pressed, Selected = Pressed,
+	Inactive
 }
 
 /// <summary>Which button a hover or press tracks: none, a column header, a column footer, an in-cell button or a list.</summary>
 internal enum DropDownMode
 {
-	None, b, d, e, ListBox
+	None, ColumnHeader, ColumnFooter, CellButton, ListBox
 }
 
 /// <summary>Result of opening a file.</summary>

@@ -469,7 +469,7 @@ internal class SubLineColumnSplit : Split
 			columnDragImage.Close();
 			columnDragImage = null;
 		}
-		dragState = DragState.normal;
+		dragState = DragState.None;
 
 		if (base.CurrentCursor == Cursors.No)
 			return;

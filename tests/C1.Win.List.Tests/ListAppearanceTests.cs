@@ -107,7 +107,7 @@ namespace C1.Win.List.Tests
 				Assert.True(list.Splits[1, 0].ClientRect.Height < list.Splits[0, 0].ClientRect.Height);
 
 				// a click on the down arrow of the lower right split scrolls the lower row of splits
-				var bar = (Control)list.Splits[1, 1].verticalScrollBar.cf_;
+				var bar = (Control)list.Splits[1, 1].verticalScrollBar.InnerCtrl;
 				Point p = bar.PointToScreen(new Point(bar.Width / 2, bar.Height - 4));
 				using (var x = Process.Start(new ProcessStartInfo("xdotool", $"mousemove {p.X} {p.Y} click 1") { UseShellExecute = false }))
 					x.WaitForExit();

@@ -1849,17 +1849,17 @@ namespace C1.Win.List
 
 			if (UseVisualStyles)
 			{
-				visualState = AppearanceState.a;
+				visualState = AppearanceState.Normal;
 
 				if ((bs & ButtonStateEnum.Inactive) > 0)
-					visualState = AppearanceState.d;
+					visualState = AppearanceState.Inactive;
 				else
 				{
 					if ((bs & ButtonStateEnum.Hover) > 0)
-						visualState = AppearanceState.b;
+						visualState = AppearanceState.Hot;
 					// Pushed is checked after Hover, so it wins when both are set.
 					if ((bs & ButtonStateEnum.Pushed) > 0)
-						visualState = AppearanceState.c;
+						visualState = AppearanceState.Pressed;
 				}
 
 				bounds = this.buttonRect;
@@ -1910,16 +1910,16 @@ namespace C1.Win.List
 		private void OnPaintDropDownButtonWithSkin(System.Drawing.Graphics graphics, ButtonStateEnum state)
 		{
 			Rectangle rect = buttonRect;
-			AppearanceState type = AppearanceState.a;
+			AppearanceState type = AppearanceState.Normal;
 
 			if ((state & ButtonStateEnum.Inactive) > 0)
-				type = AppearanceState.d;
+				type = AppearanceState.Inactive;
 			else
 			{
 				if ((state & ButtonStateEnum.Hover) > 0)
-					type = AppearanceState.b;
+					type = AppearanceState.Hot;
 				if ((state & ButtonStateEnum.Pushed) > 0)
-					type = AppearanceState.c;
+					type = AppearanceState.Pressed;
 			}
 
 			Color backColor = ButtonImages.GetStateBackColor(type);

@@ -381,36 +381,36 @@ namespace C1.Win.List
 		FullyVisible
 	}
 
-	/// <summary>Drag state of a view and of the frame; names that stand for one state share its value.</summary>
+	/// <summary>Drag state of a view and of the frame.</summary>
 	internal enum DragState
 	{
-		a, None = a, normal = a,
-		b, c, d,
-		e, dropMove = e,
-		f, moveColumn = f,
-		g, h,
-		i, OverScrollRow = i,
+		None,
+		ColumnResizePending, ColumnResizing, RowResizing,
+		dropMove,
+		moveColumn,
+		SelectionPending, Selecting,
+		OverScrollRow,
 		HSplit, VSplit
 	}
 
 	/// <summary>How the current row and cell are marked.</summary>
 	internal enum MarqueeMode
 	{
-		a, b, c, d, e, g, h
+		DottedCellBorder, SolidCellBorder, HighlightCell, HighlightRow, HighlightRowRaiseCell, g, DottedRowBorder
 	}
 
 	/// <summary>What a pressed header resizes or presses.</summary>
 	internal enum ResizeTarget
 	{
-		a, b, c
+		None, HeaderButton, FooterButton
 	}
 }
 
 namespace C1.Win.List.ListBase
 {
-	/// <summary>Where the current cell moves after Enter: a none, b right, d left, e up, anything else down.</summary>
+	/// <summary>Where the current cell moves after Enter; None leaves it where it is.</summary>
 	internal enum DirectionAfterEnter
 	{
-		a, b, c, d, e
+		None, Right, Down, Left, Up
 	}
 }

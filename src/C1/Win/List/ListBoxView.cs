@@ -639,13 +639,13 @@ namespace C1.Win.List
 			{
 				// Only the bar rectangles are tested, so a point in the corner between the bars
 				// returns false.
-				Rectangle vbarsel = new Rectangle(VScrollBar.BarLocation, new Size(VScrollBar.Width, VScrollBar.BarHeight));
+				Rectangle vbarsel = new Rectangle(VScrollBar.Location, new Size(VScrollBar.Width, VScrollBar.BarHeight));
 				if (vbarsel.Contains(pt))
 					return true;
 			}
 			if (HScrollBar.Visible)
 			{
-				Rectangle hbarsel = new Rectangle(HScrollBar.BarOrigin, new Size(HScrollBar.BarWidth, HScrollBar.Height));
+				Rectangle hbarsel = new Rectangle(HScrollBar.Location, new Size(HScrollBar.BarWidth, HScrollBar.Height));
 				if (hbarsel.Contains(pt))
 					return true;
 			}

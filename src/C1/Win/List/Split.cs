@@ -1503,7 +1503,7 @@ using C1.Win.List.Localization;
 					this.marqueeStyle = value;
 					// Leaving marquee mode d redraws the whole current row, since that mode styled
 					// the entire row.
-					if (old == MarqueeMode.d)
+					if (old == MarqueeMode.HighlightRow)
 					{
 						this.InvalidateRowCells(this.currentRow);
 					}

@@ -99,7 +99,7 @@ namespace C1.Win.List.ListBase
 		internal string emptyRowText = string.Empty;
 		internal bool showColumnHeaders = true;
 		internal string splitHeaderText = string.Empty;
-		internal MarqueeMode marqueeStyle = MarqueeMode.d;
+		internal MarqueeMode marqueeStyle = MarqueeMode.HighlightRow;
 		private BorderStyle borderStyle = BorderStyle.Fixed3D;
 		internal int scrollBarWidth = SystemInformation.VerticalScrollBarWidth;
 		internal int defaultScrollBarWidth = SystemInformation.VerticalScrollBarWidth;
@@ -184,7 +184,7 @@ namespace C1.Win.List.ListBase
 			this.emptyRowText = string.Empty;
 			this.showColumnHeaders = true;
 			this.splitHeaderText = string.Empty;
-			this.marqueeStyle = MarqueeMode.d;
+			this.marqueeStyle = MarqueeMode.HighlightRow;
 			this.borderStyle = BorderStyle.Fixed3D;
 			this.scrollBarWidth = SystemInformation.VerticalScrollBarWidth;
 			this.defaultScrollBarWidth = SystemInformation.VerticalScrollBarWidth;
@@ -337,10 +337,10 @@ namespace C1.Win.List.ListBase
 				if(disposing) 
 				{
 					// free managed resources
-					this.grid.Controls.Remove((Control)this.verticalScrollBar.cf_);
-					this.grid.Controls.Remove((Control)this.horizontalScrollBar.f);
-					((Control)this.verticalScrollBar.cf_).LocationChanged -= new EventHandler(this.OnVScrollLocationChanged);
-					((Control)this.horizontalScrollBar.f).LocationChanged -= new EventHandler(this.OnHScrollLocationChanged);
+					this.grid.Controls.Remove((Control)this.verticalScrollBar.InnerCtrl);
+					this.grid.Controls.Remove((Control)this.horizontalScrollBar.InnerCtrl);
+					((Control)this.verticalScrollBar.InnerCtrl).LocationChanged -= new EventHandler(this.OnVScrollLocationChanged);
+					((Control)this.horizontalScrollBar.InnerCtrl).LocationChanged -= new EventHandler(this.OnHScrollLocationChanged);
 
 					this.verticalScrollBar.Dispose(true);
 					this.horizontalScrollBar.Dispose(true);
@@ -516,20 +516,20 @@ namespace C1.Win.List.ListBase
 			{
 				this.verticalScrollBar = new VBar(this);
 				this.verticalScrollBar.SetVisible(false);
-				((Control)this.verticalScrollBar.cf_).LocationChanged += new EventHandler(this.OnVScrollLocationChanged);
+				((Control)this.verticalScrollBar.InnerCtrl).LocationChanged += new EventHandler(this.OnVScrollLocationChanged);
 			}
 
 			if(this.horizontalScrollBar == null) 
 			{
 				this.horizontalScrollBar = new HBar(this);
 				this.horizontalScrollBar.SetVisible(false);
-				((Control)this.horizontalScrollBar.f).LocationChanged += new EventHandler(this.OnHScrollLocationChanged);
+				((Control)this.horizontalScrollBar.InnerCtrl).LocationChanged += new EventHandler(this.OnHScrollLocationChanged);
 			}
 
 			if(this.grid != null) 
 			{
-				this.grid.Controls.Add((Control)this.verticalScrollBar.cf_);
-				this.grid.Controls.Add((Control)this.horizontalScrollBar.f);
+				this.grid.Controls.Add((Control)this.verticalScrollBar.InnerCtrl);
+				this.grid.Controls.Add((Control)this.horizontalScrollBar.InnerCtrl);
 			}
 		}
 
@@ -1234,9 +1234,9 @@ namespace C1.Win.List.ListBase
 			Style style = this.GetHeadingStyle(dc);
 			// headerPressState b with cachedRowIndex marks the pressed button header, which is
 			// drawn flat.
-			if (this.headerPressState == ResizeTarget.b && col == this.cachedRowIndex)
+			if (this.headerPressState == ResizeTarget.HeaderButton && col == this.cachedRowIndex)
 				style.Borders.BorderType = BorderTypeEnum.Flat;
-			else if (this.grid._flatStyle == FlatModeEnum.Popup && this.splitHoverTracker.TryStartHover(eh.b, r, col, 0))
+			else if (this.grid._flatStyle == FlatModeEnum.Popup && this.splitHoverTracker.TryStartHover(DropDownMode.ColumnHeader, r, col, 0))
 				style.Borders.BorderType = BorderTypeEnum.Raised;
 
 			if (!dc.HeaderDivider)
@@ -1322,9 +1322,9 @@ namespace C1.Win.List.ListBase
 				return;
 
 			Style style = dc.FooterStyle.Clone2();
-			if (this.headerPressState == ResizeTarget.c && col == this.cachedRowIndex)
+			if (this.headerPressState == ResizeTarget.FooterButton && col == this.cachedRowIndex)
 				style.Borders.BorderType = BorderTypeEnum.Flat;
-			else if (this.grid._flatStyle == FlatModeEnum.Popup && this.splitHoverTracker.TryStartHover(eh.d, r, col, 0))
+			else if (this.grid._flatStyle == FlatModeEnum.Popup && this.splitHoverTracker.TryStartHover(DropDownMode.ColumnFooter, r, col, 0))
 				style.Borders.BorderType = BorderTypeEnum.Raised;
 
 			if (!dc.FooterDivider)
@@ -1529,15 +1529,15 @@ namespace C1.Win.List.ListBase
 			MarqueeMode mode = this.marqueeStyle;
 			// Mode g falls back to a plain focus rectangle on check-box, radio or cycling columns.
 			if (mode == MarqueeMode.g && this.IsToggleColumn())
-				mode = MarqueeMode.a;
+				mode = MarqueeMode.DottedCellBorder;
 
 			switch (mode)
 			{
-				case MarqueeMode.a:
+				case MarqueeMode.DottedCellBorder:
 					ControlPaint.DrawFocusRectangle(e.Graphics, r);
 					break;
 
-				case MarqueeMode.h:
+				case MarqueeMode.DottedRowBorder:
 				{
 					// Row mode stretches the rectangle from the data left edge to the right of the
 					// last scrolled column.
@@ -1548,7 +1548,7 @@ namespace C1.Win.List.ListBase
 					break;
 				}
 
-				case MarqueeMode.e:
+				case MarqueeMode.HighlightRowRaiseCell:
 				{
 					Pen dark = new Pen(Color.Black, 1f);
 					Pen light = new Pen(this.GetCellStyle(this.currentRow, this.displayColumns[this.currentColumn]).ForeColor, 1f);
@@ -1561,7 +1561,7 @@ namespace C1.Win.List.ListBase
 					break;
 				}
 
-				case MarqueeMode.b:
+				case MarqueeMode.SolidCellBorder:
 				{
 					Pen p = new Pen(Color.Black, 1f);
 					// DrawRectangle paints one pixel past width and height, so both are reduced to
@@ -1698,7 +1698,7 @@ namespace C1.Win.List.ListBase
 
 			}
 
-			bool cstate = this.marqueeStyle == MarqueeMode.d || this.marqueeStyle == MarqueeMode.e;
+			bool cstate = this.marqueeStyle == MarqueeMode.HighlightRow || this.marqueeStyle == MarqueeMode.HighlightRowRaiseCell;
 
             if(this.grid._intersectSelection) 
 			{
@@ -1723,7 +1723,7 @@ namespace C1.Win.List.ListBase
 				if(this.grid.selectedIndices.Count > 0)
 					isCurrentRow = false;
 
-				if (isCurrentRow && (cstate || (this.marqueeStyle == MarqueeMode.c && isCurrentCell)) || c.dataColumn.mb_Selected) 
+				if (isCurrentRow && (cstate || (this.marqueeStyle == MarqueeMode.HighlightCell && isCurrentCell)) || c.dataColumn.mb_Selected) 
 				{
 					icell.CopyInheritedAttributes(this.selectedStyle, false);
 				} 
@@ -1810,7 +1810,7 @@ namespace C1.Win.List.ListBase
 					{
 						// Popup mode draws the button flat unless the hover tracker reports a
 						// hover.
-						isButtonBorder = isFlatButton = !splitHoverTracker.TryStartHover(eh.e, r, col, row);
+						isButtonBorder = isFlatButton = !splitHoverTracker.TryStartHover(DropDownMode.CellButton, r, col, row);
 					}
 
                     if (IsSystemThemed) {
@@ -1821,11 +1821,11 @@ namespace C1.Win.List.ListBase
 
 						Rectangle margin = style.GetInnerBounds(r);
 
-						AppearanceState state = AppearanceState.a;
+						AppearanceState state = AppearanceState.Normal;
 
 						if (isButtonBorder & isFlatButton)
 						{ 
-							state = AppearanceState.c;
+							state = AppearanceState.Pressed;
 						}
 						else
 						{
@@ -1834,7 +1834,7 @@ namespace C1.Win.List.ListBase
 							Rectangle rc = margin;
 							rc.Inflate(-1, -1);
 							if (rc.Contains(ptm)) 
-								state = AppearanceState.b;
+								state = AppearanceState.Hot;
 
 						}
 
@@ -1886,7 +1886,7 @@ namespace C1.Win.List.ListBase
 					}
 					else if (this.grid._flatStyle == FlatModeEnum.Popup)
 					{
-						pbs = this.splitHoverTracker.TryStartHover(eh.e, pushRect, col, row) ? ButtonState.Normal : ButtonState.Flat;
+						pbs = this.splitHoverTracker.TryStartHover(DropDownMode.CellButton, pushRect, col, row) ? ButtonState.Normal : ButtonState.Flat;
 					}
 
 					if (buttonPicture != null) 
@@ -1904,11 +1904,11 @@ namespace C1.Win.List.ListBase
 						ControlPaint.DrawBorder3D(g, pushRect, raised);
 					} 
                     else if (IsSystemThemed) {
-						AppearanceState state = AppearanceState.a;
+						AppearanceState state = AppearanceState.Normal;
 
 						if (pbs != ButtonState.Normal) 
 						{ 
-							state = AppearanceState.c;
+							state = AppearanceState.Pressed;
 						}
 						else
 						{
@@ -1917,7 +1917,7 @@ namespace C1.Win.List.ListBase
 							Rectangle rc = new Rectangle(pushRect.Left+1, pushRect.Top+1, pushRect.Width - 2, pushRect.Height - 2);
 
 							if (rc.Contains(ptm)) 
-								state = AppearanceState.b;
+								state = AppearanceState.Hot;
 
 						}
 
@@ -2069,7 +2069,7 @@ namespace C1.Win.List.ListBase
 
 			// Drawing the current column or a row-mode current row turns the marquee on for the
 			// later marquee paint.
-			if ((!this.focusPending && row == this.currentRow && this.marqueeStyle == MarqueeMode.h) || (col == this.currentColumn)) 
+			if ((!this.focusPending && row == this.currentRow && this.marqueeStyle == MarqueeMode.DottedRowBorder) || (col == this.currentColumn)) 
 			{
 				this.marqueeVisible = true;
 			}
@@ -2269,8 +2269,8 @@ namespace C1.Win.List.ListBase
 		internal virtual int ClampTopRow(int newTop) 
 		{
 			// Make sure we're not going to go past the maximum position
-			if (newTop > this.horizontalScrollBar.j)
-				newTop = this.horizontalScrollBar.j;
+			if (newTop > this.horizontalScrollBar.Maximum)
+				newTop = this.horizontalScrollBar.Maximum;
 
 			return newTop;
 		}
@@ -2281,10 +2281,10 @@ namespace C1.Win.List.ListBase
 			if (this.horizontalScrollBar.needed) 
 			{
 				// Make sure we're not going to go past the maximum left col
-				if (newLft > this.horizontalScrollBar.j)
-					newLft = this.horizontalScrollBar.j;
+				if (newLft > this.horizontalScrollBar.Maximum)
+					newLft = this.horizontalScrollBar.Maximum;
 
-				this.horizontalScrollBar.n = newLft;
+				this.horizontalScrollBar.Value = newLft;
 			}
 		}
 
@@ -2322,8 +2322,8 @@ namespace C1.Win.List.ListBase
 		internal virtual int ClampLeftColumn(int newTop) 
 		{
 			// Adjust for scroll overrun
-			if(newTop > this.verticalScrollBar.e) 
-				newTop = this.verticalScrollBar.e;
+			if(newTop > this.verticalScrollBar.Maximum) 
+				newTop = this.verticalScrollBar.Maximum;
 			return newTop;
 		}
 
@@ -2331,34 +2331,34 @@ namespace C1.Win.List.ListBase
 		{
 			// The position is set when the bar is visible or flagged as needed.
 			if(this.verticalScrollBar.Visible || this.verticalScrollBar.needed)
-				this.verticalScrollBar.i = this.ClampLeftColumn(newTop);
+				this.verticalScrollBar.Value = this.ClampLeftColumn(newTop);
 		}
 
 		internal void SetVScrollValue() 
 		{
-			this.verticalScrollBar.f = 0;
+			this.verticalScrollBar.Minimum = 0;
 			// The range runs 0..total−1 pixels with a page equal to the data height, e.g. 500 px
 			// of rows in a 200 px area scrolls up to 300.
-			this.verticalScrollBar.e = this.totalRowHeight-1; 
+			this.verticalScrollBar.Maximum = this.totalRowHeight-1; 
 
 			if (this.dataRect.Height > 0) 
-				this.verticalScrollBar.g = this.dataRect.Height;
+				this.verticalScrollBar.LargeChange = this.dataRect.Height;
 
-			this.verticalScrollBar.h = 1;
+			this.verticalScrollBar.SmallChange = 1;
 		}
 
 		// sets the ranges of the horizontal scroll bar
 		protected virtual void setHBarPages() 
 		{
-			this.horizontalScrollBar.k = 0;
+			this.horizontalScrollBar.Minimum = 0;
 
 			// Compute maximum left position based on how many pixels exceed the grid body
-			this.horizontalScrollBar.j = this.totalColumnWidth - 1;
+			this.horizontalScrollBar.Maximum = this.totalColumnWidth - 1;
 
 			if (this.dataRect.Width > 0) 
-				this.horizontalScrollBar.l = this.dataRect.Width;
+				this.horizontalScrollBar.LargeChange = this.dataRect.Width;
 
-			this.horizontalScrollBar.m = 1;
+			this.horizontalScrollBar.SmallChange = 1;
 
 		}
 
@@ -2384,15 +2384,15 @@ namespace C1.Win.List.ListBase
 				// In right-to-left layout the bar sits left of the header, offset by its own width
 				// when shown.
 				int tempWidth = this.verticalScrollBar.needed ? this.verticalScrollBar.Width : 0;
-				this.verticalScrollBar.d = new Point(rCheckBoxInset.Left - tempWidth, rCheckBoxInset.Top + splt);
+				this.verticalScrollBar.Location = new Point(rCheckBoxInset.Left - tempWidth, rCheckBoxInset.Top + splt);
 			}
 			else
 			{
-				this.verticalScrollBar.d = new Point(rCheckBoxInset.Right - this.verticalScrollBar.Width, rCheckBoxInset.Top + splt);	
+				this.verticalScrollBar.Location = new Point(rCheckBoxInset.Right - this.verticalScrollBar.Width, rCheckBoxInset.Top + splt);	
 			}
 
 			// The bar runs from the header top, below any split box, to the client bottom.
-			this.verticalScrollBar.cg_ = (this.ClientRect.Bottom - rCheckBoxInset.Top) - splt;
+			this.verticalScrollBar.BarHeight = (this.ClientRect.Bottom - rCheckBoxInset.Top) - splt;
 		}
 
 		internal void UpdateHorizontalSplitPosition() 
@@ -2403,8 +2403,8 @@ namespace C1.Win.List.ListBase
 
 			Point dvp = new Point(this.clientRect.Left+splt, this.clientRect.Bottom-this.horizontalScrollBar.Height);
 			
-			horizontalScrollBar.i = dvp;
-			horizontalScrollBar.g = this.clientRect.Width - splt;
+			horizontalScrollBar.Location = dvp;
+			horizontalScrollBar.BarWidth = this.clientRect.Width - splt;
 		}
 
 		// updates visibility and layout of both scroll bars
@@ -2458,7 +2458,7 @@ namespace C1.Win.List.ListBase
 
 				// With both bars, the vertical one is shortened to leave the corner free.
 				if (this.horizontalScrollBar.needed) 
-					this.verticalScrollBar.cg_ -= this.horizontalScrollBar.Height;
+					this.verticalScrollBar.BarHeight -= this.horizontalScrollBar.Height;
 			}
 
 			oldVbar = this.horizontalScrollBar.needed;
@@ -2497,12 +2497,12 @@ namespace C1.Win.List.ListBase
 
 				if (this.verticalScrollBar.needed)
 				{
-					this.horizontalScrollBar.g -= this.verticalScrollBar.Width;
+					this.horizontalScrollBar.BarWidth -= this.verticalScrollBar.Width;
 
 					// In right-to-left layout the horizontal bar moves right past the vertical bar
 					// on the left.
 					if (this.grid.RightToLeft == RightToLeft.Yes)
-						this.horizontalScrollBar.i = new System.Drawing.Point(this.horizontalScrollBar.i.X + this.verticalScrollBar.Width, this.horizontalScrollBar.i.Y);
+						this.horizontalScrollBar.Location = new System.Drawing.Point(this.horizontalScrollBar.Location.X + this.verticalScrollBar.Width, this.horizontalScrollBar.Location.Y);
 				}
 			}
 
@@ -2776,7 +2776,7 @@ namespace C1.Win.List.ListBase
 			pt = this.ScreenToClient(pt);
 			// The tip is placed 3 px past the vertical bar, and in right-to-left layout mirrored
 			// to its other side.
-			pt.X = this.verticalScrollBar.d.X + this.verticalScrollBar.Width + 3;
+			pt.X = this.verticalScrollBar.Location.X + this.verticalScrollBar.Width + 3;
 			pt = this.ClientToScreen(pt);
 			bool rtl = this.grid.RightToLeft == RightToLeft.Yes;
 			if (rtl)
@@ -2797,7 +2797,7 @@ namespace C1.Win.List.ListBase
 		// determine row position from data coming from a vertical scrollbar.
 		internal virtual void HandleVScroll(ScrollEventArgs se) 
 		{
-			int oldTopRow = this.verticalScrollBar.i;
+			int oldTopRow = this.verticalScrollBar.Value;
 
 			// A canceled before-scroll event restores the old bar position and leaves the view as
 			// it was.
@@ -3080,7 +3080,7 @@ namespace C1.Win.List.ListBase
 		{
 			Point pt = Control.MousePosition;
 			pt = this.ScreenToClient(pt);
-			pt.Y = this.horizontalScrollBar.i.Y + this.horizontalScrollBar.Height + Cursors.Default.Size.Height/2;
+			pt.Y = this.horizontalScrollBar.Location.Y + this.horizontalScrollBar.Height + Cursors.Default.Size.Height/2;
 			pt = this.ClientToScreen(pt);
 
 			CellTipWindow tip = this.grid.TipWindow;
@@ -3101,7 +3101,7 @@ namespace C1.Win.List.ListBase
 			if (this.ColumnCount == 0)
 				return;
 
-			int oldLeftCol = this.horizontalScrollBar.n;
+			int oldLeftCol = this.horizontalScrollBar.Value;
 
 			CancelEventArgs e = new CancelEventArgs();
 			this.grid.RaiseScroll(e);
@@ -3169,8 +3169,8 @@ namespace C1.Win.List.ListBase
 					}
 						
 					// The position is clamped to the bar's maximum.
-					if (se.NewValue > this.horizontalScrollBar.j) 
-						se.NewValue = this.horizontalScrollBar.j;
+					if (se.NewValue > this.horizontalScrollBar.Maximum) 
+						se.NewValue = this.horizontalScrollBar.Maximum;
 
 					this.InvalidateGrid();
 					return;
@@ -3224,7 +3224,7 @@ namespace C1.Win.List.ListBase
 						this.grid.TipWindow.Visible = false;
 
 					if (this.sizeMode == SizeModeEnum.NumberOfColumns) 
-						((Control)this.horizontalScrollBar.f).Invalidate();
+						((Control)this.horizontalScrollBar.InnerCtrl).Invalidate();
 					break;
 			}
 		}
@@ -3236,7 +3236,7 @@ namespace C1.Win.List.ListBase
 
 			// Finds the first column whose right edge passes the scroll offset and records where
 			// that column starts.
-			int left = this.horizontalScrollBar.n;
+			int left = this.horizontalScrollBar.Value;
 			int numfixcols = this.fixedColumns.Count;
 			if (left <= 0) 
 			{
@@ -3600,7 +3600,7 @@ namespace C1.Win.List.ListBase
 
 				// Row-style marquee modes repaint both whole rows; other modes repaint only the
 				// two cells.
-				if(this.marqueeStyle == MarqueeMode.h || this.marqueeStyle == MarqueeMode.d || this.marqueeStyle == MarqueeMode.e) 
+				if(this.marqueeStyle == MarqueeMode.DottedRowBorder || this.marqueeStyle == MarqueeMode.HighlightRow || this.marqueeStyle == MarqueeMode.HighlightRowRaiseCell) 
 				{
 					this.InvalidateRowCells(oldRow);
 					this.InvalidateRowCells(this.currentRow);
@@ -3939,7 +3939,7 @@ namespace C1.Win.List.ListBase
 			this.savedCursorClip = Cursor.Clip;
 
 			this.dragStartPoint = point;
-			this.dragState = DragState.d;
+			this.dragState = DragState.RowResizing;
 			
 			this.ClipCursorToRowRange();
 
@@ -4090,7 +4090,7 @@ namespace C1.Win.List.ListBase
 
 		private void BeginColumnResize(System.Drawing.Point point)
 		{
-			this.dragState = DragState.b;
+			this.dragState = DragState.ColumnResizePending;
 			this.dragStartPoint = point;
 
 			this.BeginUpdate();
@@ -4099,7 +4099,7 @@ namespace C1.Win.List.ListBase
 
 		private void UpdateColumnResize(System.Drawing.Point point)
 		{
-			if (this.dragState == DragState.c) 
+			if (this.dragState == DragState.ColumnResizing) 
 			{
 				// draw the column sizing line and return
 				this.DrawRowMoveLine(this.dragStartPoint);
@@ -4112,12 +4112,12 @@ namespace C1.Win.List.ListBase
 				System.Math.Abs(point.Y - this.dragStartPoint.Y) <= 3)
 				return;
 
-			this.dragState = DragState.c;
+			this.dragState = DragState.ColumnResizing;
 			this.savedCursorClip = Cursor.Clip;
 
 			this.dragStartPoint = point;
 
-			this.dragState = DragState.c;
+			this.dragState = DragState.ColumnResizing;
 
 			this.ClipCursorToColumnRange();
 			this.DrawRowMoveLine(this.dragStartPoint);
@@ -4125,7 +4125,7 @@ namespace C1.Win.List.ListBase
 
 		internal virtual void ResetDragState()
 		{
-			dragState = DragState.a;
+			dragState = DragState.None;
 
 			this.EndUpdate();
 		}
@@ -4136,13 +4136,13 @@ namespace C1.Win.List.ListBase
 			this.EndUpdate();
 			this.ReleaseCursorClip();
 
-			if (this.dragState == DragState.c) 
+			if (this.dragState == DragState.ColumnResizing) 
 			{
 				this.DrawRowMoveLine(this.dragStartPoint);
 				this.ResetDragState();
 			}
 
-			if (this.dragState == DragState.d) 
+			if (this.dragState == DragState.RowResizing) 
 			{
 				this.DrawColumnMoveLine(this.dragStartPoint);
 				this.ResetCursor();
@@ -4455,7 +4455,7 @@ namespace C1.Win.List.ListBase
 			this.BeginUpdate();
 			this.moveFromColumn = this.moveToColumn = col;
 			this.dragStartPoint = p;
-			this.dragState = DragState.f;
+			this.dragState = DragState.moveColumn;
 			// The column move starts only after the mouse leaves a 3×3 area around the press
 			// point.
 			this.moveDragRect = new Rectangle(p.X, p.Y, 1, 1);
@@ -4481,27 +4481,27 @@ namespace C1.Win.List.ListBase
 
 			switch (dragState)
 			{
-				case DragState.g:
+				case DragState.SelectionPending:
 					// A drag selection starts only once the pointer leaves that area over a cell.
 					if (this.moveDragRect.Contains(point) || !this.HitTestAll(point, out iRow, out iCol)) 
 						return;
 
 					this.SaveSelectionState();
-					this.dragState = DragState.h;
+					this.dragState = DragState.Selecting;
 					this.grid._rangeSelectionTracker.ExtendSelection(this, iRow, iCol);
 
 					// A canceled selection change ends the drag.
 					if (this.RestoreSelectionState()) 
 					{
 						// selection change was cancelled
-						this.dragState = DragState.a;
+						this.dragState = DragState.None;
 						return;
 					}
 
 					this.BeginUpdate();
 					return;
 
-				case DragState.h:
+				case DragState.Selecting:
 					break;
 
 				default:
@@ -4529,7 +4529,7 @@ namespace C1.Win.List.ListBase
 		{
 			this.autoScrollTimer.Stop();
 			this.EndUpdate();
-			this.dragState = DragState.a;
+			this.dragState = DragState.None;
 		}
 
 		protected virtual bool isLeftInsert(int col, System.Drawing.Point p) 
@@ -4620,7 +4620,7 @@ namespace C1.Win.List.ListBase
 			if (this.autoScrollTimer != null)
 				this.autoScrollTimer.Stop();
 
-			this.dragState = DragState.a;
+			this.dragState = DragState.None;
 		}
 
 		// scrolls the view while dragging outside of it
@@ -4633,7 +4633,7 @@ namespace C1.Win.List.ListBase
 
 			switch(this.dragState) 
 			{
-				case DragState.e:
+				case DragState.dropMove:
 					int dir = 0;
 					// In right-to-left layout the direction is flipped.
 					if (screen.X < clientRect.Left) 
@@ -4680,7 +4680,7 @@ namespace C1.Win.List.ListBase
 					}
 					break;
 
-				case DragState.h:
+				case DragState.Selecting:
 					if (screen.X < this.clientRect.Left) 
 					{
 						System.Windows.Forms.ScrollEventArgs se = new System.Windows.Forms.ScrollEventArgs(ScrollEventType.SmallDecrement, 0);
@@ -4723,7 +4723,7 @@ namespace C1.Win.List.ListBase
 						this.autoScrollTimer.Start();
 					}
 					break;
-				case DragState.i:
+				case DragState.OverScrollRow:
 					if (screen.Y < this.clientRect.Top) 
 						{
 						System.Windows.Forms.ScrollEventArgs se = new System.Windows.Forms.ScrollEventArgs(ScrollEventType.SmallDecrement, 0);
@@ -4797,12 +4797,12 @@ namespace C1.Win.List.ListBase
 
 			switch(dragState) 
 			{
-				case DragState.f:
+				case DragState.moveColumn:
 					// Small moves inside the threshold area do not start the drag.
 					if (this.moveDragRect.Contains(p)) 
 						break;
 
-					this.dragState = DragState.e;
+					this.dragState = DragState.dropMove;
 					this.dragStartPoint = p;
 					Rectangle oldRc = this.GetColumnRect(this.moveFromColumn);							
 
@@ -4826,7 +4826,7 @@ namespace C1.Win.List.ListBase
 					two = true;
 					break;
 				
-				case DragState.e:
+				case DragState.dropMove:
 					// Ignored while auto-scrolling so the two do not fight over the marker.
 					if (this.autoScrolling)
 						return false;
@@ -4871,7 +4871,7 @@ namespace C1.Win.List.ListBase
 				this.columnDragImage = null;
 			}
 
-			this.dragState = DragState.a;
+			this.dragState = DragState.None;
 		}
 
 		// fires the column move event and moves the column unless the event is canceled
@@ -4933,19 +4933,19 @@ namespace C1.Win.List.ListBase
 		internal bool ClearHeaderPress() 
 		{
 			// ResizeTarget a means no header or footer button is pressed.
-			if (this.headerPressState != ResizeTarget.a) 
+			if (this.headerPressState != ResizeTarget.None) 
 			{
 				switch (this.headerPressState) 
 				{
-					case ResizeTarget.b:
+					case ResizeTarget.HeaderButton:
 						this.InvalidateColumnHeader(this.cachedRowIndex);
 						break;
 
-					case ResizeTarget.c:
+					case ResizeTarget.FooterButton:
 						this.InvalidateColumnFooter(this.cachedRowIndex);
 						break;
 				}
-				this.headerPressState = ResizeTarget.a;
+				this.headerPressState = ResizeTarget.None;
 
 				// Pairs with the BeginUpdate taken when the button was pressed.
 				this.EndUpdate();
@@ -5917,7 +5917,7 @@ namespace C1.Win.List.ListBase
 
 			if (this.verticalScrollBar != null && this.verticalScrollBar.Visible)
 			{
-				if (this.totalRowHeight <= this.verticalScrollBar.i + this.verticalScrollBar.g-1)
+				if (this.totalRowHeight <= this.verticalScrollBar.Value + this.verticalScrollBar.LargeChange-1)
 					adjustBottomRow();
 			}
 
@@ -6585,7 +6585,7 @@ namespace C1.Win.List.ListBase
 		// handles a click on a cell, header or footer
 		internal virtual void OnMouseDownHeader(System.Drawing.Point point) 
 		{
-			if (this.dragState == DragState.h || this.dragState == DragState.b) 
+			if (this.dragState == DragState.Selecting || this.dragState == DragState.ColumnResizePending) 
 			{
 				this.EndSelection();
 				return;
@@ -6709,13 +6709,13 @@ namespace C1.Win.List.ListBase
 			}
 
 			Point pt = new Point(e.X, e.Y);
-			if (this.dragState == DragState.b || this.dragState == DragState.c) 
+			if (this.dragState == DragState.ColumnResizePending || this.dragState == DragState.ColumnResizing) 
 				this.UpdateColumnResize(pt);
-			else if (dragState == DragState.d) 
+			else if (dragState == DragState.RowResizing) 
 				this.UpdateRowResize(pt);
-			else if (dragState == DragState.e || dragState == DragState.f) 
+			else if (dragState == DragState.dropMove || dragState == DragState.moveColumn) 
 				continueMoveColumn(pt);
-			else if (dragState == DragState.g || dragState == DragState.h) 
+			else if (dragState == DragState.SelectionPending || dragState == DragState.Selecting) 
 				this.ContinueSelection(pt);
 			else 
 				this.UpdateCursor(pt);
@@ -6800,20 +6800,20 @@ namespace C1.Win.List.ListBase
 				return;
 
 			// A non-left button during a column drag ends it.
-			if (this.dragState == DragState.e || this.dragState == DragState.f) 
+			if (this.dragState == DragState.dropMove || this.dragState == DragState.moveColumn) 
 				if ((e.Button & System.Windows.Forms.MouseButtons.Left) == 0) 
 				{
 					this.FinishColumnMove(new Point(e.X, e.Y));
 					return;
 				}
 			
-			if (this.dragState == DragState.c && (e.Button & System.Windows.Forms.MouseButtons.Left) == 0) 
+			if (this.dragState == DragState.ColumnResizing && (e.Button & System.Windows.Forms.MouseButtons.Left) == 0) 
 			{
 				this.EndDragOperation();
 				return;
 			}
 
-			if (this.dragState == DragState.d && (e.Button & System.Windows.Forms.MouseButtons.Left) == 0) 
+			if (this.dragState == DragState.RowResizing && (e.Button & System.Windows.Forms.MouseButtons.Left) == 0) 
 			{
 				this.EndDragOperation();
 				return;
@@ -6847,27 +6847,27 @@ namespace C1.Win.List.ListBase
 
 			// A sizing cursor left by UpdateCursor starts sizing instead of a click.
 			if (this.CurrentCursor == Cursors.SizeWE || this.CurrentCursor == (Cursor) Frame.s_cursors[ImageKeys.ColumnResizeCursor]) 
-				if (dragState == DragState.a)
+				if (dragState == DragState.None)
 				{
 					this.BeginColumnResize(this.lastMousePoint);
 					return;
 				}
 			
 			if (this.CurrentCursor == Cursors.SizeNS || this.CurrentCursor == (Cursor) Frame.s_cursors[ImageKeys.RowResizeCursor]) 
-				if (dragState == DragState.a)
+				if (dragState == DragState.None)
 				{
 					this.BeginRowResize(this.lastMousePoint);
 					return;
 				}
 			
 			// check for a column header
-			if (dragState == DragState.a)
+			if (dragState == DragState.None)
 				if ((col = this.HitTestColumnHeaderIndex(this.lastMousePoint)) >= 0) 
 				{
 					if (this.displayColumns[col].ButtonHeader)
 					{
 						this.cachedRowIndex = col;
-						this.headerPressState = ResizeTarget.b;
+						this.headerPressState = ResizeTarget.HeaderButton;
 						this.BeginUpdate();
 						this.InvalidateColumnHeader(col);
 					}
@@ -6888,7 +6888,7 @@ namespace C1.Win.List.ListBase
 				if (this.displayColumns[col].ButtonFooter)
 				{
 					this.cachedRowIndex = col;
-					this.headerPressState = ResizeTarget.c;
+					this.headerPressState = ResizeTarget.FooterButton;
 					this.BeginUpdate();
 					this.InvalidateColumnFooter(col);
 				}
@@ -6909,25 +6909,25 @@ namespace C1.Win.List.ListBase
 		internal virtual void HandleMouseUp(System.Windows.Forms.MouseEventArgs e) 
 		{
 			Point pt = new Point(e.X, e.Y);
-			if (this.dragState == DragState.c) 
+			if (this.dragState == DragState.ColumnResizing) 
 			{ 
 				this.endHorizontalResizing();
 			}
-			else if (this.dragState == DragState.d) 
+			else if (this.dragState == DragState.RowResizing) 
 			{
 				this.EndRowResize();
 			}
-			else if (this.dragState == DragState.e) 
+			else if (this.dragState == DragState.dropMove) 
 			{ 
 				this.endMoveColumn(pt);
 			}
-			else if (this.dragState == DragState.h)
+			else if (this.dragState == DragState.Selecting)
 			{
 				this.EndSelection();
 			}
 			else
 			{
-				this.dragState = DragState.a;
+				this.dragState = DragState.None;
 
 				if (this.mouseButtonState != ButtonState.Normal)
 				{
@@ -7056,7 +7056,7 @@ namespace C1.Win.List.ListBase
 		///</summary>	
 		internal void OnMouseUpHeader(System.Drawing.Point point)
 		{
-			if (this.dragState == DragState.b)
+			if (this.dragState == DragState.ColumnResizePending)
 			{
 				C1DisplayColumn dc = this.displayColumns[this.resizingColumn];
 				
@@ -7157,18 +7157,18 @@ namespace C1.Win.List.ListBase
 			if(e.KeyChar == '\r')  // Enter
 			{				
 				// Enter moves in the frame's chosen direction, down by default.
-				if(this.grid._directionAfterEnter != DirectionAfterEnter.a) 
+				if(this.grid._directionAfterEnter != DirectionAfterEnter.None) 
 				{
 					Keys sk = Keys.Down; 
 					switch(this.grid._directionAfterEnter) 
 					{
-						case DirectionAfterEnter.d:
+						case DirectionAfterEnter.Left:
 							sk = Keys.Left;
 							break; 
-						case DirectionAfterEnter.b:
+						case DirectionAfterEnter.Right:
 							sk = Keys.Right;
 							break; 
-						case DirectionAfterEnter.e:
+						case DirectionAfterEnter.Up:
 							sk = Keys.Up;
 							break; 
 					}
@@ -7412,7 +7412,7 @@ namespace C1.Win.List.ListBase
 		{
 			if (this.grid != null)
 			{
-				if (this.verticalScrollBar.d.X + this.verticalScrollBar.Width > this.grid.Width)
+				if (this.verticalScrollBar.Location.X + this.verticalScrollBar.Width > this.grid.Width)
 					this.UpdateScrollBars();
 			}
 		}
@@ -7421,7 +7421,7 @@ namespace C1.Win.List.ListBase
 		{
 			if (this.grid != null)
 			{
-				if (this.horizontalScrollBar.i.Y + this.horizontalScrollBar.Height > this.grid.Height)
+				if (this.horizontalScrollBar.Location.Y + this.horizontalScrollBar.Height > this.grid.Height)
 					this.UpdateScrollBars();
 			}
 		}

@@ -35,7 +35,6 @@ namespace C1.Win.List.Util
 			this.view.HandleHScroll(e);
 		}
 
-		internal Bar f { get { return (Bar)this.bar; } }
 		internal Bar InnerCtrl { get { return (Bar)this.bar; } }
 
 		/// <summary>
@@ -54,17 +53,12 @@ namespace C1.Win.List.Util
 			}
 		}
 
-		// maximum, minimum, large change, small change and value
-		internal int j { get { return this.Maximum; } set { this.Maximum = value; } }
-		internal int k { get { return this.bar.Minimum; } set { this.bar.Minimum = value; } }
-		internal int l { get { return this.bar.LargeChange; } set { this.bar.LargeChange = value; } }
-		internal int m { get { return this.bar.SmallChange; } set { this.bar.SmallChange = value; } }
-		internal int n { get { return this.Value; } set { this.Value = value; } }
+		// minimum, large change and small change
+		internal int Minimum { get { return this.bar.Minimum; } set { this.bar.Minimum = value; } }
+		internal int LargeChange { get { return this.bar.LargeChange; } set { this.bar.LargeChange = value; } }
+		internal int SmallChange { get { return this.bar.SmallChange; } set { this.bar.SmallChange = value; } }
 
-		// width and location of the bar
-		internal int g { get { return this.bar.Width; } set { this.bar.Width = value; } }
-		internal Point i { get { return this.Location; } set { this.Location = value; } }
-		internal int BarWidth { get { return this.bar.Width; } }
-		internal Point BarOrigin { get { return this.Location; } }
+		// width of the bar
+		internal int BarWidth { get { return this.bar.Width; } set { this.bar.Width = value; } }
 	}
 }

@@ -35,7 +35,6 @@ namespace C1.Win.List.Util
 			this.view.HandleVScroll(e);
 		}
 
-		internal Bar cf_ { get { return (Bar)this.bar; } }
 		internal Bar InnerCtrl { get { return (Bar)this.bar; } }
 
 		/// <summary>
@@ -54,17 +53,12 @@ namespace C1.Win.List.Util
 			}
 		}
 
-		// maximum, minimum, large change, small change and value
-		internal int e { get { return this.Maximum; } set { this.Maximum = value; } }
-		internal int f { get { return this.bar.Minimum; } set { this.bar.Minimum = value; } }
-		internal int g { get { return this.bar.LargeChange; } set { this.bar.LargeChange = value; } }
-		internal int h { get { return this.bar.SmallChange; } set { this.bar.SmallChange = value; } }
-		internal int i { get { return this.Value; } set { this.Value = value; } }
+		// minimum, large change and small change
+		internal int Minimum { get { return this.bar.Minimum; } set { this.bar.Minimum = value; } }
+		internal int LargeChange { get { return this.bar.LargeChange; } set { this.bar.LargeChange = value; } }
+		internal int SmallChange { get { return this.bar.SmallChange; } set { this.bar.SmallChange = value; } }
 
-		// height and location of the bar
-		internal int cg_ { get { return this.bar.Height; } set { this.bar.Height = value; } }
-		internal Point d { get { return this.Location; } set { this.Location = value; } }
-		internal int BarHeight { get { return this.bar.Height; } }
-		internal Point BarLocation { get { return this.Location; } }
+		// height of the bar
+		internal int BarHeight { get { return this.bar.Height; } set { this.bar.Height = value; } }
 	}
 }
