@@ -86,6 +86,33 @@ namespace C1.Win.List.Util
 		}
 
 		/// <summary>
+		/// Gets or sets the smallest scroll position.
+		/// </summary>
+		internal int Minimum
+		{
+			get { return this.bar.Minimum; }
+			set { this.bar.Minimum = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets how far a page scrolls.
+		/// </summary>
+		internal int LargeChange
+		{
+			get { return this.bar.LargeChange; }
+			set { this.bar.LargeChange = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets how far a line scrolls.
+		/// </summary>
+		internal int SmallChange
+		{
+			get { return this.bar.SmallChange; }
+			set { this.bar.SmallChange = value; }
+		}
+
+		/// <summary>
 		/// Gets or sets the scroll position, kept between the minimum and the maximum.
 		/// </summary>
 		internal int Value

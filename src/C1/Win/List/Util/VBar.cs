@@ -53,11 +53,6 @@ namespace C1.Win.List.Util
 			}
 		}
 
-		// minimum, large change and small change
-		internal int Minimum { get { return this.bar.Minimum; } set { this.bar.Minimum = value; } }
-		internal int LargeChange { get { return this.bar.LargeChange; } set { this.bar.LargeChange = value; } }
-		internal int SmallChange { get { return this.bar.SmallChange; } set { this.bar.SmallChange = value; } }
-
 		// height of the bar
 		internal int BarHeight { get { return this.bar.Height; } set { this.bar.Height = value; } }
 	}
