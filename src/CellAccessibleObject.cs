@@ -250,10 +250,10 @@ internal class CellAccessibleObject : AccessibleObject
 			case AccessibleNavigation.Previous:
 				if(col == -1)
 					return null;
-				col = this.View.GetPreviousVisibleColumn(col);
-				// Decrements after the previous-visible lookup, so the cell returned is one column
-				// left of the one that lookup gave.
 				col--;
+				// No visible column to the left gives -1, the record selector, which is null when
+				// selectors are hidden.
+				col = this.View.GetPreviousVisibleColumn(col);
 				return this.parentRow.parentView.GetCellItem(row, col);
 			case AccessibleNavigation.Right:
 			case AccessibleNavigation.Next:

@@ -228,6 +228,8 @@ namespace C1.Win.List.Tests
 				Assert.Equal("Num Item2", row.GetChild(1).Name);
 				Assert.Equal("2", row.GetChild(1).Value);
 				Assert.Null(row.GetChild(3));
+				list.Splits[0].DisplayColumns[1].Visible = false;
+				Assert.Equal("Name Item2", row.GetChild(2).Navigate(AccessibleNavigation.Left).Name);
 				row.DoDefaultAction();
 				Assert.Equal(2, list.SelectedIndex);
 			}
