@@ -136,17 +136,24 @@ internal class PathGradientBrushSerializer : ValueSerializer
 
   public override void ReadValue(SerializationReader s, Type expectedType, int id, ref object obj)
   {
-    // The brush is created from an empty point array, and every property is then set from the
-    // stream.
-    PathGradientBrush b = new PathGradientBrush(new PointF[0]);
-    b.Blend = (Blend)s.ReadObject(null, BlendSerializer.Instance, typeof(Blend));
-    b.CenterColor = s.ReadColor();
-    b.CenterPoint = s.ReadPoint();
-    b.FocusScales = s.ReadPoint();
+    // The path itself is not stored, so the brush is built on the corners of the stored rectangle;
+    // the values written before the rectangle are held until then.
+    Blend blend = (Blend)s.ReadObject(null, BlendSerializer.Instance, typeof(Blend));
+    Color centerColor = s.ReadColor();
+    PointF centerPoint = s.ReadPoint();
+    PointF focusScales = s.ReadPoint();
     ColorBlend cb = (ColorBlend)s.ReadObject(null, ColorBlendSerializer.Instance, typeof(ColorBlend));
-    if (cb != null)
+    RectangleF r = s.ReadRectangleF();
+    PathGradientBrush b = new PathGradientBrush(new PointF[] { r.Location, new PointF(r.Right, r.Top), new PointF(r.Right, r.Bottom), new PointF(r.Left, r.Bottom) });
+    // A brush's default blend and interpolation colours have one entry, which can't be set back.
+    if (blend.Factors.Length > 1)
+      b.Blend = blend;
+    b.CenterColor = centerColor;
+    b.CenterPoint = centerPoint;
+    b.FocusScales = focusScales;
+    if (cb != null && cb.Colors.Length > 1)
       b.InterpolationColors = cb;
-    // Surround colours are read straight after the interpolation colours.
+    // Surround colours are read straight after the rectangle.
     b.SurroundColors = s.ReadColorArray();
     b.Transform = s.ReadMatrix();
     b.WrapMode = (WrapMode)s.ReadInt32();

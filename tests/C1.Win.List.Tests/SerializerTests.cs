@@ -31,8 +31,10 @@ namespace C1.Win.List.Tests
 			var linear = new LinearGradientBrush(new RectangleF(0, 0, 100, 50), Color.Red, Color.Blue, 30f, false) { WrapMode = WrapMode.TileFlipX, Blend = blend };
 			var texture = new TextureBrush(new Bitmap(4, 3)) { WrapMode = WrapMode.TileFlipY };
 			var colors = new ColorBlend(2) { Colors = new[] { Color.Red, Color.Lime }, Positions = new[] { 0f, 1f } };
+			var path = new PathGradientBrush(new[] { new PointF(0, 0), new PointF(80, 0), new PointF(80, 40), new PointF(0, 40) })
+				{ CenterColor = Color.Red, SurroundColors = new[] { Color.Blue }, WrapMode = WrapMode.TileFlipY };
 			var read = RoundTrip(linear, texture, blend, colors, new CodeRange(65, 90), "text", 2.5, Color.Green, new[] { 1, 2 },
-				ReferenceEnum.Parent, DBNull.Value, null);
+				ReferenceEnum.Parent, DBNull.Value, null, path);
 
 			var l = (LinearGradientBrush)read[0];
 			Assert.Equal(new[] { Color.Red.ToArgb(), Color.Blue.ToArgb() }, Array.ConvertAll(l.LinearColors, c => c.ToArgb()));
@@ -48,6 +50,10 @@ namespace C1.Win.List.Tests
 			Assert.Equal(new[] { 65, 90 }, new[] { ((CodeRange)read[4]).First, ((CodeRange)read[4]).Last });
 			Assert.Equal(new object[] { "text", 2.5, Color.Green.ToArgb(), new[] { 1, 2 }, ReferenceEnum.Parent, DBNull.Value, null },
 				new[] { read[5], read[6], ((Color)read[7]).ToArgb(), read[8], read[9], read[10], read[11] });
+			var p = (PathGradientBrush)read[12];
+			Assert.Equal(new RectangleF(0, 0, 80, 40), p.Rectangle);
+			Assert.Equal(Color.Blue.ToArgb(), p.SurroundColors[0].ToArgb());
+			Assert.Equal(WrapMode.TileFlipY, p.WrapMode);
 		}
 
 		[Fact]
