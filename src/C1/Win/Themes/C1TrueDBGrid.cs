@@ -1303,13 +1303,13 @@ internal class DataFile
     /// </summary>
     internal void CloseAll()
     {
-        // Closing a reader or writer also closes the shared FileStream, so after the first close
-        // it is already gone. The final FileStream close covers the case where no reader or writer
-        // was created, and closing a FileStream twice has no effect.
-        this.CloseStreamReader();
-        this.CloseBinaryReader();
+        // Closing a reader or writer also closes the shared FileStream, so the writers go first:
+        // a StreamWriter can't be closed once its stream is. The final FileStream close covers the
+        // case where no reader or writer was created, and closing a FileStream twice has no effect.
         this.CloseStreamWriter();
         this.CloseBinaryWriter();
+        this.CloseStreamReader();
+        this.CloseBinaryReader();
         if (this.m_fileStream != null)
         {
             this.m_fileStream.Close();
