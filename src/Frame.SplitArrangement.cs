@@ -1078,13 +1078,13 @@ internal class SplitManager
 	internal void ForwardColumnAdded(C1DataColumn col)
 	{
 		foreach (C1.Win.List.ListBase.View v in this.Splits)
-			v.RemoveDataColumn(col);
+			v.AddDataColumn(col);
 	}
 
 	internal void ForwardColumnRemoved(C1DataColumn col)
 	{
 		foreach (C1.Win.List.ListBase.View v in this.Splits)
-			v.AddDataColumn(col);
+			v.RemoveDataColumn(col);
 	}
 
 	internal void ForwardLayoutReset()

@@ -88,9 +88,8 @@ namespace C1.Win.List
 		{
 			C1DataColumn col = (C1DataColumn)value;
 			col.owner = owner;
-			// SplitManager.ForwardColumnRemoved adds the column to the views (View.AddDataColumn)
 			if (owner._splitter != null)
-				owner._splitter.ForwardColumnRemoved(col);
+				owner._splitter.ForwardColumnAdded(col);
 		}
 
 		/// <summary>
@@ -113,9 +112,8 @@ namespace C1.Win.List
 		// takes a removed column out of the views and the column selection
 		private void Detach(C1DataColumn col)
 		{
-			// SplitManager.ForwardColumnAdded removes the column from the views (View.RemoveDataColumn)
 			if (owner._splitter != null)
-				owner._splitter.ForwardColumnAdded(col);
+				owner._splitter.ForwardColumnRemoved(col);
 			owner.selectedColumns.Remove(col);
 			col.owner = null;
 		}
