@@ -726,6 +726,7 @@ namespace C1.Win.List
 						cb.EndSelectionChange();
 						UnSelectAll();
 						columnSelectTracker.AddToSelection(row);
+						currentRow = row;
 					}
 					break;
 
@@ -738,6 +739,7 @@ namespace C1.Win.List
 						cb.EndSelectionChange();
 						UnSelectAll();
 						columnSelectTracker.AddToSelection(row);
+						currentRow = row;
 					}
 					break;
 
